@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace EpicToonFX {
+public class ETFXPitchRandomizer : MonoBehaviour {
+	public float randomPercent = 10f;
+	
+	void Start () {
+		// With randomPercent 10, pitch is scaled by a factor between 0.9 and 1.1.
+		transform.GetComponent<AudioSource>().pitch *= 1f + Random.Range(-randomPercent/100, randomPercent/100);
+	}
+}
+
+}

@@ -1,0 +1,20 @@
+namespace Hope.Common.Code
+{
+    /// <summary>
+    /// 未知 is zero, and the slots run 1 to 10 without gaps.
+    /// </summary>
+    public enum HHItemEquipmentType : byte
+    {
+        未知 = 0,
+        武器 = 1,
+        项链 = 2,
+        头盔 = 3,
+        护甲 = 4,
+        护肩 = 5,
+        护手 = 6,
+        戒指 = 7,
+        腰带 = 8,
+        护腿 = 9,
+        鞋子 = 10
+    }
+}

@@ -1,0 +1,259 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Linq.Expressions;
+using MongoDB.Bson;
+
+namespace Hope.Common.Protocol
+{
+    /// <summary>
+    /// Holds compiled serialize and deserialize routines for T, built by reflection over its public
+    /// properties in the order GetProperties returns them.
+    /// </summary>
+    public static class FastSerializerV2<T>
+    {
+        /// <summary>
+        /// Built once per closed type T by the static initializer; an exception while building
+        /// surfaces as a TypeInitializationException on first use.
+        /// </summary>
+        private static readonly Func<T, byte[][]> serializeFunc = GetSerializeFunc();
+        private static readonly Func<byte[], T> deserializeFunc = GetDeserializeFunc();
+
+        /// <summary>
+        /// Produces one byte chunk per included property, indexed by inclusion order.
+        /// </summary>
+        private static Func<T, byte[][]> GetSerializeFunc()
+        {
+            var obj = Expression.Parameter(typeof(T), "x");
+            var ms = Expression.Parameter(typeof(byte[][]), "ms");
+
+            var expressions = new List<Expression>();
+
+            byte code = 0x00;
+            var t = typeof(T);
+            // Value types, strings and ObjectId get no serializer; serializeFunc is then null.
+            if (!t.IsClass || t == typeof(string) || t == typeof(ObjectId))
+            {
+                return null;
+            }
+
+            List<Expression> ms2 = new List<Expression>();
+            foreach (var prop in typeof(T).GetProperties())
+            {
+                // Counted before the filter so a property keeps the same position-based code
+                // whether or not earlier ones are included.
+                code++;
+                var att = prop.GetCustomAttribute<NetworkDataMemberAttribute>();
+                if (att == null && !Debuger.debugMode)
+                    continue;
+
+                // One empty placeholder per included property, added before the type checks, so a
+                // property whose type has no serializer still leaves an empty chunk in the result.
+                ms2.Add(Expression.Constant(new byte[0]));
+
+                var property = typeof(T).GetProperty(prop.Name);
+                var member = Expression.Property(obj, property);
+                // In debug mode the wire code is the property's position among all public
+                // properties, counting skipped ones, so codes differ from the attribute codes and
+                // both sides must agree on the mode.
+                var code2 = Expression.Constant(Debuger.debugMode ? code : att.Code, typeof(byte));
+                var isCompresss = Expression.Constant(true, typeof(bool));
+
+                if (prop.PropertyType.IsEnum)
+                {
+                    // This overload writes to a MemoryStream, while the compiled lambda passes the
+                    // whole byte[][], so the enum branch does not use the per-field slot layout.
+                    var method = typeof(HopeProtocol).GetMethod("Serialize", new[] { typeof(byte), typeof(byte), typeof(MemoryStream), typeof(bool) });
+                    // Enums are cast to byte, so an enum value above 255 would not survive the
+                    // conversion.
+                    expressions.Add(Expression.Call(method, Expression.Convert(member, typeof(byte)), code2, ms, isCompresss));
+                }
+                else if (prop.PropertyType.IsGenericType && prop.PropertyType.GetGenericTypeDefinition() == typeof(List<>) && prop.PropertyType.GetGenericArguments()[0].IsClass && prop.PropertyType.GetGenericArguments()[0] != typeof(string))
+                {
+                    var t2 = prop.PropertyType.GetGenericArguments()[0];
+                    var method = typeof(HopeProtocol).GetMethods().FirstOrDefault(p => p.Name == "SerializeListCustom");
+                    method = method.MakeGenericMethod(t2);
+                    // Same as the enum branch: it receives the whole array rather than this
+                    // property's slot.
+                    expressions.Add(Expression.Call(method, member, code2, ms, isCompresss));
+                }
+                else
+                {
+                    string funName = "";
+
+                    #region funName
+                    if (prop.PropertyType == typeof(int))
+                    {
+                        funName = "SerializeInt";
+                    }
+                    else if (prop.PropertyType == typeof(List<int>))
+                    {
+                        funName = "SerializeIntList";
+                    }
+                    else if (prop.PropertyType == typeof(byte))
+                    {
+                        funName = "SerializeByte";
+                    }
+                    else if (prop.PropertyType == typeof(List<byte>))
+                    {
+                        funName = "SerializeByteList";
+                    }
+                    else if (prop.PropertyType == typeof(short))
+                    {
+                        funName = "SerializeShort";
+                    }
+                    else if (prop.PropertyType == typeof(List<short>))
+                    {
+                        funName = "SerializeShortList";
+                    }
+                    else if (prop.PropertyType == typeof(double))
+                    {
+                        funName = "SerializeDouble";
+                    }
+                    else if (prop.PropertyType == typeof(List<double>))
+                    {
+                        funName = "SerializeDoubleList";
+                    }
+                    else if (prop.PropertyType == typeof(long))
+                    {
+                        funName = "SerializeLong";
+                    }
+                    else if (prop.PropertyType == typeof(List<long>))
+                    {
+                        funName = "SerializeLongList";
+                    }
+                    else if (prop.PropertyType == typeof(float))
+                    {
+                        funName = "SerializeFloat";
+                    }
+                    else if (prop.PropertyType == typeof(List<float>))
+                    {
+                        funName = "SerializeFloatList";
+                    }
+                    else if (prop.PropertyType == typeof(bool))
+                    {
+                        funName = "SerializeBool";
+                    }
+                    else if (prop.PropertyType == typeof(List<bool>))
+                    {
+                        funName = "SerializeBoolList";
+                    }
+                    else if (prop.PropertyType == typeof(string))
+                    {
+                        funName = "SerializeString";
+                    }
+                    else if (prop.PropertyType == typeof(List<string>))
+                    {
+                        funName = "SerializeStringList";
+                    }
+                    #endregion
+
+                    if (!string.IsNullOrEmpty(funName))
+                    {
+                        var method = typeof(HopeProtocol).GetMethods().FirstOrDefault(p => p.Name == funName);
+                        // Each value goes into the array slot created for this property just
+                        // above, at index ms2.Count - 1, so slots follow declaration order of the
+                        // included properties.
+                        expressions.Add(Expression.Call(method, member, code2, Expression.ArrayAccess(ms, Expression.Constant(ms2.Count - 1, typeof(int))), isCompresss));
+                    }
+                    else
+                    {
+                        // Unsupported types are only logged; the property still gets an empty
+                        // chunk and is otherwise left out.
+                        Console.WriteLine("funName not supported for " + prop.PropertyType);
+                    }
+                }
+            }
+
+            var body = Expression.Block(expressions);
+
+            var label = Expression.Label(typeof(byte[][]));
+            var lambda = Expression.Lambda<Func<T, byte[][]>>(
+                Expression.Block(
+                    new[] { ms },
+                    Expression.Assign(ms, Expression.NewArrayInit(typeof(byte[]), ms2)),
+                    body,
+                    Expression.Return(label, ms),
+                    Expression.Label(label, ms)
+                )
+            , obj);
+
+            return lambda.Compile();
+        }
+
+        /// <summary>
+        /// Builds a routine that decodes a byte array into a code-keyed dictionary and then hands
+        /// each included property's entry to the matching Convert helper.
+        /// </summary>
+        private static Func<byte[], T> GetDeserializeFunc()
+        {
+            var ms = Expression.Parameter(typeof(byte[]), "b");
+            var obj = Expression.Parameter(typeof(T), "x");
+            var dic = Expression.Parameter(typeof(Dictionary<byte, object>), "dic");
+
+            var t = typeof(T);
+            // ObjectId is not excluded here, unlike in the serializer.
+            if (!t.IsClass || t == typeof(string))
+            {
+                return null;
+            }
+
+            var expressions = new List<Expression>();
+            byte code = 0x00;
+
+            foreach (var prop in typeof(T).GetProperties())
+            {
+                code++;
+                var att = prop.GetCustomAttribute<NetworkDataMemberAttribute>();
+                // 调试模式下，全部都要
+                if (att == null && !Debuger.debugMode)
+                    continue;
+                // Must match the code chosen by the serializer for the same property, or values
+                // land in the wrong field.
+                byte code2 = Debuger.debugMode ? code : att.Code;
+
+                // Any property implementing IList goes to ConvertList using its first generic
+                // argument, so a non-generic list type would fail when this is built.
+                if (prop.PropertyType.GetInterfaces().FirstOrDefault(p => p == typeof(System.Collections.IList)) != null)
+                {
+                    var method = typeof(HopeProtocol).GetMethods().FirstOrDefault(p => p.Name == "ConvertList").MakeGenericMethod(prop.PropertyType.GetGenericArguments()[0]);
+                    expressions.Add(
+                        Expression.Call(method,
+                        dic,
+                        Expression.Constant(code2, typeof(byte)),
+                        Expression.Property(obj, typeof(T).GetProperty(prop.Name))
+                        ));
+                }
+                else
+                {
+                    var method = typeof(HopeProtocol).GetMethods().FirstOrDefault(p => p.Name == "ConvertSingle").MakeGenericMethod(prop.PropertyType);
+                    expressions.Add(
+                        Expression.Call(method,
+                        dic,
+                        Expression.Constant(code2, typeof(byte)),
+                        Expression.Property(obj, typeof(T).GetProperty(prop.Name))
+                        ));
+                }
+            }
+
+            var body = Expression.Block(expressions);
+
+            var label = Expression.Label(typeof(T));
+            var lambda = Expression.Lambda<Func<byte[], T>>(
+                Expression.Block(
+                    new[] { dic, obj },
+                    Expression.Assign(dic, Expression.New(typeof(Dictionary<byte, object>))),
+                    Expression.Assign(obj, Expression.New(typeof(T))),
+                    Expression.Call(typeof(HopeProtocol).GetMethod("Deserialize", new[] { typeof(byte[]), typeof(Dictionary<byte, object>) }), ms, dic),
+                    body,
+                    Expression.Return(label, obj),
+                    Expression.Label(label, obj)
+                )
+            , ms);
+
+            return lambda.Compile();
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+using Hope.Common.Code;
+using TMPro;
+using UnityEngine.UI;
+
+public class 礼包码兑换 : MonoBehaviour
+{
+    public  InputField _Input;
+    public  TMP_InputField _TMPInput;
+    public void 兑换礼包()
+    {
+        // When both input fields are set, the TMP field wins because it is read last. With neither
+        // set, an empty code is sent.
+        string gId = "";
+        if (_Input != null)
+        {
+            gId = _Input.text;
+        }
+
+        if (_TMPInput != null)
+        {
+            gId = _TMPInput.text;
+        }
+        Debug.LogFormat("开始兑换:"+ gId);
+        NetworkFactory.SendOperationEvent(OperationEventCode.自由_兑换, gId);
+    }
+}
