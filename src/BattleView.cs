@@ -1,7 +1,6 @@
 using Doozy.Runtime.UIManager.Components;
 using Doozy.Runtime.UIManager.Containers;
 using ExitGames.Client.Photon;
-using Hope.Common.Class;
 using Hope.Common.Code;
 using Peppermint.DataBinding;
 using System;

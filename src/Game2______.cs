@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using Newtonsoft.Json.Linq;
-using Photon.MmoDemo.Common;
 using UnityEngine;
 using UnityEngine.Networking;
 using Doozy.Runtime.Signals;

@@ -1,7 +1,5 @@
-using Assets.Scripts.Networking;
 using Doozy.Runtime.Mody;
 using Doozy.Runtime.Signals;
-using DoozyUtility.CodeGenerator.Runtime.Dynamic;
 using Doozy.Runtime.UIManager.Components;
 using ExitGames.Client.Photon;
 using Hope.Common.Code;

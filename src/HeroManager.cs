@@ -1,5 +1,4 @@
 using System.Collections;
-using Assets.Scripts.Utils;
 using Hope.Common.Code;
 using Hope.Common.Model;
 using MongoDB.Bson;

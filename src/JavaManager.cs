@@ -7,8 +7,6 @@ using UnityEngine.Networking;
 using ExitGames.Client.Photon;
 using Hope.Common.Code;
 using Newtonsoft.Json.Linq;
-using PhotonHope.Common;
-using Hope.Common.Tools;
 
 public class JavaManager: MonoBehaviour
 {

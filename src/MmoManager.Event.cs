@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using System.Linq;
-using Code;
 using ExitGames.Client.Photon;
 using Hope.Common.Code;
 using Hope.Common.Model;

@@ -1,5 +1,4 @@
 using System;
-using DataBinding;
 using ExitGames.Client.Photon;
 using Pathfinding.Serialization.JsonFx;
 using Peppermint.DataBinding;

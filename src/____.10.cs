@@ -2,7 +2,6 @@ using Doozy.Runtime.Common;
 using Doozy.Runtime.UIManager.Containers;
 using ExitGames.Client.Photon;
 using Hope.Common.Code;
-using Hope.Common.Data;
 using MongoDB.Bson;
 using Newtonsoft.Json;
 using Peppermint.DataBinding;

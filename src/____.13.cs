@@ -1,4 +1,3 @@
-using Assets.Scripts.ILRuntimeMain;
 using Cysharp.Threading.Tasks;
 using Cysharp.Threading.Tasks.Linq;
 using DamageNumbersPro;
@@ -18,11 +17,8 @@ using ThinkingData.Analytics;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using Hope.Common.Table;
 using static NetworkFactory;
-using Photon.MmoDemo.Common.NetworkChange;
 using DG.Tweening;
-using Photon.MmoDemo.Common;
 using TMPro;
 using Peppermint.DataBinding;
 using Unity.VisualScripting;

@@ -1,13 +1,11 @@
 using Doozy.Runtime.UIManager.Components;
 using ExitGames.Client.Photon;
-using Hope.Common.Class;
 using Hope.Common.Code;
 using Peppermint.DataBinding;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Unity.Source.Mgr;
 using UnityEngine;
 
 /// <summary>

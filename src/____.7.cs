@@ -1,6 +1,5 @@
 using Doozy.Runtime.UIManager.Containers;
 using ExitGames.Client.Photon;
-using Hope.Common.Class;
 using Hope.Common.Code;
 using Peppermint.DataBinding;
 using System.Collections;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
 using Hope.Common.Code;
-using Hope.Common.Code.DbEntity;
 using MongoDB.Bson;
 using Peppermint.DataBinding;
 using UnityEngine;

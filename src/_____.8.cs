@@ -1,4 +1,3 @@
-using Code;
 using ExitGames.Client.Photon;
 using Hope.Common.Code;
 using MongoDB.Bson;

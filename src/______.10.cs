@@ -1,7 +1,6 @@
 using DamageNumbersPro;
 using ExitGames.Client.Photon;
 using Hope.Common.Code;
-using Photon.MmoDemo.Common;
 using Peppermint.DataBinding;
 using UnityEngine;
 using System.Linq;

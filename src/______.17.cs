@@ -8,8 +8,6 @@ using Doozy.Runtime.Common;
 using Hope.Common.Code;
 using Doozy.Runtime.UIManager.Containers;
 using DG.Tweening;
-using Hope.Game.Data;
-using Hope.Game.Core.Unit;
 using System.Net.Sockets;
 using Doozy.Runtime.UIManager.Components;
 using TMPro;

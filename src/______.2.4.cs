@@ -5,7 +5,6 @@ using Doozy.Runtime.Common.Extensions;
 using Doozy.Runtime.UIManager.Containers;
 using ExitGames.Client.Photon;
 using Hope.Common.Code;
-using Hope.Common.Code.DbEntity;
 using MongoDB.Bson;
 using Peppermint.DataBinding;
 using UnityEngine;

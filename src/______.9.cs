@@ -10,7 +10,6 @@ using Code = Hope.Common.Code;
 using OperationEventCode = Hope.Common.Code.OperationEventCode;
 using EventCode = Hope.Common.Code.EventCode;
 using SubEventCode = Hope.Common.Code.SubEventCode;
-using PlayerEventCode = Hope.Common.Code.PlayerEventCode;
 
 public partial class 洪荒装备视图: BaseViewModel<洪荒装备视图>
 {

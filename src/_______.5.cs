@@ -4,8 +4,6 @@ using Doozy.Runtime.Signals;
 using ExitGames.Client.Photon;
 using Hope.Common.Code;
 using Peppermint.DataBinding;
-using Photon.MmoDemo.Client;
-using Photon.MmoDemo.Common;
 using QuantumTek.QuantumUI;
 using UnityEngine;
 

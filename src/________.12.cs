@@ -10,8 +10,6 @@ using Hope.Common.Code;
 using MongoDB.Bson;
 using Peppermint.DataBinding;
 using UnityEngine;
-using Hope.Game.Core.Unit;
-using Hope.Game.Data;
 using System.Net.Sockets;
 using Doozy.Runtime.UIManager.Components;
 

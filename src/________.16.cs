@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Photon.MmoDemo.Common;
 using Peppermint.DataBinding;
 using ExitGames.Client.Photon;
 using Hope.Common.Code;

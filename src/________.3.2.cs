@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 using ExitGames.Client.Photon;
-using Item;
 using Peppermint.DataBinding;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using DG.Tweening;
 using ExitGames.Client.Photon;
-using Item;
 using Peppermint.DataBinding;
 using UnityEngine;
 using UnityEngine.UI;

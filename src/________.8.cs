@@ -12,7 +12,6 @@ using Newtonsoft.Json.Linq;
 using MongoDB.Bson.Serialization;
 using MongoDB.Bson;
 using Hope.Common.Code;
-using static 技能树视图;
 
 /// <summary>
 /// Detail panel for one race, shaped like the artifact panel. It is filled from 洪荒_种族详情 and sends

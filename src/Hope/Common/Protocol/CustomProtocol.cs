@@ -5,7 +5,6 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using Hope.Common.Code;
 using Hope.Common.Model;
-using Photon.MmoDemo.Common;
 
 namespace Hope.Common.Protocol
 {
