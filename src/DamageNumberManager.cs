@@ -20,7 +20,7 @@ public class DamageNumberManager : MonoBehaviour
     /// Shows text as left text only, numeric part turned off. An unknown prefab name returns
     /// without logging.
     /// </summary>
-    public static void Show(string prefabName, Transform targetTransform, string text, float yOffset)
+    public static void Show(string prefabName, Transform targetTransform, string text, float yOffset = 0)
     {
         if (Instance == null)
         {

@@ -393,7 +393,7 @@ public class NetworkFactory : MonoBehaviour, IPhotonPeerListener
         PhotonPeer.RegisterType(typeof(IntItem), (byte) CustomTypeCodes.Gain, CustomProtocol.SerializeGain, CustomProtocol.DeserializeGain);
         PhotonPeer.RegisterType(typeof(ByteItem), (byte) CustomTypeCodes.Spell, CustomProtocol.SerializeSpell, CustomProtocol.DeserializeSpell);
         PhotonPeer.RegisterType(typeof(DateTime), (byte) CustomTypeCodes.DateTime, CustomProtocol.SerializeDateTime, CustomProtocol.DeserializeDateTime);
-        PhotonPeer.RegisterType(typeof(IntIntItem), (byte) CustomTypeCodes.IntInt, CustomProtocol.SerializeIntInt, CustomProtocol.DeserializeIntInt);
+        PhotonPeer.RegisterType(typeof(IntIntItem), (byte) CustomTypeCodes.IntIntItem, CustomProtocol.SerializeIntInt, CustomProtocol.DeserializeIntInt);
     }
 
     /// <summary>
@@ -405,7 +405,7 @@ public class NetworkFactory : MonoBehaviour, IPhotonPeerListener
         // The type is registered in both HopeProtocol and Photon under the same code, so both
         // serializers stay in step.
         HopeProtocol.registType<T>(code);
-        PhotonPeer.RegisterType(typeof(T), (byte) code, FastSerializer<T>.Serialize, FastSerializer<T>.Deserialize);
+        PhotonPeer.RegisterType(typeof(T), (byte) code, FastSerializerV2<T>.Serialize, FastSerializerV2<T>.Deserialize);
     }
 
     #region 监听/移除监听

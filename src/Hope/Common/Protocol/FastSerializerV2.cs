@@ -14,22 +14,26 @@ namespace Hope.Common.Protocol
     /// </summary>
     public static class FastSerializerV2<T>
     {
+        public static byte[] Serialize(object x) => serializeFunc((T)x);
+
+        public static object Deserialize(byte[] b) => deserializeFunc(b);
+
         /// <summary>
         /// Built once per closed type T by the static initializer; an exception while building
         /// surfaces as a TypeInitializationException on first use.
         /// </summary>
-        private static readonly Func<T, byte[][]> serializeFunc = GetSerializeFunc();
+        private static readonly Func<T, byte[]> serializeFunc = GetSerializeFunc();
         private static readonly Func<byte[], T> deserializeFunc = GetDeserializeFunc();
 
         /// <summary>
-        /// Produces one byte chunk per included property, indexed by inclusion order.
+        /// Writes each included property, tagged with its code and type, as HopeProtocol.Deserialize reads it.
         /// </summary>
-        private static Func<T, byte[][]> GetSerializeFunc()
+        private static Func<T, byte[]> GetSerializeFunc()
         {
             var obj = Expression.Parameter(typeof(T), "x");
-            var ms = Expression.Parameter(typeof(byte[][]), "ms");
+            var ms = Expression.Parameter(typeof(MemoryStream), "ms");
 
-            var expressions = new List<Expression>();
+            var expressions = new List<Expression> { Expression.Empty() };
 
             byte code = 0x00;
             var t = typeof(T);
@@ -39,7 +43,6 @@ namespace Hope.Common.Protocol
                 return null;
             }
 
-            List<Expression> ms2 = new List<Expression>();
             foreach (var prop in typeof(T).GetProperties())
             {
                 // Counted before the filter so a property keeps the same position-based code
@@ -48,10 +51,6 @@ namespace Hope.Common.Protocol
                 var att = prop.GetCustomAttribute<NetworkDataMemberAttribute>();
                 if (att == null && !Debuger.debugMode)
                     continue;
-
-                // One empty placeholder per included property, added before the type checks, so a
-                // property whose type has no serializer still leaves an empty chunk in the result.
-                ms2.Add(Expression.Constant(new byte[0]));
 
                 var property = typeof(T).GetProperty(prop.Name);
                 var member = Expression.Property(obj, property);
@@ -63,8 +62,6 @@ namespace Hope.Common.Protocol
 
                 if (prop.PropertyType.IsEnum)
                 {
-                    // This overload writes to a MemoryStream, while the compiled lambda passes the
-                    // whole byte[][], so the enum branch does not use the per-field slot layout.
                     var method = typeof(HopeProtocol).GetMethod("Serialize", new[] { typeof(byte), typeof(byte), typeof(MemoryStream), typeof(bool) });
                     // Enums are cast to byte, so an enum value above 255 would not survive the
                     // conversion.
@@ -75,93 +72,18 @@ namespace Hope.Common.Protocol
                     var t2 = prop.PropertyType.GetGenericArguments()[0];
                     var method = typeof(HopeProtocol).GetMethods().FirstOrDefault(p => p.Name == "SerializeListCustom");
                     method = method.MakeGenericMethod(t2);
-                    // Same as the enum branch: it receives the whole array rather than this
-                    // property's slot.
                     expressions.Add(Expression.Call(method, member, code2, ms, isCompresss));
                 }
                 else
                 {
-                    string funName = "";
-
-                    #region funName
-                    if (prop.PropertyType == typeof(int))
+                    var method = typeof(HopeProtocol).GetMethods().FirstOrDefault(p => p.Name == "Serialize" && p.GetParameters()[0].ParameterType == prop.PropertyType);
+                    if (method != null)
                     {
-                        funName = "SerializeInt";
-                    }
-                    else if (prop.PropertyType == typeof(List<int>))
-                    {
-                        funName = "SerializeIntList";
-                    }
-                    else if (prop.PropertyType == typeof(byte))
-                    {
-                        funName = "SerializeByte";
-                    }
-                    else if (prop.PropertyType == typeof(List<byte>))
-                    {
-                        funName = "SerializeByteList";
-                    }
-                    else if (prop.PropertyType == typeof(short))
-                    {
-                        funName = "SerializeShort";
-                    }
-                    else if (prop.PropertyType == typeof(List<short>))
-                    {
-                        funName = "SerializeShortList";
-                    }
-                    else if (prop.PropertyType == typeof(double))
-                    {
-                        funName = "SerializeDouble";
-                    }
-                    else if (prop.PropertyType == typeof(List<double>))
-                    {
-                        funName = "SerializeDoubleList";
-                    }
-                    else if (prop.PropertyType == typeof(long))
-                    {
-                        funName = "SerializeLong";
-                    }
-                    else if (prop.PropertyType == typeof(List<long>))
-                    {
-                        funName = "SerializeLongList";
-                    }
-                    else if (prop.PropertyType == typeof(float))
-                    {
-                        funName = "SerializeFloat";
-                    }
-                    else if (prop.PropertyType == typeof(List<float>))
-                    {
-                        funName = "SerializeFloatList";
-                    }
-                    else if (prop.PropertyType == typeof(bool))
-                    {
-                        funName = "SerializeBool";
-                    }
-                    else if (prop.PropertyType == typeof(List<bool>))
-                    {
-                        funName = "SerializeBoolList";
-                    }
-                    else if (prop.PropertyType == typeof(string))
-                    {
-                        funName = "SerializeString";
-                    }
-                    else if (prop.PropertyType == typeof(List<string>))
-                    {
-                        funName = "SerializeStringList";
-                    }
-                    #endregion
-
-                    if (!string.IsNullOrEmpty(funName))
-                    {
-                        var method = typeof(HopeProtocol).GetMethods().FirstOrDefault(p => p.Name == funName);
-                        // Each value goes into the array slot created for this property just
-                        // above, at index ms2.Count - 1, so slots follow declaration order of the
-                        // included properties.
-                        expressions.Add(Expression.Call(method, member, code2, Expression.ArrayAccess(ms, Expression.Constant(ms2.Count - 1, typeof(int))), isCompresss));
+                        expressions.Add(Expression.Call(method, member, code2, ms, isCompresss));
                     }
                     else
                     {
-                        // Unsupported types are only logged; the property still gets an empty
-                        // chunk and is otherwise left out.
+                        // Unsupported types are only logged and left out.
                         Console.WriteLine("funName not supported for " + prop.PropertyType);
                     }
                 }
@@ -169,14 +91,12 @@ namespace Hope.Common.Protocol
 
             var body = Expression.Block(expressions);
 
-            var label = Expression.Label(typeof(byte[][]));
-            var lambda = Expression.Lambda<Func<T, byte[][]>>(
+            var lambda = Expression.Lambda<Func<T, byte[]>>(
                 Expression.Block(
                     new[] { ms },
-                    Expression.Assign(ms, Expression.NewArrayInit(typeof(byte[]), ms2)),
+                    Expression.Assign(ms, Expression.New(typeof(MemoryStream))),
                     body,
-                    Expression.Return(label, ms),
-                    Expression.Label(label, ms)
+                    Expression.Call(ms, "ToArray", null)
                 )
             , obj);
 
@@ -200,7 +120,7 @@ namespace Hope.Common.Protocol
                 return null;
             }
 
-            var expressions = new List<Expression>();
+            var expressions = new List<Expression> { Expression.Empty() };
             byte code = 0x00;
 
             foreach (var prop in typeof(T).GetProperties())

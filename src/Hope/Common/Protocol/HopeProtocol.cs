@@ -1,5 +1,4 @@
 using Hope.Common.Protocol;
-using Hope.Core;
 using MongoDB.Bson;
 using System;
 using System.Collections.Generic;
@@ -67,8 +66,8 @@ namespace Hope.Common.Protocol
         {
             var code = (byte)customType;
             var type = typeof(T);
-            Func<object, byte[]> serializer = FastSerializer<T>.Serialize;
-            Func<byte[], object> deserializer = FastSerializer<T>.Deserialize;
+            Func<object, byte[]> serializer = FastSerializerV2<T>.Serialize;
+            Func<byte[], object> deserializer = FastSerializerV2<T>.Deserialize;
             registType(type, code, serializer, deserializer);
         }
 
@@ -359,7 +358,7 @@ namespace Hope.Common.Protocol
 
         public static void Serialize(this string data, byte key, System.IO.MemoryStream ms, bool includeTypeInfo = true)
         {
-            if (string.IsNullOrEmpty(data))
+            if (data == null)
                 return;
 
             WriteHeader(key, ms, TypeInfo.String, includeTypeInfo);

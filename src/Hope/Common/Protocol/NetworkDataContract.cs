@@ -71,7 +71,7 @@ namespace Hope.Common.Protocol
                     var pt = p.PropertyType.GetGenericArguments()[0];
                     
                     var newStatemen = Expression.Assign(Expression.Property(tExp, p.Name), Expression.New(p.PropertyType));
-                    var objs = Expression.Convert(Expression.Property(dic, "Item", Expression.Constant(attr.Code, typeof(byte))), typeof(object[]));
+                    var objs = Expression.Call(typeof(Enumerable), "Cast", new[] { typeof(object) }, Expression.Convert(Expression.Property(dic, "Item", Expression.Constant(attr.Code, typeof(byte))), typeof(System.Collections.IEnumerable)));
                     var loopVar = Expression.Parameter(typeof (object), "loopVar");
                     var process =
                         Expression.Call(Expression.Property(tExp, p.Name), "Add",null, 
