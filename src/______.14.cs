@@ -725,7 +725,7 @@ public class 篮球装备视图 : BaseViewModel<篮球装备视图>
         /// </summary>
         private void 点击按钮()
         {
-            if (NetworkFactory.StatusCode != Hope.Common.Code.StatusCode.连接成功)
+            if (NetworkFactory.StatusCode != ExitGames.Client.Photon.StatusCode.Connected)
             {
                 小提示视图.ShowMessage(string.Format("网络状态异常：{0},{1}", NetworkFactory.StatusCode, 网络重连视图.AutoConnectAmount));
             }
