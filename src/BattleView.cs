@@ -267,12 +267,12 @@ public class 战斗视图 : BaseViewModel<战斗视图>
     /// </summary>
     private void 点击签到按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_签到, MasterId);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_怪物签到, MasterId);
     }
 
     private void 点击广告按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_观看广告, MasterId);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_怪物广告, MasterId);
     }
 
     private void 点击开停止战斗按钮()
@@ -282,12 +282,12 @@ public class 战斗视图 : BaseViewModel<战斗视图>
 
     private void 点击开始战斗按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_开启战斗, MasterId);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_开始战斗, MasterId);
     }
 
     private void 点击扫荡按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_开启副本扫荡, MasterId);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_挑战_扫荡, MasterId);
     }
 
     private ICommand _签到按钮;

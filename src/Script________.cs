@@ -337,7 +337,7 @@ public class 修真_背包视图 : BaseViewModel<修真_背包视图>
     
     void 点击升级背包按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.修真_升级背包请求);
+        NetworkFactory.SendOperationEvent(OperationEventCode.修真_升级背包);
     }
     /// <summary>
     /// Page 1 asks for the full item list. Page 2 sends a filter request with fixed values: page 0,
@@ -348,7 +348,7 @@ public class 修真_背包视图 : BaseViewModel<修真_背包视图>
         this.当前页面 = t;
         if (t == PageTab.页面1)
         {
-            NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_道具列表请求);
+            NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_道具列表);
             return;
         }
         else if (t == PageTab.页面2)
@@ -453,7 +453,7 @@ public class 修真_背包视图 : BaseViewModel<修真_背包视图>
     public override void OnShowStart()
     {
         点击页面切换(this.当前页面);
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备列表请求);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_已装备列表);
     }
     public void OnHide()
     {

@@ -162,7 +162,7 @@ public class 聊天视图 : BaseViewModel<聊天视图>
         {
             // The icon click sends only this item's player id, and the server answers with that
             // player's details.
-            NetworkFactory.SendOperationEvent(Hope.Common.Code.OperationEventCode.查询其他玩家信息请求, Id);
+            NetworkFactory.SendOperationEvent(Hope.Common.Code.OperationEventCode.玩家详情, Id);
         }
 
         public ChatChannelTypeCode ChannelType
@@ -378,7 +378,7 @@ public class 聊天视图 : BaseViewModel<聊天视图>
         // after messages have arrived does not fetch it again.
         if (HomeMessageList.Count == 0)
         {
-            NetworkFactory.SendOperationEvent(Hope.Common.Code.OperationEventCode.聊天历史请求);    
+            NetworkFactory.SendOperationEvent(Hope.Common.Code.OperationEventCode.频道_请求缓存);    
         }
     }
 
@@ -421,7 +421,7 @@ public class 聊天视图 : BaseViewModel<聊天视图>
 
         // The active channel is sent as its byte value, matching the ChatChannelTypeCode
         // underlying type.
-        NetworkFactory.SendOperationEvent(Hope.Common.Code.OperationEventCode.聊天请求, (byte) ActiveChannel, r);
+        NetworkFactory.SendOperationEvent(Hope.Common.Code.OperationEventCode.频道_发送消息, (byte) ActiveChannel, r);
     }
 
     private void OnClickAutoDown()

@@ -238,7 +238,7 @@ public class 装备视图 : BaseViewModel<装备视图>
 
     private void 切换装备组(SlotTypeId slotTypeId)
     {
-        SendOperationEvent(OperationEventCode.洪荒_请求_切换装备包, (byte)slotTypeId);
+        SendOperationEvent(OperationEventCode.洪荒_装备_已装备列表, (byte)slotTypeId);
     }
 
     private void 点击一键出售白色按钮()
@@ -526,7 +526,7 @@ public class 装备视图 : BaseViewModel<装备视图>
     {
         // Equipped gear and spare items are requested separately, and each reply is handled by its
         // own listener.
-        SendOperationEvent(OperationEventCode.洪荒_请求_装备列表);
+        SendOperationEvent(OperationEventCode.洪荒_装备_已装备列表);
         查询数据();
     }
 
@@ -541,7 +541,7 @@ public class 装备视图 : BaseViewModel<装备视图>
         // The argument order (level, quality, part, storage flag, page) must match what the server
         // reads. The indices are narrowed to bytes, so option arrays longer than 256 entries would
         // wrap.
-        SendOperationEvent(OperationEventCode.洪荒_请求_未装备列表, (byte)LevelIndex
+        SendOperationEvent(OperationEventCode.洪荒_装备_未装备列表, (byte)LevelIndex
             , (byte)QualityIndex
             , (byte)PartIndex
             , IsLock
@@ -674,7 +674,7 @@ public class 装备视图 : BaseViewModel<装备视图>
                 return;
             }
 
-            NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_请求_装备_, Id);
+            NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_激活, Id);
         }
     }
 }

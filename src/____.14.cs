@@ -86,14 +86,14 @@ public class 道具视图 : BaseViewModel<道具视图>
 
     private void 点击按钮(ItemViewModel vm)
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.XY_道具使用, vm.Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_道具_使用, vm.Id);
     }
 
     public override void OnShowStart()
     {
         // Only a request is sent here; the list is filled later by On洪荒_道具列表, and only if that
         // listener is enabled.
-        NetworkFactory.SendOperationEvent(OperationEventCode.XY_道具列表);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_道具列表);
     }
 
 }

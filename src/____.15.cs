@@ -166,6 +166,6 @@ public class 阵法视图 : BaseViewModel<阵法视图>
     /// </summary>
     public override void OnShowStart()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.阵法列表);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_阵法列表);
     }
 }

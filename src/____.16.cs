@@ -99,7 +99,7 @@ public class 首页视图 : BaseViewModel<首页视图>
 
     public override void OnShowStart()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_副本_活动列表);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_活动列表);
         // The battle check is delayed half a second after the list request.
         StartCoroutine(CheckBattleAsync());
     }
@@ -108,7 +108,7 @@ public class 首页视图 : BaseViewModel<首页视图>
     private IEnumerator CheckBattleAsync()
     {
         yield return new WaitForSeconds(0.5f);
-        NetworkFactory.SendOperationEvent(OperationEventCode.战斗_检查是否处于战斗中);
+        NetworkFactory.SendOperationEvent(OperationEventCode.战斗状态检测);
     }
 
     #region 类型定义

@@ -64,13 +64,13 @@ public class 神魂视图 : BaseViewModel<神魂视图>
     private void 点击按钮(ItemViewModel vm)
     {
         // The detail panel opens when its detail event arrives, not here.
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒请求神魂详情, vm.Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_神魂详情, vm.Id);
     }
     public override void OnShowStart()
     {
         Debug.LogFormat("请求神魂列表");
         // Runs on every show, so the list is refetched each time.
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒请求神魂列表);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_神魂列表);
     }
     public ObservableList<ItemViewModel> ItemList { get; } = new ObservableList<ItemViewModel>();
 

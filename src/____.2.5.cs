@@ -114,24 +114,24 @@ public class 秘境视图 : BaseViewModel<秘境视图>
 
     private void On探索初级秘境按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.秘境_探索, (byte)MiJingTypeCode.初级);
+        NetworkFactory.SendOperationEvent(OperationEventCode.秘境_开始探索, (byte)MiJingTypeCode.初级);
     }
     private void On探索中级秘境按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.秘境_探索, (byte)MiJingTypeCode.中级);
+        NetworkFactory.SendOperationEvent(OperationEventCode.秘境_开始探索, (byte)MiJingTypeCode.中级);
     }
     private void On探索高级秘境按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.秘境_探索, (byte)MiJingTypeCode.高级);
+        NetworkFactory.SendOperationEvent(OperationEventCode.秘境_开始探索, (byte)MiJingTypeCode.高级);
     }
     public override void OnShowStart()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.秘境信息);
+        NetworkFactory.SendOperationEvent(OperationEventCode.秘境_初始化);
         isShow = true;
     }
     public void OnHide()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.秘境_离开);
+        NetworkFactory.SendOperationEvent(OperationEventCode.秘境_离开页面);
         isShow = false;
     }
     /// <summary>

@@ -28,6 +28,6 @@ public class 购买商品 : MonoBehaviour
         Debug.LogFormat("购买商品：" + GoodId);
         // Arguments are the item id, a quantity of 1 and a byte flag of 0; their order and types
         // must match what the server reads.
-        NetworkFactory.SendOperationEvent(OperationEventCode.购买商品, new object[] { GoodId, 1, (byte)0 });
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_商品购买, new object[] { GoodId, 1, (byte)0 });
     }
 }

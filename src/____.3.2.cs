@@ -86,7 +86,7 @@ public class 法宝视图 : BaseViewModel<法宝视图>
     private void 点击按钮(ItemViewModel vm)
     {
         // The detail reply is handled by 法宝详情视图, which shows its own page.
-        NetworkFactory.SendOperationEvent(OperationEventCode.发送_法宝_详情, vm.Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_法宝详情, vm.Id);
     }
 
     public override void OnShowStart()

@@ -72,19 +72,19 @@ public class 心魔视图 : BaseViewModel<心魔视图>
 
     private void On领取经验按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_心魔_领取按钮);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_心魔_领取经验);
     }
 
     public override void OnShowStart()
     {
         // The server is told when the panel opens and closes, and isShow gates the experience
         // bubbles.
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_心魔_界面开启);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_心魔_页面打开);
         isShow = true;
     }
     public void OnHide()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_心魔_界面关闭);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_心魔_页面关闭);
         isShow = false;
     }
 

@@ -108,7 +108,7 @@ public class 技能视图 : BaseViewModel<技能视图>
     /// </summary>
     private void 点击按钮(ItemViewModel vm)
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_打开技能详情, vm.Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_技能详情, vm.Id);
     }
 
     public int 已激活数量

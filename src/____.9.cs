@@ -71,14 +71,14 @@ public class 球星视图 : BaseViewModel<球星视图>
     private void 点击按钮(ItemViewModel vm)
     {
         // Only sends the request; the detail panel opens when its own view receives the reply.
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_请求球星详情, vm.Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_球星详情, vm.Id);
     }
     public override void OnShowStart()
     {
         Debug.LogFormat("请求球星列表");
         // Each time the view starts showing it asks for a fresh list; the reply arrives later
         // through the list event.
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_请求球星列表);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_球星列表);
     }
     public ObservableList<ItemViewModel> ItemList { get; } = new ObservableList<ItemViewModel>();
 

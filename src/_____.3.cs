@@ -22,6 +22,6 @@ public class 礼包码兑换 : MonoBehaviour
             gId = _TMPInput.text;
         }
         Debug.LogFormat("开始兑换:"+ gId);
-        NetworkFactory.SendOperationEvent(OperationEventCode.自由_兑换, gId);
+        NetworkFactory.SendOperationEvent(OperationEventCode.礼包码_兑换, gId);
     }
 }

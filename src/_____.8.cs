@@ -132,7 +132,7 @@ public class 管理员视图 : BaseViewModel<管理员视图> {
     private void On模拟战斗按钮() {
         // The battle parameter is sent as a short; changing the type changes what goes over the
         // wire.
-        NetworkFactory.SendOperationEvent(OperationEventCode.临时_模拟战斗,(short)3000);
+        NetworkFactory.SendOperationEvent(OperationEventCode.管理员_模拟战斗,(short)3000);
     }
 
     private void On进入游戏按钮() {

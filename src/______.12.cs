@@ -88,17 +88,17 @@ public class 球星详情视图 : BaseViewModel<球星详情视图>
     /// </summary>
     private void On下场按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_球星下场, Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_球星_下场, Id);
     }
 
     private void On上场按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_球星上场, Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_球星_上场, Id);
     }
     private void On升级按钮()
     {
         //球星升级命令
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_球星升级, Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_球星_升级, Id);
     }
 
     private void OnEnable()

@@ -55,18 +55,18 @@ public class 种族详情视图 : BaseViewModel<种族详情视图>
         // The page is hidden before the request is sent, so the player does not wait on the reply.
         // Upgrade and reset leave it open instead.
         _view.Hide();
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_种族卸下, Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_种族_卸下, Id);
     }
 
     private void On装备按钮()
     {
         _view.Hide();
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_种族装备, Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_种族_激活, Id);
     }
 
     private void On升级按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_种族升级, Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_种族_升级, Id);
     }
 
     private void OnEnable()

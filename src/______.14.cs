@@ -735,7 +735,7 @@ public class 篮球装备视图 : BaseViewModel<篮球装备视图>
             }
             else
             {
-                NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_更换装备, Id);
+                NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_激活, Id);
             }
         }
 

@@ -76,14 +76,14 @@ public class 装备详情视图 : BaseViewModel<装备详情视图>
     {
         // This only asks for the list of possible materials. The actual upgrade is sent per
         // material from 点击消耗装备按钮.
-        NetworkFactory.SendOperationEvent(OperationEventCode.装备开始升级, IdA);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_点击升级, IdA);
     }
 
     private void On交换炼化按钮()
     {
         // This is the only action that needs both slots, so both IdA and IdB must come from the
         // same detail response.
-        NetworkFactory.SendOperationEvent((short)OperationEventCode.交换装备属性, IdA,IdB);
+        NetworkFactory.SendOperationEvent((short)OperationEventCode.洪荒_装备_交换炼化, IdA,IdB);
     }
 
     private void On炼化按钮()
@@ -93,13 +93,13 @@ public class 装备详情视图 : BaseViewModel<装备详情视图>
 
     private void On重铸按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.重铸装备属性, IdA);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_重铸, IdA);
     }
 
     private void On替换按钮()
     {
         // This sends the save request for the refined attributes shown in 未保存列表A.
-        NetworkFactory.SendOperationEvent(OperationEventCode.保存炼化属性, IdA);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_保存炼化, IdA);
     }
 
     private void On卸下按钮()
@@ -107,29 +107,29 @@ public class 装备详情视图 : BaseViewModel<装备详情视图>
         // The screen closes before the request goes out, so it does not wait for or depend on the
         // server's reply.
         _view.Hide();
-        NetworkFactory.SendOperationEvent((short)OperationEventCode.装备卸下, IdA);
+        NetworkFactory.SendOperationEvent((short)OperationEventCode.洪荒_装备_脱下, IdA);
     }
 
     private void On装备按钮()
     {
         _view.Hide();
-        NetworkFactory.SendOperationEvent(OperationEventCode.装备, IdB);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_激活, IdB);
     }
 
     private void On锁定按钮()
     {
         _view.Hide();
-        NetworkFactory.SendOperationEvent(OperationEventCode.锁定装备, IdB);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_锁定, IdB);
     }
     private void On解锁按钮()
     {
         _view.Hide();
-        NetworkFactory.SendOperationEvent(OperationEventCode.解锁装备, IdB);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_解锁, IdB);
     }
     private void On出售按钮()
     {
         _view.Hide();
-        NetworkFactory.SendOperationEvent(OperationEventCode.出售装备, IdB);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_出售, IdB);
     }
 
 
@@ -221,7 +221,7 @@ public class 装备详情视图 : BaseViewModel<装备详情视图>
 
     private void 点击消耗装备按钮(装备视图.ItemViewModel vm)
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.装备消耗品升级, mainId, vm.Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_确认升级, mainId, vm.Id);
     }
 
     private void On关闭按钮()

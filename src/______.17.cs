@@ -89,7 +89,7 @@ public class 西游法宝视图: BaseViewModel<西游法宝视图>
     void 点击按钮(ItemViewModel vm)
     {
         // Nothing is changed here; any new state has to come from a later server reply.
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备法宝, vm.Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_法宝_激活, vm.Id);
     }
 
     public int 已激活数量

@@ -199,7 +199,7 @@ public class 西游装备视图 : BaseViewModel<西游装备视图>
     /// </summary>
     private void 切换装备组(SlotTypeId slotTypeId)
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_请求_已装备列表, (byte)slotTypeId);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_已装备列表, (byte)slotTypeId);
     }
 
     /// <summary>
@@ -208,20 +208,20 @@ public class 西游装备视图 : BaseViewModel<西游装备视图>
     /// </summary>
     private void 点击一键出售白色按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_背包_请求_一键出售, (byte)QualityTypeCode.白色);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_一键出售, (byte)QualityTypeCode.白色);
     }
     private void 点击一键出售绿色按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_背包_请求_一键出售, (byte)QualityTypeCode.绿色);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_一键出售, (byte)QualityTypeCode.绿色);
 
     }
     private void 点击一键出售蓝色按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_背包_请求_一键出售, (byte)QualityTypeCode.蓝色);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_一键出售, (byte)QualityTypeCode.蓝色);
     }
     private void 点击一键出售红色按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_背包_请求_一键出售, (byte)QualityTypeCode.红色);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_一键出售, (byte)QualityTypeCode.红色);
     }
 
     /// <summary>
@@ -444,7 +444,7 @@ public class 西游装备视图 : BaseViewModel<西游装备视图>
                 小提示视图.ShowMessage($"该部位还未装备");
                 return;
             }
-            NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_请求_换装, Id);
+            NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_激活, Id);
         }
     }
 
@@ -653,7 +653,7 @@ public class 西游装备视图 : BaseViewModel<西游装备视图>
     /// </summary>
     public override void OnShowStart()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_请求_已装备列表);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_已装备列表);
         查询数据();
     }
 
@@ -664,6 +664,6 @@ public class 西游装备视图 : BaseViewModel<西游装备视图>
     private void 查询数据()
     {
         Debug.LogFormat("查询数据:{0},{1},{2},{3},{4}", LevelIndex, QualityIndex, PartIndex, IsLock, 当前页);
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_背包_请求_查询装备, (byte)LevelIndex, (byte)QualityIndex, (byte)PartIndex, IsLock, 当前页);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_未装备列表, (byte)LevelIndex, (byte)QualityIndex, (byte)PartIndex, IsLock, 当前页);
     }
 }

@@ -130,19 +130,19 @@ public class 道具详情视图 : BaseViewModel<道具详情视图>
     /// </summary>
     void On出售全部()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_道具出售全部, Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_道具_出售全部, Id);
         _view.Hide();
     }
 
     void On出售单个()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_道具出售, Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_道具_出售单个, Id);
         _view.Hide();
     }
 
     void On使用按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_道具使用, Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_道具_使用, Id);
         _view.Hide();
     }
 

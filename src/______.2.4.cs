@@ -48,13 +48,13 @@ public partial class 法宝详情视图 : BaseViewModel<法宝详情视图>
         // The page is hidden before the request, so the user does not see the result here until
         // details are fetched again.
         _view.Hide();
-        NetworkFactory.SendOperationEvent(OperationEventCode.发送_法宝_取下, Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_法宝_卸下, Id);
     }
 
     private void On装备按钮()
     {
         _view.Hide();
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_法宝_装备, Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_法宝_激活, Id);
     }
 
     private void On升级按钮()

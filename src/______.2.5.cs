@@ -168,7 +168,7 @@ public class 洪荒法宝视图 : BaseViewModel<洪荒法宝视图>
 
     private void 点击按钮(ItemViewModel vm)
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_法宝激活, new object[] { vm.Id });
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_法宝_激活, new object[] { vm.Id });
     }
 
     public int 已激活数量

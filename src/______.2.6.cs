@@ -73,7 +73,7 @@ public class 神魂详情视图 : BaseViewModel<神魂详情视图>
     private void On升级按钮()
     {
         //神魂升级命令
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒神魂升级, Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_神魂_升级, Id);
     }
 
     private void OnEnable()

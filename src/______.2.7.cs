@@ -78,7 +78,7 @@ public class 西游修行视图 : BaseViewModel<西游修行视图>
     /// </summary>
     public override void OnShowStart()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.修行列表);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_修行列表);
     }
 
 

@@ -155,14 +155,14 @@ public class 阵法详情视图 : BaseViewModel<阵法详情视图>
     void On卸下按钮()
     {
         _view.Hide();
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_阵法卸下, Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_阵法_卸下, Id);
     }
 
 
     void On装备按钮()
     {
         _view.Hide();
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_阵法装备, Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_阵法_激活, Id);
     }
 
     /// <summary>
@@ -171,7 +171,7 @@ public class 阵法详情视图 : BaseViewModel<阵法详情视图>
     /// </summary>
     void On升级按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_阵法升级, Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_阵法_升级, Id);
     }
 
     private void OnEnable()

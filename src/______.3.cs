@@ -101,7 +101,7 @@ public class 代币商城视图 : BaseViewModel<代币商城视图>
     /// </summary>
     protected void 点击按钮(ItemViewModel vm)
     {
-        NetworkFactory.SendOperationEvent((short)Hope.Common.Code.OperationEventCode.交易_购买, new object[] { vm.Id});
+        NetworkFactory.SendOperationEvent((short)Hope.Common.Code.OperationEventCode.交易_购买物品, new object[] { vm.Id});
     }
     
     #endregion

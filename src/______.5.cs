@@ -100,14 +100,14 @@ public class 商店详情视图 : BaseViewModel<商店详情视图>
 
     private void 点击广告购买(int 购买数量1)
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.商店购买, Id, 1, true);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_商品购买, Id, 1, true);
     }
 
     private void 点击购买(int amount)
     {
         // Sends the current Id, so it must have been set by a detail event before any buy button
         // is pressed.
-        NetworkFactory.SendOperationEvent(OperationEventCode.商店购买, Id,amount);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_商品购买, Id,amount);
     }
 
     /// <summary>

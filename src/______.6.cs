@@ -46,7 +46,7 @@ public class 技能详情视图 : BaseViewModel<技能详情视图>
     }
     private void On重置按钮()
     {
-        NetworkFactory.SendOperationEvent((short)OperationEventCode.洪荒_重置技能点, Id);
+        NetworkFactory.SendOperationEvent((short)OperationEventCode.洪荒_技能_重置, Id);
     }
     /// <summary>
     /// Equip and unequip close the panel before sending the request. Upgrade and reset leave it
@@ -55,18 +55,18 @@ public class 技能详情视图 : BaseViewModel<技能详情视图>
     private void On装备按钮()
     {
         _view.Hide();
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_激活指定技能, Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_技能_激活, Id);
     }
 
     private void On卸下按钮()
     {
         _view.Hide();
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_卸下指定技能, Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_技能_卸下, Id);
     }
 
     private void On升级按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_升级指定技能, Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_技能_升级, Id);
     }
     private void OnEnable()
     {

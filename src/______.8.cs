@@ -176,7 +176,7 @@ public class 洪荒修行视图 : BaseViewModel<洪荒修行视图>
 
     private void 点击按钮(ItemViewModel vm)
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_修行升级, new object[] { vm.Id });
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_修行_升级, new object[] { vm.Id });
     }
 
     public override void OnShowStart()

@@ -176,27 +176,27 @@ public partial class 洪荒装备视图: BaseViewModel<洪荒装备视图>
 	{
 		// Requests the equipped list for the chosen loadout; the reply arrives through
 		// On洪荒_装备_已装备列表, which updates ActiveSlotId.
-		NetworkFactory.SendOperationEvent(OperationEventCode.获取洪荒装备列表, (byte)slotTypeId);
+		NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_已装备列表, (byte)slotTypeId);
 	}
 
 	private void 点击一键出售白色按钮()
 	{
-		NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_一键出售, (byte)1);
+		NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_一键出售, (byte)1);
 	}
 
 	private void 点击一键出售绿色按钮()
 	{
-		NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_一键出售, (byte)2);
+		NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_一键出售, (byte)2);
 	}
 
 	private void 点击一键出售蓝色按钮()
 	{
-		NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_一键出售, (byte)3);
+		NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_一键出售, (byte)3);
 	}
 
 	private void 点击一键出售红色按钮()
 	{
-		NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_一键出售, (byte)4);
+		NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_一键出售, (byte)4);
 	}
 
 
@@ -386,7 +386,7 @@ public partial class 洪荒装备视图: BaseViewModel<洪荒装备视图>
 
 			// Sends the item id to equip it; the resulting list changes come back through the add
 			// and delete events.
-			NetworkFactory.SendOperationEvent(OperationEventCode.装备一件装备, Id);
+			NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_激活, Id);
 		}
 	}
 
@@ -467,7 +467,7 @@ public partial class 洪荒装备视图: BaseViewModel<洪荒装备视图>
 	/// </summary>
 	public override void OnShowStart()
 	{
-		NetworkFactory.SendOperationEvent(OperationEventCode.获取洪荒装备列表);
+		NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_已装备列表);
 		查询数据();
 	}
 
@@ -477,6 +477,6 @@ public partial class 洪荒装备视图: BaseViewModel<洪荒装备视图>
 		// Filter indices are sent as bytes and the server reads index 0 as "all", matching the
 		// first entry of each option array; the arrays must keep that order or the filter sent no
 		// longer matches the label shown.
-		NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_查询装备, (byte)LevelIndex, (byte)QualityIndex, (byte)PartIndex, IsLock, 当前页);
+		NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_未装备列表, (byte)LevelIndex, (byte)QualityIndex, (byte)PartIndex, IsLock, 当前页);
 	}
 }

@@ -70,7 +70,7 @@ public class 主神偷菜视图 : BaseViewModel<主神偷菜视图>
 
     private void 点击刷新按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.打开主神偷菜, new object[]
+        NetworkFactory.SendOperationEvent(OperationEventCode.主神偷菜视图, new object[]
         {
             (byte) 主神基地首页视图.BaseTypeId
         });
@@ -139,7 +139,7 @@ public class 主神偷菜视图 : BaseViewModel<主神偷菜视图>
 
     private void 点击玩家名字(ItemViewModel vm)
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.查看主神偷菜玩家详情, new object[]
+        NetworkFactory.SendOperationEvent(OperationEventCode.主神偷菜视图_点击玩家, new object[]
         {
             vm.PlayerId, (byte) 主神基地首页视图.BaseTypeId
         });

@@ -134,7 +134,7 @@ public class 修真_战斗视图 : BaseViewModel<修真_战斗视图>
     }
     private void 点击签到按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.签到, new object[] { MasterId });
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_怪物签到, new object[] { MasterId });
 
     }
     private void 点击广告按钮()
@@ -144,7 +144,7 @@ public class 修真_战斗视图 : BaseViewModel<修真_战斗视图>
 
     private void 点击开停止战斗按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.停止战斗, new object[] { MasterId });
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_停止战斗, new object[] { MasterId });
     }
 
     /// <summary>
@@ -153,11 +153,11 @@ public class 修真_战斗视图 : BaseViewModel<修真_战斗视图>
     /// </summary>
     private void 点击开始战斗按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.开始战斗, new object[] { MasterId, false });
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_开始战斗, new object[] { MasterId, false });
     }
     private void 点击继续战斗按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.开始战斗, new object[] { MasterId, true });
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_开始战斗, new object[] { MasterId, true });
     }
     private void 点击扫荡按钮()
     {
@@ -268,7 +268,7 @@ public class 修真_战斗视图 : BaseViewModel<修真_战斗视图>
     }
     private void 点击查看掉落按钮()
     {
-        NetworkFactory.SendOperationEvent(Hope.Common.Code.OperationEventCode.查看怪物掉落, new object[] { MasterId});
+        NetworkFactory.SendOperationEvent(Hope.Common.Code.OperationEventCode.修真_战斗_查看掉落, new object[] { MasterId});
     }
 
     

@@ -282,7 +282,7 @@ public class 修真_商店视图 : BaseViewModel<修真_商店视图>
 
     private void 点击购买按钮(商店物品视图 vm)
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_购买商店物品, vm.Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_商品购买, vm.Id);
     }
     #endregion
 
@@ -304,12 +304,12 @@ public class 修真_商店视图 : BaseViewModel<修真_商店视图>
     /// </summary>
     private void 点击下一层按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_查看下一层, (byte)当前商店类型, 当前层数);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_商店商品列表_下一层, (byte)当前商店类型, 当前层数);
     }
 
     private void 点击上一层按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_查看上一层, (byte)当前商店类型, 当前层数);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_商店商品列表_上一层, (byte)当前商店类型, 当前层数);
     }
 
     /// <summary>
@@ -321,15 +321,15 @@ public class 修真_商店视图 : BaseViewModel<修真_商店视图>
         当前页面 = t;
         if (t == PageTab.页面1)
         {
-            NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_商店商品列表请求, (byte)ShopType.元宝商店, (byte)1);
+            NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_商店商品列表, (byte)ShopType.元宝商店, (byte)1);
         }
         else if (t == PageTab.页面2)
         {
-            NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_商店商品列表请求, (byte)ShopType.灵石商店, (byte)1);
+            NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_商店商品列表, (byte)ShopType.灵石商店, (byte)1);
         }
         else if (t == PageTab.页面3)
         {
-            NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_商店商品列表请求, (byte)ShopType.师门商店, (byte)1);
+            NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_商店商品列表, (byte)ShopType.师门商店, (byte)1);
         }
     }
 

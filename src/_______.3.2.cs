@@ -207,20 +207,20 @@ public class 修真_灵根视图 : BaseViewModel<修真_灵根视图>
                 // Resetting before sending means only one request goes out per period, even if the
                 // reply is late. The reply then overwrites remainSecond.
                 remainSecond = duration;
-                NetworkFactory.SendOperationEvent(OperationEventCode.I请求修真_灵根_初始化);
+                NetworkFactory.SendOperationEvent(OperationEventCode.修真_灵根_初始化);
             } 
         }
     }
 
     private void 点击聚灵阵升级按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.I点击修真_灵根_聚灵阵升级);
+        NetworkFactory.SendOperationEvent(OperationEventCode.修真_灵根_升级聚灵阵);
     }
 
     private void 点击升级灵根按钮(五行属性 五行)
     {
        // The element is sent as the byte value of the 五行属性 enum.
-       NetworkFactory.SendOperationEvent(OperationEventCode.I点击修真_灵根_灵根升级,new object[]{(byte)五行}); 
+       NetworkFactory.SendOperationEvent(OperationEventCode.修真_灵根_升级,new object[]{(byte)五行}); 
     }
 
     public float 进度条
@@ -520,7 +520,7 @@ public class 修真_灵根视图 : BaseViewModel<修真_灵根视图>
     {
         // Asks for a full refresh every time the screen opens. The reply fills all the bound
         // values through On修真_灵根_初始化.
-        NetworkFactory.SendOperationEvent(OperationEventCode.I请求修真_灵根_初始化);
+        NetworkFactory.SendOperationEvent(OperationEventCode.修真_灵根_初始化);
     }
 
     public void OnHide()

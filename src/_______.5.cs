@@ -41,17 +41,17 @@ public class 修真_游历视图 : BaseViewModel<修真_游历视图>
     /// </summary>
     private void 点击一念化魔按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.I点击一念化魔按钮);
+        NetworkFactory.SendOperationEvent(OperationEventCode.修真_一念化魔);
     }
 
     private void 点击一念成仙按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.I点击一念成仙按钮);
+        NetworkFactory.SendOperationEvent(OperationEventCode.修真_一念成仙);
     }
 
     private void 点击秘境入口按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.I点击秘境入口按钮);
+        NetworkFactory.SendOperationEvent(OperationEventCode.修真_秘境入口);
     }
 
     /// <summary>

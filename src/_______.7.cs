@@ -424,7 +424,7 @@ public class 修真_道场视图 : BaseViewModel<修真_道场视图>
     /// </summary>
     void 升级资源(ResourceTypeCode resource)
     {
-        NetworkFactory.SendOperationEvent(Hope.Common.Code.OperationEventCode.修真_道场_升级, (byte)resource);
+        NetworkFactory.SendOperationEvent(Hope.Common.Code.OperationEventCode.修真_道场_资源升级, (byte)resource);
     }
 
     /// <summary>

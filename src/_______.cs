@@ -315,7 +315,7 @@ public class 修真_功法视图 : BaseViewModel<修真_功法视图>
     /// </summary>
     private void 升级功法(功法物品视图 vm)
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.修真_功法_升级请求, vm.ItemId);
+        NetworkFactory.SendOperationEvent(OperationEventCode.修真_功法_升级, vm.ItemId);
     }
 
     #endregion
@@ -343,31 +343,31 @@ public class 修真_功法视图 : BaseViewModel<修真_功法视图>
         当前功法 = t;
         if (t == 功法筛选条件.全部功法)
         {
-            NetworkFactory.SendOperationEvent(OperationEventCode.修真_功法_列表请求, (byte)0);
+            NetworkFactory.SendOperationEvent(OperationEventCode.修真_功法_列表, (byte)0);
         }
         else if (t == 功法筛选条件.剑法)
         {
-            NetworkFactory.SendOperationEvent(OperationEventCode.修真_功法_列表请求, (byte)1);
+            NetworkFactory.SendOperationEvent(OperationEventCode.修真_功法_列表, (byte)1);
         }
         else if (t == 功法筛选条件.盾法)
         {
-            NetworkFactory.SendOperationEvent(OperationEventCode.修真_功法_列表请求, (byte)2);
+            NetworkFactory.SendOperationEvent(OperationEventCode.修真_功法_列表, (byte)2);
         }
         else if (t == 功法筛选条件.速法)
         {
-            NetworkFactory.SendOperationEvent(OperationEventCode.修真_功法_列表请求, (byte)3);
+            NetworkFactory.SendOperationEvent(OperationEventCode.修真_功法_列表, (byte)3);
         }
         else if (t == 功法筛选条件.血法)
         {
-            NetworkFactory.SendOperationEvent(OperationEventCode.修真_功法_列表请求, (byte)4);
+            NetworkFactory.SendOperationEvent(OperationEventCode.修真_功法_列表, (byte)4);
         }
         else if (t == 功法筛选条件.稀有)
         {
-            NetworkFactory.SendOperationEvent(OperationEventCode.修真_功法_列表请求, (byte)5);
+            NetworkFactory.SendOperationEvent(OperationEventCode.修真_功法_列表, (byte)5);
         }
         else
         {
-            NetworkFactory.SendOperationEvent(OperationEventCode.修真_功法_列表请求, (byte)0);
+            NetworkFactory.SendOperationEvent(OperationEventCode.修真_功法_列表, (byte)0);
         }
     }
 
@@ -382,7 +382,7 @@ public class 修真_功法视图 : BaseViewModel<修真_功法视图>
     public override void OnShowStart()
     {
         //请求功法列表
-        NetworkFactory.SendOperationEvent(OperationEventCode.修真_功法_列表请求);
+        NetworkFactory.SendOperationEvent(OperationEventCode.修真_功法_列表);
     }
 
     public void OnHide()

@@ -124,7 +124,7 @@ public class 洪荒阵法详情视图:BaseViewModel<洪荒阵法详情视图>
     private void On装备按钮()
     {
         _view.Hide();
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_阵法_装备, Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_阵法_激活, Id);
     }
     private void On升级按钮()
     {

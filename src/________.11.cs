@@ -139,22 +139,22 @@ public class 篮球装备详情视图 : BaseViewModel<篮球装备详情视图>
     void On装备按钮()
     {
         _view.Hide();
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备装备,IdB);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_激活,IdB);
     }
     void On锁定按钮()
     {
         _view.Hide();
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备锁定, IdB);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_锁定, IdB);
     }
     void On解锁按钮()
     {
         _view.Hide();
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备解锁, IdB);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_解锁, IdB);
     }
     void On出售按钮()
     {
         _view.Hide();
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备出售, IdB);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_出售, IdB);
     }
     public bool IsLockB
     {

@@ -58,7 +58,7 @@ public class 西游技能详情视图 : BaseViewModel<西游技能详情视图>
 
     private void On重置按钮()
     {
-        NetworkFactory.SendOperationEvent((short)OperationEventCode.洪荒_重置技能, Id);
+        NetworkFactory.SendOperationEvent((short)OperationEventCode.洪荒_技能_重置, Id);
     }
 
     private void On装备按钮()
@@ -66,19 +66,19 @@ public class 西游技能详情视图 : BaseViewModel<西游技能详情视图>
         // The page is hidden before the request is sent and is not reopened by this method; it
         // opens again only when new details arrive.
         _view.Hide();
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备技能, Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_技能_激活, Id);
     }
 
     private void On卸下按钮()
     {
         _view.Hide();
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_卸下技能, Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_技能_卸下, Id);
     }
 
     private void On升级按钮()
     {
         // The page stays open so a details reply can refresh level and cost in place.
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_升级技能, Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_技能_升级, Id);
     }
 
     private void OnEnable()

@@ -83,12 +83,12 @@ public class 西游装备详情视图 : BaseViewModel<西游装备详情视图>
     void On炼化按钮()
     {
         //装备身上的东西还是要传ID
-        NetworkFactory.SendOperationEvent(OperationEventCode.XY_属性装备炼化保存, IdA);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_保存炼化, IdA);
     }
     void On替换按钮()
     {
         //装备身上的东西还是要传ID
-        NetworkFactory.SendOperationEvent(OperationEventCode.XY_属性装备替换, IdA);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_替换炼化, IdA);
     }
     private void On卸下按钮()
     {
@@ -103,14 +103,14 @@ public class 西游装备详情视图 : BaseViewModel<西游装备详情视图>
 
         _view.Hide();
         // Equip, lock, unlock and sell all act on the bag item, so they send IdB rather than IdA.
-        NetworkFactory.SendOperationEvent(OperationEventCode.XY_装备ItemEquipment, IdB);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_激活, IdB);
     }
 
     private void On锁定按钮()
     {
 
         _view.Hide();
-        NetworkFactory.SendOperationEvent(OperationEventCode.XY_锁定ItemEquipment, IdB);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_锁定, IdB);
     }
 
     private void On解锁按钮()
@@ -118,7 +118,7 @@ public class 西游装备详情视图 : BaseViewModel<西游装备详情视图>
 
 
         _view.Hide();
-        NetworkFactory.SendOperationEvent(OperationEventCode.XY_解锁ItemEquipment, IdB);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_解锁, IdB);
     }
 
     private void On出售按钮()

@@ -139,7 +139,7 @@ public class 顶部角色信息视图 : BaseViewModel<顶部角色信息视图>
     /// </summary>
     private void 点击确认改名按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_角色_更改名称,
+        NetworkFactory.SendOperationEvent(OperationEventCode.角色_改名,
                                     新名字);
     }
 

@@ -48,25 +48,25 @@ public class 西游种族详情视图:BaseViewModel<西游种族详情视图>
     private void On重置按钮()
     {
         // Reset sends the Id from the last race detail event and does not hide the panel.
-        NetworkFactory.SendOperationEvent((short)OperationEventCode.洪荒_重置种族包裹, new object[] { this.Id });
+        NetworkFactory.SendOperationEvent((short)OperationEventCode.洪荒_种族_重置, new object[] { this.Id });
     }
 
     private void On卸下按钮()
     {
         // Hiding first means the panel closes even when the server refuses the change.
         this._view.Hide();
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_卸下种族, new object[] { this.Id });
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_种族_卸下, new object[] { this.Id });
     }
 
     private void On装备按钮()
     {
         this._view.Hide();
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备种族, new object[] { this.Id });
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_种族_激活, new object[] { this.Id });
     }
 
     private void On升级按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_升级种族, new object[] { this.Id });
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_种族_升级, new object[] { this.Id });
     }
     private void OnEnable()
     {

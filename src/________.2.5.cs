@@ -58,7 +58,7 @@ public class 洪荒技能详情视图 : BaseViewModel<洪荒技能详情视图>
     {
         // Reset and strengthen pass the operation code cast to short, while the other actions pass
         // the enum directly.
-        NetworkFactory.SendOperationEvent((short)OperationEventCode.洪荒_重置技能, new object[] { Id });
+        NetworkFactory.SendOperationEvent((short)OperationEventCode.洪荒_技能_重置, new object[] { Id });
     }
 
     private void On装备按钮()
@@ -66,18 +66,18 @@ public class 洪荒技能详情视图 : BaseViewModel<洪荒技能详情视图>
         // Equip and remove close the view before sending; upgrade, strengthen and reset keep it
         // open so the next detail reply can refresh it in place.
         _view.Hide();
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_技能装备, new object[] { Id });
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_技能_激活, new object[] { Id });
     }
 
     private void On卸下按钮()
     {
         _view.Hide();
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_技能卸载, new object[] { Id });
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_技能_卸下, new object[] { Id });
     }
 
     private void On升级按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_技能升级, new object[] { Id });
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_技能_升级, new object[] { Id });
     }
 
     private void On强化按钮()

@@ -95,7 +95,7 @@ public class 修真_任职处视图 : BaseViewModel<修真_任职处视图>
 
     private void 点击职位升级按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.师门_职位升级);
+        NetworkFactory.SendOperationEvent(OperationEventCode.修真_师门_提升职位);
     }
 
     protected override void OnStart()
@@ -107,7 +107,7 @@ public class 修真_任职处视图 : BaseViewModel<修真_任职处视图>
     {
         Debug.LogFormat("师门任职处");
         NetworkFactory.SendOperationEvent(OperationEventCode.师门_请求任务);
-        NetworkFactory.SendOperationEvent(OperationEventCode.师门_任职处信息);
+        NetworkFactory.SendOperationEvent(OperationEventCode.修真_师门_任职处信息);
     }
 
     public void OnHide()

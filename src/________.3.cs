@@ -164,7 +164,7 @@ public class 修真_练功房视图 : BaseViewModel<修真_练功房视图>
     {
         Debug.LogFormat("开始师门练功：" + vm.Id, Array.Empty<object>());
         NetworkFactory.SendOperationEvent(
-            OperationEventCode.修真_师门_开始练功,
+            OperationEventCode.修真_师门_开始师门练功,
             vm.Id
         );
     }
@@ -216,7 +216,7 @@ public class 修真_练功房视图 : BaseViewModel<修真_练功房视图>
                             vm.已激活 = false;
 
                             NetworkFactory.SendOperationEvent(
-                                OperationEventCode.修真_师门_请求练功房列表
+                                OperationEventCode.修真_师门_练功房列表
                             );
                         }
                     }
@@ -246,7 +246,7 @@ public class 修真_练功房视图 : BaseViewModel<修真_练功房视图>
     public override void OnShowStart()
     {
         NetworkFactory.SendOperationEvent(
-            OperationEventCode.修真_师门_请求练功房列表
+            OperationEventCode.修真_师门_练功房列表
         );
     }
 

@@ -154,14 +154,14 @@ public class 修真_炼丹师视图 : BaseViewModel<修真_炼丹师视图>
 
     private void 点击领取按钮(丹药物品视图 vm)
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.修真_炼丹炉_领取丹药,
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_炼丹炉_领取仙丹,
             vm.Id);
     }
 
 
     private void 点击炼制按钮(丹药物品视图 vm)
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.修真_炼丹炉_开始炼制丹药,
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_炼丹炉_开始制作,
             vm.Id);
     }
 
@@ -256,31 +256,31 @@ public class 修真_炼丹师视图 : BaseViewModel<修真_炼丹师视图>
         switch (t)
         {
             case PageTab.页面1: //默认选项
-                NetworkFactory.SendOperationEvent(OperationEventCode.修真_炼丹炉_选择丹方, (byte)11);
+                NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_炼丹炉_丹方列表, (byte)11);
                 break;
             case PageTab.页面2:
-                NetworkFactory.SendOperationEvent(OperationEventCode.修真_炼丹炉_选择丹方, (byte)12);
+                NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_炼丹炉_丹方列表, (byte)12);
                 break;
             case PageTab.页面3:
-                NetworkFactory.SendOperationEvent(OperationEventCode.修真_炼丹炉_选择丹方, (byte)13);
+                NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_炼丹炉_丹方列表, (byte)13);
                 break;
             case PageTab.页面4:
-                NetworkFactory.SendOperationEvent(OperationEventCode.修真_炼丹炉_选择丹方, (byte)14);
+                NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_炼丹炉_丹方列表, (byte)14);
                 break;
             case PageTab.页面5:
-                NetworkFactory.SendOperationEvent(OperationEventCode.修真_炼丹炉_选择丹方, (byte)15);
+                NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_炼丹炉_丹方列表, (byte)15);
                 break;
             case PageTab.页面6:
-                NetworkFactory.SendOperationEvent(OperationEventCode.修真_炼丹炉_选择丹方, (byte)16);
+                NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_炼丹炉_丹方列表, (byte)16);
                 break;
             case PageTab.页面7:
-                NetworkFactory.SendOperationEvent(OperationEventCode.修真_炼丹炉_选择丹方, (byte)17);
+                NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_炼丹炉_丹方列表, (byte)17);
                 break;
             case PageTab.页面8:
-                NetworkFactory.SendOperationEvent(OperationEventCode.修真_炼丹炉_选择丹方, (byte)18);
+                NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_炼丹炉_丹方列表, (byte)18);
                 break;
             default:
-                NetworkFactory.SendOperationEvent(OperationEventCode.修真_炼丹炉_选择丹方, (byte)11);
+                NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_炼丹炉_丹方列表, (byte)11);
                 break;
         }
     }
@@ -392,7 +392,7 @@ public class 修真_炼丹师视图 : BaseViewModel<修真_炼丹师视图>
     /// </summary>
     public override void OnShowStart()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.修真_炼丹炉_选择丹方, (byte)11);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_炼丹炉_丹方列表, (byte)11);
     }
 
     public void OnHide()
@@ -409,12 +409,12 @@ public class 修真_炼丹师视图 : BaseViewModel<修真_炼丹师视图>
 
     private void 点击升级按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.修真_炼丹炉_升级炼丹炉);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_炼丹炉_升级);
     }
 
     private void 点击已服丹药按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.修真_炼丹师_已服丹药);
+        NetworkFactory.SendOperationEvent(OperationEventCode.修真_已服丹药);
     }
 
     private PageTab _当前页面;

@@ -52,7 +52,7 @@ public class 西游法宝详情视图:BaseViewModel<西游法宝详情视图>
     {
         // Reset leaves the panel open, unlike equip and remove, and sends the current Id, which is
         // the one from the last detail event.
-        NetworkFactory.SendOperationEvent((short)OperationEventCode.洪荒_重置包裹, new object[] { this.Id });
+        NetworkFactory.SendOperationEvent((short)OperationEventCode.洪荒_法宝_重置, new object[] { this.Id });
     }
 
     private void On卸下按钮()
@@ -60,20 +60,20 @@ public class 西游法宝详情视图:BaseViewModel<西游法宝详情视图>
         // The panel hides before the request is sent, so it stays hidden whether or not the server
         // accepts the change.
         this._view.Hide();
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_卸下法宝, new object[] { this.Id });
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_法宝_卸下, new object[] { this.Id });
     }
 
     private void On装备按钮()
     {
         this._view.Hide();
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备法宝, new object[] { this.Id });
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_法宝_激活, new object[] { this.Id });
     }
 
     private void On升级按钮()
     {
         // Upgrade keeps the panel open; a fresh detail event from the server is what refreshes the
         // shown level and costs.
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_升级法宝, new object[] { this.Id });
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_法宝_升级, new object[] { this.Id });
     }
     private void OnEnable()
     {

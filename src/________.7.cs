@@ -64,7 +64,7 @@ public class 洪荒商店详情视图 : BaseViewModel<洪荒商店详情视图>
     {
         // The id sent is the one from the most recent detail reply, so a purchase always refers to
         // the item last shown.
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_购买商店, new object[] { Id, amount });
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_商品购买, new object[] { Id, amount });
     }
 
     private void OnEnable()

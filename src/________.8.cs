@@ -44,25 +44,25 @@ public class 洪荒种族详情视图 : BaseViewModel<洪荒种族详情视图>
 
     private void On重置按钮()
     {
-        NetworkFactory.SendOperationEvent((short)OperationEventCode.洪荒_重置种族, Id);
+        NetworkFactory.SendOperationEvent((short)OperationEventCode.洪荒_种族_重置, Id);
     }
 
     private void On卸下按钮()
     {
         // Equip and unequip hide the panel before sending. Upgrade and reset keep it open.
         _view.Hide();
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_卸下种族, Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_种族_卸下, Id);
     }
 
     private void On装备按钮()
     {
         _view.Hide();
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_穿戴种族, Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_种族_激活, Id);
     }
 
     private void On升级按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_升级种族, Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_种族_升级, Id);
     }
     #endregion
 

@@ -51,7 +51,7 @@ public class 洪荒装备详情视图 : BaseViewModel<洪荒装备详情视图>
     {
         // Upgrading always targets slot A; the server answers with the material list that sets
         // mainId and fills 升级选择列表.
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_升级, new object[] { IdA });
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_点击升级, new object[] { IdA });
     }
 
     void On交换炼化按钮()
@@ -92,7 +92,7 @@ public class 洪荒装备详情视图 : BaseViewModel<洪荒装备详情视图>
     {
         _view.Hide();
 
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_穿上,
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_激活,
             new object[] { IdB });
     }
 
@@ -280,7 +280,7 @@ public class 洪荒装备详情视图 : BaseViewModel<洪荒装备详情视图>
     /// </summary>
     void 点击消耗装备按钮(装备视图.ItemViewModel vm)
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_选择消耗装备, new object[]
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_确认升级, new object[]
         {
             mainId,
             vm.Id,

@@ -152,7 +152,7 @@ public class 修真_任务厅视图 : BaseViewModel<修真_任务厅视图>
 
     private void 点击开始师门任务按钮(任务内容视图 vm)
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.师门_开始任务, vm.Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.修真_师门_开始师门任务, vm.Id);
     }
     protected override void OnStart()
     {
@@ -206,7 +206,7 @@ public class 修真_任务厅视图 : BaseViewModel<修真_任务厅视图>
                         // Resets to the full duration before asking for a new list, so only one
                         // request goes out per expiry instead of one per frame.
                         任务.RemainSecond = 任务.Duration;
-                        NetworkFactory.SendOperationEvent(OperationEventCode.师门_请求列表);
+                        NetworkFactory.SendOperationEvent(OperationEventCode.修真_师门_师门任务列表);
                     }
                 }
             }
@@ -221,7 +221,7 @@ public class 修真_任务厅视图 : BaseViewModel<修真_任务厅视图>
     {
         // 发送数据
         NetworkFactory.SendOperationEvent(OperationEventCode.师门_请求任务);
-        NetworkFactory.SendOperationEvent(OperationEventCode.师门_请求列表);
+        NetworkFactory.SendOperationEvent(OperationEventCode.修真_师门_师门任务列表);
     }
 
     public void OnHide()

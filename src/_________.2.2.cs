@@ -110,13 +110,13 @@ public  class 洪荒炼丹炉视图: BaseViewModel< 洪荒炼丹炉视图>
     private void 点击制作按钮(ItemViewModel vm)
     {
         Debug.LogFormat("点击制作:" + vm.Id.ToString());
-        NetworkFactory.SendOperationEvent((short)OperationEventCode.洪荒_丹药制作, vm.Id);
+        NetworkFactory.SendOperationEvent((short)OperationEventCode.洪荒_炼丹炉_开始制作, vm.Id);
     }
 
     private void 点击领取按钮(ItemViewModel vm)
     {
         Debug.LogFormat("点击领取:" + vm.Id.ToString());
-        NetworkFactory.SendOperationEvent((short)OperationEventCode.洪荒_领取丹药, vm.Id);
+        NetworkFactory.SendOperationEvent((short)OperationEventCode.洪荒_炼丹炉_领取仙丹, vm.Id);
     }
     public int Level { get => _level; set => SetProperty(ref _level, value); }
     public int 提升 { get => _提升; set => SetProperty(ref _提升, value); }

@@ -35,25 +35,25 @@ public class 洪荒法宝详情视图: BaseViewModel< 洪荒法宝详情视图>
 
     private void On重置按钮()
     {
-        NetworkFactory.SendOperationEvent((short)OperationEventCode.洪荒_重置法宝, Id);
+        NetworkFactory.SendOperationEvent((short)OperationEventCode.洪荒_法宝_重置, Id);
     }
 
     private void On卸下按钮()
     {
         // Equip and unequip hide the panel before sending. Upgrade and reset leave it open.
         _view.Hide();
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_卸下法宝, Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_法宝_卸下, Id);
     }
 
     private void On装备按钮()
     {
         _view.Hide();
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_穿戴法宝, Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_法宝_激活, Id);
     }
 
     private void On升级按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_升级法宝, Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_法宝_升级, Id);
     }
     #endregion
 

@@ -251,17 +251,17 @@ public class 主神_底部按钮组视图 : BaseViewModel<主神_底部按钮组
 
     private void 点击清空按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.主神宝库_清空宝库);
+        NetworkFactory.SendOperationEvent(OperationEventCode.主神宝库_清空空间);
     }
 
     private void 点击升级按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.主神宝库_升级);
+        NetworkFactory.SendOperationEvent(OperationEventCode.主神宝库_升级空间);
     }
 
     private void 点击详情按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.主神宝库_获取宝物列表);
+        NetworkFactory.SendOperationEvent(OperationEventCode.主神宝库_请求列表);
     }
 
     public override void OnShowStart()

@@ -31,8 +31,8 @@ public class 修真_顶部角色信息视图 : BaseViewModel<修真_顶部角色
         Debug.LogFormat("OnShowStart 开始更新游戏登录视图的数据");
         // Requests currencies and basic character info together. Both answers arrive through the
         // listeners registered in OnEnable.
-        NetworkFactory.SendOperationEvent(Hope.Common.Code.OperationEventCode.货币_查询);
-        NetworkFactory.SendOperationEvent(Hope.Common.Code.OperationEventCode.洪荒_人物信息_基本属性);
+        NetworkFactory.SendOperationEvent(Hope.Common.Code.OperationEventCode.货币_更新);
+        NetworkFactory.SendOperationEvent(Hope.Common.Code.OperationEventCode.洪荒_人物信息);
     }
     public void OnHide()
     {
@@ -136,7 +136,7 @@ public class 修真_顶部角色信息视图 : BaseViewModel<修真_顶部角色
     {
         // Sends whatever text is bound to 新名字. The panel stays open until a character-info event
         // or the close button hides it.
-        NetworkFactory.SendOperationEvent(Hope.Common.Code.OperationEventCode.玩家_改名, 新名字);
+        NetworkFactory.SendOperationEvent(Hope.Common.Code.OperationEventCode.角色_改名, 新名字);
 
     }
 
