@@ -18,7 +18,7 @@ public class HHBattleManager : MonoBehaviour
     /// </summary>
     public class BattleClientUnitSnapshot
     {
-        [NetworkDataMember(Code = (byte)BattleParameterCode.UnitId)]
+        [NetworkDataMember(Code = (byte)BattleParameterCode.OwnerId)]
         public BattleUnitId Id { get; set; }
 
         [NetworkDataMember(Code = (byte)BattleParameterCode.Name)]
@@ -267,7 +267,7 @@ public class HHBattleManager : MonoBehaviour
             // Entries without a behaviour code are handled as static updates.
             BattleClientBehaviorTypeCode code = BattleClientBehaviorTypeCode.静态动作;
 
-            if (r.TryGetValue((byte)BattleParameterCode.BehaviorCode, out object v))
+            if (r.TryGetValue((byte)BattleParameterCode.BehaviorType, out object v))
             {
                 code = (BattleClientBehaviorTypeCode)(byte)v;
             }
@@ -418,7 +418,7 @@ public class HHBattleManager : MonoBehaviour
             ac = "#" + ColorUtility.ToHtmlStringRGBA(蓝方名字颜色);
         }
 
-        if (dic.TryReadDic((byte)BattleParameterCode.群体特效, out HHEffectTypeCode 群体特效))
+        if (dic.TryReadDic((byte)BattleParameterCode.EffectId, out HHEffectTypeCode 群体特效))
         {
             AppendMessage($"<color={ac}>{owner.Name}</color>使用群体技能[{群体特效.ToString()}]");
         }
@@ -446,10 +446,10 @@ public class HHBattleManager : MonoBehaviour
             ac = "#" + ColorUtility.ToHtmlStringRGBA(蓝方名字颜色);
         }
 
-        if (dic.TryReadDic((byte)BattleParameterCode.BattleShowTypeCode, out BattleShowTypeCode ac2))
+        if (dic.TryReadDic((byte)BattleParameterCode.ShowType, out BattleShowTypeCode ac2))
         {
             // Ordinary attacks and None add no text; every other show type is logged by enum name.
-            if (ac2 != BattleShowTypeCode.普攻 && ac2 != BattleShowTypeCode.None)
+            if (ac2 != BattleShowTypeCode.普攻 && ac2 != BattleShowTypeCode.Nil)
             {
                 AppendMessage($"<color={ac}>{owner.Name}</color>触发了<color=orange>{ac2}</color>");
             }
@@ -516,7 +516,7 @@ public class HHBattleManager : MonoBehaviour
     {
         bu = null;
 
-        if (!dic.TryGetValue((byte)BattleParameterCode.Id, out object id))
+        if (!dic.TryGetValue((byte)BattleParameterCode.OwnerId, out object id))
         {
             return (false);
         }
@@ -540,7 +540,7 @@ public class HHBattleManager : MonoBehaviour
     {
         bu = null;
 
-        if (!dic.TryGetValue((byte)BattleParameterCode.Target, out object id))
+        if (!dic.TryGetValue((byte)BattleParameterCode.TargetId, out object id))
         {
             return (false);
         }

@@ -206,7 +206,7 @@ public class NetworkFactory : MonoBehaviour, IPhotonPeerListener
             parameter.Add(key, data[i]);
         }
 
-        Instance.SendOperation(OperationCode.MmoEvent, parameter, true, 0);
+        Instance.SendOperation(OperationCode.OperationEvent, parameter, true, 0);
     }
 
     public static void SendOperationEvent(short code, params object[] data)
@@ -227,7 +227,7 @@ public class NetworkFactory : MonoBehaviour, IPhotonPeerListener
             parameter.Add(key, data[i]);
         }
 
-        Instance.SendOperation(OperationCode.MmoEvent, parameter, true, 0);
+        Instance.SendOperation(OperationCode.OperationEvent, parameter, true, 0);
     }
 
     public static void  SendOperationEventByDic(OperationEventCode code, Dictionary<byte, object> dic)
@@ -243,7 +243,7 @@ public class NetworkFactory : MonoBehaviour, IPhotonPeerListener
         // The caller's dictionary is changed in place, and it must not already hold key 255, or
         // Add throws.
         dic.Add(GeneralParameterCode, (short)code);
-        Instance.SendOperation(OperationCode.MmoEvent, dic, true, 0);
+        Instance.SendOperation(OperationCode.OperationEvent, dic, true, 0);
     }
 
     /// <summary>

@@ -59,7 +59,7 @@ public class 确认框视图 : BaseViewModel<确认框视图>
         Debug.LogFormat("你点击了接受按钮");
         if (ClientAcceptAction == null)
         {
-            NetworkFactory.SendOperation(OperationCode.确认框消息, true);
+            NetworkFactory.SendOperation(OperationCode.ConfirmOperation, true);
         }
         else
         {
@@ -72,7 +72,7 @@ public class 确认框视图 : BaseViewModel<确认框视图>
         Debug.LogFormat("你点击了拒绝按钮");
         // Refusing always reports false to the server, even for a dialog opened locally with a
         // callback.
-        NetworkFactory.SendOperation(OperationCode.确认框消息, false);
+        NetworkFactory.SendOperation(OperationCode.ConfirmOperation, false);
     }
     /// <summary>
     /// 服务端命令客户端打开确认框

@@ -376,7 +376,7 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
             // must be a boxed byte, because unboxing it as any other type throws.
             BattleClientBehaviorTypeCode behaviorType = BattleClientBehaviorTypeCode.静态动作;
             object obj;
-            if (record.TryGetValue((byte)BattleParameterCode.BattleVideoBehaviorType, out obj))
+            if (record.TryGetValue((byte)BattleParameterCode.BehaviorType, out obj))
             {
                 behaviorType = (BattleClientBehaviorTypeCode)(byte)obj;
             }
@@ -622,15 +622,15 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
             // The buff list is rebuilt from the keys present, in a fixed order: stun, bleed, armor
             // break. Any other buff keys are not shown.
             target.Buffs.Clear();
-            if (owner.Buffs.ContainsKey((byte)BuffType.眩晕))
+            if (owner.Buffs.ContainsKey((byte)BattleBuffType.眩晕))
             {
                 target.Buffs.Add(new 战斗视图.BattleItemBuffViewModel { BuffName = "晕眩" });
             }
-            if (owner.Buffs.ContainsKey((byte)BuffType.流血))
+            if (owner.Buffs.ContainsKey((byte)BattleBuffType.流血))
             {
                 target.Buffs.Add(new 战斗视图.BattleItemBuffViewModel { BuffName = "流血" });
             }
-            if (owner.Buffs.ContainsKey((byte)BuffType.破防))
+            if (owner.Buffs.ContainsKey((byte)BattleBuffType.破防))
             {
                 target.Buffs.Add(new 战斗视图.BattleItemBuffViewModel { BuffName = "破防" });
             }
@@ -724,7 +724,7 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
 
         var from = GetVm(owner.Id);
         EffectTypeCode effect;
-        if (GameUtils.TryReadDic(dic, (byte)BattleParameterCode.Effect, out effect))
+        if (GameUtils.TryReadDic(dic, (byte)BattleParameterCode.EffectId, out effect))
         {
             string targetName = NameManager.GetName(effect.ToString());
             if (isVisible) { DamageNumberManager.Show("技能名字", from.RectTransform, targetName); }
@@ -759,7 +759,7 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
     {
         bu = null;
         object obj;
-        if (!dic.TryGetValue((byte)BattleParameterCode.Target, out obj))
+        if (!dic.TryGetValue((byte)BattleParameterCode.TargetId, out obj))
         {
             return false;
         }
@@ -783,7 +783,7 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
     {
         bu = null;
         object obj;
-        if (!dic.TryGetValue((byte)BattleParameterCode.Owner, out obj))
+        if (!dic.TryGetValue((byte)BattleParameterCode.OwnerId, out obj))
         {
             return false;
         }

@@ -1,7 +1,7 @@
 namespace Hope.Common.Code
 {
     /// <summary>
-    /// Keys run 0 to 26 without gaps. BehaviorType is zero, the default for an unset key.
+    /// Keys run 0 to 27 without gaps. BehaviorType is zero, the default for an unset key.
     /// AttackEffectBuList and AttackEffectIdList are separate keys, 18 and 19.
     /// </summary>
     public enum BattleParameterCode : byte
@@ -32,6 +32,7 @@ namespace Hope.Common.Code
         Title = 23,
         Level = 24,
         AoeTargetIdList = 25,
-        ExplosionType = 26
+        ExplosionType = 26,
+        BattleUnitIdToHpOffset = 27
     }
 }

@@ -246,6 +246,8 @@ namespace Hope.Common.Code
         /// 确认操作
         /// </summary>
         ConfirmOperation,
+        开启神洲地图,
+        拉取化神排行,
 
         /// <summary>
         /// Operation to change the current world.
