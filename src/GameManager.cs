@@ -23,6 +23,9 @@ using UnityEngine.ResourceManagement.AsyncOperations;
 public class GameManager : MonoBehaviour {
 
 	public static GameManager Instance;
+	// Reply keys some views read by name: ParameterN is key N.
+	public const byte Parameter1 = 1, Parameter2 = 2, Parameter3 = 3, Parameter4 = 4, Parameter5 = 5, Parameter6 = 6, Parameter7 = 7, Parameter10 = 10,
+		Parameter11 = 11, Parameter12 = 12, Parameter13 = 13, Parameter21 = 21, Parameter22 = 22, Parameter23 = 23, Parameter31 = 31, Parameter32 = 32, Parameter33 = 33;
 	public static bool GameStarted;
 
 	public enum ClientDisconnectReason : byte {
