@@ -31,7 +31,11 @@ namespace UnityEngine
             else Engine.Later(t, () => Engine.DestroyNow(obj));
         }
         public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
-        public static void DontDestroyOnLoad(Object target) { }
+        public static void DontDestroyOnLoad(Object target)
+        {
+            var g = target as GameObject ?? (target as Component)?.gameObject;
+            if (g != null) g.transform.root.gameObject.keepOnLoad = true;
+        }
         public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Instantiate(original, parent, false);
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
@@ -56,6 +60,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         bool _active = true;
+        internal bool keepOnLoad;
         public string tag = "Untagged";
         public int layer;
         public GameObject() : this("New Game Object") { }
@@ -215,6 +220,7 @@ namespace UnityEngine
         public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t._parent) if (t == p) return true; return false; }
         public void Translate(Vector3 v) => localPosition += v;
         public void Rotate(Vector3 euler) => localRotation = Quaternion.Euler(eulerAngles + euler);
+        public void Rotate(Vector3 euler, Space relativeTo) => Rotate(euler);
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
         public void Rotate(Vector3 axis, float angle) => Rotate(axis * angle);
         public void LookAt(Vector3 target) { }

@@ -1,0 +1,99 @@
+// Stand-in for Unity (UnityEngine.SceneManagement) and Addressables (UnityEngine.AddressableAssets, UnityEngine.ResourceManagement): scenes are empty and no asset is built, as src calls them.
+using System;
+using System.Collections;
+using System.Linq;
+using UnityEngine.ResourceManagement.AsyncOperations;
+using UnityEngine.ResourceManagement.ResourceProviders;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine.SceneManagement
+{
+    public struct Scene { public string name { get; internal set; } }
+    public enum LoadSceneMode { Single, Additive }
+
+    public static class SceneManager
+    {
+        static Scene active = new Scene { name = "" };
+        public static event Action<Scene, LoadSceneMode> sceneLoaded;
+        public static Scene GetActiveScene() => active;
+
+        /// <summary>Unloads the objects not kept by DontDestroyOnLoad; the new scene has no objects of its own (the host may add them on sceneLoaded).</summary>
+        public static void LoadScene(string sceneName)
+        {
+            foreach (var g in Engine.objects.Where(g => g.transform.parent == null && !g.keepOnLoad).ToList()) Engine.DestroyNow(g);
+            active = new Scene { name = sceneName };
+            sceneLoaded?.Invoke(active, LoadSceneMode.Single);
+        }
+
+        /// <summary>The scene loads on the next frame.</summary>
+        public static AsyncOperation LoadSceneAsync(string sceneName)
+        {
+            var op = new AsyncOperation();
+            Engine.Later(0f, () => { LoadScene(sceneName); op.Complete(); });
+            return op;
+        }
+    }
+}
+
+namespace UnityEngine.ResourceManagement.ResourceProviders
+{
+    public struct SceneInstance { public Scene Scene { get; internal set; } }
+}
+
+namespace UnityEngine.ResourceManagement.AsyncOperations
+{
+    public enum AsyncOperationStatus { None, Succeeded, Failed }
+
+    internal sealed class Operation
+    {
+        public bool done, released;
+        public AsyncOperationStatus status;
+        public object result;
+        public Exception exception;
+    }
+
+    public struct AsyncOperationHandle<TObject> : IEnumerator
+    {
+        internal Operation op;
+        public bool IsValid() => op != null && !op.released;
+        public bool IsDone => op != null && op.done;
+        public AsyncOperationStatus Status => op?.status ?? AsyncOperationStatus.None;
+        public TObject Result => op?.result is TObject t ? t : default;
+        public Exception OperationException => op?.exception;
+        object IEnumerator.Current => null;
+        bool IEnumerator.MoveNext() => !IsDone;
+        void IEnumerator.Reset() { }
+    }
+}
+
+namespace UnityEngine.AddressableAssets
+{
+    public class InvalidKeyException : Exception { public InvalidKeyException(string message) : base(message) { } }
+
+    public static class Addressables
+    {
+        /// <summary>Completes on the next frame: the scene loads (empty); an asset is never found, as no asset is built.</summary>
+        static AsyncOperationHandle<T> Next<T>(Action<Operation> work)
+        {
+            var op = new Operation();
+            Engine.Later(0f, () => { work(op); op.done = true; });
+            return new AsyncOperationHandle<T> { op = op };
+        }
+
+        public static AsyncOperationHandle<SceneInstance> LoadSceneAsync(object key) => Next<SceneInstance>(op =>
+        {
+            SceneManager.LoadScene(key.ToString());
+            op.result = new SceneInstance { Scene = SceneManager.GetActiveScene() };
+            op.status = AsyncOperationStatus.Succeeded;
+        });
+
+        public static AsyncOperationHandle<T> LoadAssetAsync<T>(object key) => Next<T>(op =>
+        {
+            op.exception = new InvalidKeyException($"No Location found for Key={key}, Type={typeof(T)}");
+            op.status = AsyncOperationStatus.Failed;
+            Debug.LogError(op.exception.Message);
+        });
+
+        public static void Release<T>(AsyncOperationHandle<T> handle) { if (handle.op != null) handle.op.released = true; }
+    }
+}
