@@ -24,7 +24,7 @@ namespace UnityEngine
     {
         public Dictionary<string, string> Hosts = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         public string ApiHost, ChannelType = "TapTap", VersionName = "1.0";
-        public int? VersionCode = 1;
+        public int VersionCode = 1;
 
         public static StandInSettings Current = Load(Environment.GetEnvironmentVariable("GAME_SETTINGS") ?? "game.settings.json");
         public static StandInSettings Load(string path) =>

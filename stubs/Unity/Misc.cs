@@ -82,6 +82,8 @@ namespace UnityEngine
 
     public interface ISerializationCallbackReceiver { void OnBeforeSerialize(); void OnAfterDeserialize(); }
     public enum Space { World, Self }
+    /// <summary>The clipboard: a plain holder here.</summary>
+    public static class GUIUtility { public static string systemCopyBuffer = ""; }
 
     public class TextAsset : Object { public string text { get; } public TextAsset(string text) => this.text = text; }
     public class AudioClip : Object { }
