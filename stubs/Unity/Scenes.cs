@@ -49,7 +49,6 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         public bool done, released;
         public AsyncOperationStatus status;
         public object result;
-        public Exception exception;
     }
 
     public struct AsyncOperationHandle<TObject> : IEnumerator
@@ -59,7 +58,6 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         public bool IsDone => op != null && op.done;
         public AsyncOperationStatus Status => op?.status ?? AsyncOperationStatus.None;
         public TObject Result => op?.result is TObject t ? t : default;
-        public Exception OperationException => op?.exception;
         object IEnumerator.Current => null;
         bool IEnumerator.MoveNext() => !IsDone;
         void IEnumerator.Reset() { }
@@ -68,8 +66,6 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
 
 namespace UnityEngine.AddressableAssets
 {
-    public class InvalidKeyException : Exception { public InvalidKeyException(string message) : base(message) { } }
-
     public static class Addressables
     {
         /// <summary>Completes on the next frame: the scene loads (empty); an asset is never found, as no asset is built.</summary>
@@ -89,9 +85,8 @@ namespace UnityEngine.AddressableAssets
 
         public static AsyncOperationHandle<T> LoadAssetAsync<T>(object key) => Next<T>(op =>
         {
-            op.exception = new InvalidKeyException($"No Location found for Key={key}, Type={typeof(T)}");
             op.status = AsyncOperationStatus.Failed;
-            Debug.LogError(op.exception.Message);
+            Debug.LogError($"InvalidKeyException: No Location found for Key={key}, Type={typeof(T)}");
         });
 
         public static void Release<T>(AsyncOperationHandle<T> handle) { if (handle.op != null) handle.op.released = true; }
