@@ -253,9 +253,11 @@ namespace ExitGames.Client.Photon
             if (conn != null) return false;
             var c = conn = new WireConnection(new TcpClient());
             int colon = serverAddress.LastIndexOf(':');
+            // Only this machine is reached: the stand-in settings map the address's host, or refuse it.
+            var to = UnityEngine.StandInSettings.Current.MapHost(serverAddress.Substring(0, colon), int.Parse(serverAddress.Substring(colon + 1)));
             Task.Run(async () =>
             {
-                try { await c.Client.ConnectAsync(serverAddress.Substring(0, colon), int.Parse(serverAddress.Substring(colon + 1))); }
+                try { colon = to.LastIndexOf(':'); await c.Client.ConnectAsync(to.Substring(0, colon), int.Parse(to.Substring(colon + 1))); }
                 catch { if (Drop(c)) inbox.Enqueue(StatusCode.ExceptionOnConnect); return; }
                 inbox.Enqueue(StatusCode.Connect);
                 try { for (object m; (m = c.Read()) != null;) inbox.Enqueue(m); } catch { }
