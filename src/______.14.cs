@@ -725,7 +725,7 @@ public class 篮球装备视图 : BaseViewModel<篮球装备视图>
         /// </summary>
         private void 点击按钮()
         {
-            if (NetworkFactory.StatusCode != Hope.Common.Code.StatusCode.连接成功)
+            if (NetworkFactory.StatusCode != ExitGames.Client.Photon.StatusCode.Connected)
             {
                 小提示视图.ShowMessage(string.Format("网络状态异常：{0},{1}", NetworkFactory.StatusCode, 网络重连视图.AutoConnectAmount));
             }
@@ -735,7 +735,7 @@ public class 篮球装备视图 : BaseViewModel<篮球装备视图>
             }
             else
             {
-                NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_更换装备, Id);
+                NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_激活, Id);
             }
         }
 
