@@ -77,6 +77,8 @@ namespace DG.Tweening
         public static Tween DOScale(this Transform t, float endValue, float duration) =>
             new Tween(t, duration, () => { var a = t.localScale; return p => t.localScale = Vector3.LerpUnclamped(a, Vector3.one * endValue, p); });
 
+        public static Tween DOFade(this CanvasGroup g, float endValue, float duration) =>
+            new Tween(g, duration, () => { var a = g.alpha; return p => g.alpha = a + (endValue - a) * p; });
 
         /// <summary>Shakes the local position by up to strength, fading out, and ends where it started.</summary>
         public static Tween DOShakePosition(this Transform t, float duration, float strength) =>
