@@ -11,7 +11,6 @@ using Peppermint.DataBinding;
 using UnityEngine.UI;
 
 using Color = UnityEngine.Color;
-using Peppermint.UI;
 /// <summary>
 /// Detail panel for one item. It fills itself from the server's item-detail event, shows the Doozy
 /// view, and sends use or sell requests for the current Id.

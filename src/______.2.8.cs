@@ -11,7 +11,6 @@ using Peppermint.DataBinding;
 using UnityEngine.UI;
 
 using Color = UnityEngine.Color;
-using Peppermint.UI;
 using MongoDB.Bson;
 
 
