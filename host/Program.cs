@@ -1,0 +1,112 @@
+// The start: does the engine's part for the game's real classes. It builds the launcher scene, runs the frame
+// loop and takes typed commands on standard input (one a line; `help` lists them), so a run can be scripted.
+using System;
+using System.Collections.Concurrent;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using Doozy.Runtime.Nody;
+using Doozy.Runtime.Signals;
+using Doozy.Runtime.UIManager.Components;
+using Peppermint.DataBinding;
+using UnityEngine;
+
+static class Program
+{
+    const string Help = @"new <Type>[,<Type>...] [Category/Name]   create a GameObject holding the components (and that UIView)
+set <Type>.<member> <value>              set an inspector field or a bound property
+press <Type>.<command>                   run a bound command of a view
+click <object name>                      click the UIButton on that object
+call <Type>.<method> [args...]           call a method of the live component (what another script would call)
+signal <category> <name> [message]       send a Doozy signal
+node <name>                              open a flow node
+showview|hideview <Category/Name>        show or hide a UIView
+run <seconds>                            run that many seconds of frames
+show <Type>                              print a view's bound values and lists
+quit";
+
+    static void Main(string[] args)
+    {
+        Scene.Launcher(gm =>
+        {
+            foreach (var a in args.Where(a => a.Contains('=')))
+                Set(gm, a.Substring(0, a.IndexOf('=')), a.Substring(a.IndexOf('=') + 1));
+        });
+        var input = new BlockingCollection<string>();
+        new Thread(() => { for (string l; (l = Console.ReadLine()) != null;) input.Add(l); input.CompleteAdding(); }) { IsBackground = true }.Start();
+        Engine.RunFrames(2);
+        while (!input.IsCompleted)
+        {
+            if (!input.TryTake(out var line, 30)) { Engine.Tick(); continue; }
+            if (line.Trim() == "quit") break;
+            try { Do(line.Trim()); }
+            catch (Exception e) { Console.WriteLine("! " + (e is TargetInvocationException t ? t.InnerException : e).Message); }
+            Engine.Tick();
+        }
+    }
+
+    static void Do(string line)
+    {
+        var w = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+        if (w.Length == 0 || line.StartsWith("#")) return;
+        Console.WriteLine("> " + line);
+        string arg(int i) => w.Length > i ? w[i] : null;
+        switch (w[0])
+        {
+            case "new":
+                Scene.Create(w[1].Split(',')[0], arg(2), w[1].Split(',').Select(Scene.Type).ToArray());
+                break;
+            case "set": Set(Live(w[1]), Member(w[1]), arg(2) ?? ""); break;
+            case "press":
+                ((ICommand)Live(w[1]).GetType().GetProperty(Member(w[1])).GetValue(Live(w[1]))).Execute();
+                break;
+            case "click":
+                GameObject.Find(line.Substring(6)).GetComponent<UIButton>().Click();
+                break;
+            case "call":
+            {
+                var target = Live(w[1]);
+                var m = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).First(x => x.Name == Member(w[1]));
+                var given = arg(2)?.Split(' ') ?? new string[0];
+                var r = m.Invoke(target, m.GetParameters().Select((p, i) => i < given.Length ? Convert(given[i], p.ParameterType) : p.DefaultValue).ToArray());
+                if (r is System.Collections.IEnumerator e) ((MonoBehaviour)target).StartCoroutine(e);
+                break;
+            }
+            case "signal": Signal.Send(w[1], w[2].Split(' ')[0], w[2].Contains(' ') ? w[2].Substring(w[2].IndexOf(' ') + 1) : ""); break;
+            case "node": foreach (var f in UnityEngine.Object.FindObjectsOfType<FlowController>()) f.SetActiveNodeByName(w[1]); break;
+            case "showview": View(w[1]).Show(); break;
+            case "hideview": View(w[1]).Hide(); break;
+            case "run": Engine.RunSeconds(float.Parse(w[1])); break;
+            case "show": Console.Write(Scene.Show(Live(w[1]))); break;
+            default: Console.WriteLine(Help); break;
+        }
+    }
+
+    static Doozy.Runtime.UIManager.Containers.UIView View(string id) =>
+        Doozy.Runtime.UIManager.Containers.UIView.database.First(v => v.Id.Category + "/" + v.Id.Name == id);
+
+    /// <summary>The live component named by "Type" or "Type.member": the last one created.</summary>
+    static Component Live(string spec)
+    {
+        var type = Scene.Type(spec.Split('.')[0]);
+        return Engine.Objects.SelectMany(g => g.GetComponents<Component>()).LastOrDefault(type.IsInstanceOfType)
+               ?? throw new ArgumentException("no live " + type.Name);
+    }
+
+    static string Member(string spec) => spec.Substring(spec.IndexOf('.') + 1);
+
+    static void Set(object target, string member, string value)
+    {
+        var t = target.GetType();
+        if (t.GetProperty(member) is PropertyInfo p) p.SetValue(target, Convert(value, p.PropertyType));
+        else
+        {
+            var f = t.GetField(member, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) ?? throw new ArgumentException("no member " + member);
+            f.SetValue(target, Convert(value, f.FieldType));
+        }
+    }
+
+    static object Convert(string value, Type type) =>
+        type.IsEnum ? Enum.Parse(type, value) : type == typeof(Color) && ColorUtility.TryParseHtmlString(value, out var c) ? c
+        : System.Convert.ChangeType(value, type);
+}
