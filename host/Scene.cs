@@ -71,7 +71,8 @@ public static class Scene
         Create<NetworkFactory>();
         var flows = Create<FlowControllerManager>();
         flows.ControllerList = new[] { "主视图控制器", "二级视图控制器" }.Select(n => Create(n, null, typeof(FlowController)).GetComponent<FlowController>()).ToList();
-        Create<SliderControl>();
+        var slider = Create<SliderControl>();
+        slider.Pages = Enumerable.Range(1, 5).Select(i => { var page = new GameObject("Page" + i); page.transform.SetParent(slider.transform); return page; }).ToArray();
         Create<小提示视图>("功能页面/小提示");
         Create<提示框视图>("功能页面/提示框");
         Create<确认框视图>("功能页面/确认框");
