@@ -53,16 +53,16 @@ public class 装备视图 : BaseViewModel<装备视图>
     /// Slot objects are never replaced, only updated or reset, so the bindings to these properties
     /// stay valid for the view's lifetime.
     /// </summary>
-    public ItemViewModel 武器 { get; set; } = new ItemViewModel() { 名字 = "无", 等级 = 0, 颜色 = Color.white, 分类 = ItemEquipmentType.武器 };
-    public ItemViewModel 项链 { get; set; } = new ItemViewModel() { 名字 = "无", 等级 = 0, 颜色 = Color.white, 分类 = ItemEquipmentType.头盔 };
-    public ItemViewModel 头盔 { get; set; } = new ItemViewModel() { 名字 = "无", 等级 = 0, 颜色 = Color.white, 分类 = ItemEquipmentType.内甲 };
-    public ItemViewModel 护甲 { get; set; } = new ItemViewModel() { 名字 = "无", 等级 = 0, 颜色 = Color.white, 分类 = ItemEquipmentType.外甲 };
-    public ItemViewModel 护肩 { get; set; } = new ItemViewModel() { 名字 = "无", 等级 = 0, 颜色 = Color.white, 分类 = ItemEquipmentType.左戒指 };
-    public ItemViewModel 护手 { get; set; } = new ItemViewModel() { 名字 = "无", 等级 = 0, 颜色 = Color.white, 分类 = ItemEquipmentType.右戒指 };
-    public ItemViewModel 戒指 { get; set; } = new ItemViewModel() { 名字 = "无", 等级 = 0, 颜色 = Color.white, 分类 = ItemEquipmentType.左护手 };
-    public ItemViewModel 腰带 { get; set; } = new ItemViewModel() { 名字 = "无", 等级 = 0, 颜色 = Color.white, 分类 = ItemEquipmentType.右护手 };
-    public ItemViewModel 护腿 { get; set; } = new ItemViewModel() { 名字 = "无", 等级 = 0, 颜色 = Color.white, 分类 = ItemEquipmentType.裤子 };
-    public ItemViewModel 鞋子 { get; set; } = new ItemViewModel() { 名字 = "无", 等级 = 0, 颜色 = Color.white, 分类 = ItemEquipmentType.鞋子 };
+    public ItemViewModel 武器 { get; set; } = new ItemViewModel() { 名字 = "无", 等级 = 0, 颜色 = Color.white, 分类 = HHItemEquipmentType.武器 };
+    public ItemViewModel 项链 { get; set; } = new ItemViewModel() { 名字 = "无", 等级 = 0, 颜色 = Color.white, 分类 = HHItemEquipmentType.项链 };
+    public ItemViewModel 头盔 { get; set; } = new ItemViewModel() { 名字 = "无", 等级 = 0, 颜色 = Color.white, 分类 = HHItemEquipmentType.头盔 };
+    public ItemViewModel 护甲 { get; set; } = new ItemViewModel() { 名字 = "无", 等级 = 0, 颜色 = Color.white, 分类 = HHItemEquipmentType.护甲 };
+    public ItemViewModel 护肩 { get; set; } = new ItemViewModel() { 名字 = "无", 等级 = 0, 颜色 = Color.white, 分类 = HHItemEquipmentType.护肩 };
+    public ItemViewModel 护手 { get; set; } = new ItemViewModel() { 名字 = "无", 等级 = 0, 颜色 = Color.white, 分类 = HHItemEquipmentType.护手 };
+    public ItemViewModel 戒指 { get; set; } = new ItemViewModel() { 名字 = "无", 等级 = 0, 颜色 = Color.white, 分类 = HHItemEquipmentType.戒指 };
+    public ItemViewModel 腰带 { get; set; } = new ItemViewModel() { 名字 = "无", 等级 = 0, 颜色 = Color.white, 分类 = HHItemEquipmentType.腰带 };
+    public ItemViewModel 护腿 { get; set; } = new ItemViewModel() { 名字 = "无", 等级 = 0, 颜色 = Color.white, 分类 = HHItemEquipmentType.护腿 };
+    public ItemViewModel 鞋子 { get; set; } = new ItemViewModel() { 名字 = "无", 等级 = 0, 颜色 = Color.white, 分类 = HHItemEquipmentType.鞋子 };
 
     public ObservableList<ItemViewModel> ItemList { get; } = new ObservableList<ItemViewModel>();
     /// <summary>
@@ -110,7 +110,7 @@ public class 装备视图 : BaseViewModel<装备视图>
 
     private void On洪荒_装备_添加_已激活(ExitGames.Client.Photon.EventData response)
     {
-        GameUtils.TryReadDic(response.Parameters, 14, out ItemEquipmentType itemEquipmentType);
+        GameUtils.TryReadDic(response.Parameters, 14, out HHItemEquipmentType itemEquipmentType);
         Debug.LogFormat("On洪荒_装备_添加_已激活{0}", itemEquipmentType);
         // Only updates an existing slot object. If the 分类 read from key 14 matches no slot,
         // nothing changes.
@@ -203,16 +203,16 @@ public class 装备视图 : BaseViewModel<装备视图>
         PartOptions = new string[]
        {
             "筛选部位--全部--"
-            ,ItemEquipmentType.武器.ToString()
-            ,ItemEquipmentType.头盔.ToString()
-            ,ItemEquipmentType.内甲.ToString()
-            ,ItemEquipmentType.外甲.ToString()
-            ,ItemEquipmentType.左戒指.ToString()
-            ,ItemEquipmentType.右戒指.ToString()
-            ,ItemEquipmentType.左护手.ToString()
-            ,ItemEquipmentType.右护手.ToString()
-            ,ItemEquipmentType.裤子.ToString()
-            ,ItemEquipmentType.鞋子.ToString()
+            ,HHItemEquipmentType.武器.ToString()
+            ,HHItemEquipmentType.项链.ToString()
+            ,HHItemEquipmentType.头盔.ToString()
+            ,HHItemEquipmentType.护甲.ToString()
+            ,HHItemEquipmentType.护肩.ToString()
+            ,HHItemEquipmentType.护手.ToString()
+            ,HHItemEquipmentType.戒指.ToString()
+            ,HHItemEquipmentType.腰带.ToString()
+            ,HHItemEquipmentType.护腿.ToString()
+            ,HHItemEquipmentType.鞋子.ToString()
        };
         总页数 = 1;
         当前页 = 1;
@@ -300,7 +300,7 @@ public class 装备视图 : BaseViewModel<装备视图>
         {
             foreach (Dictionary<byte, object> array in items)
             {
-                GameUtils.TryReadDic(array, 14, out ItemEquipmentType itemEquipmentType);
+                GameUtils.TryReadDic(array, 14, out HHItemEquipmentType itemEquipmentType);
                 已装备列表.FirstOrDefault(p => p.分类 == itemEquipmentType)?.Update(array);
             }
         }
@@ -330,7 +330,7 @@ public class 装备视图 : BaseViewModel<装备视图>
                 GameUtils.TryReadDic(array, 0, out ObjectId id);
                 GameUtils.TryReadDic(array, 13, out bool isActive);
 
-                GameUtils.TryReadDic(array, 14, out ItemEquipmentType itemEquipmentType);
+                GameUtils.TryReadDic(array, 14, out HHItemEquipmentType itemEquipmentType);
                 ItemViewModel viewModel = new ItemViewModel();
                 viewModel.Update(array);
                 ItemList.Add(viewModel);
@@ -560,8 +560,8 @@ public class 装备视图 : BaseViewModel<装备视图>
             }
         }
 
-        private ItemEquipmentType _分类;
-        public ItemEquipmentType 分类
+        private HHItemEquipmentType _分类;
+        public HHItemEquipmentType 分类
         {
             get => _分类; set
             {
@@ -642,7 +642,7 @@ public class 装备视图 : BaseViewModel<装备视图>
         {
             GameUtils.TryReadDic(dic, 0, out ObjectId id);
             GameUtils.TryReadDic(dic, 3, out string name);
-            GameUtils.TryReadDic(dic, 14, out ItemEquipmentType subType);
+            GameUtils.TryReadDic(dic, 14, out HHItemEquipmentType subType);
             GameUtils.TryReadDic(dic, 4, out int configId);
             GameUtils.TryReadDic(dic, 7, out QualityTypeCode qualityType);
 

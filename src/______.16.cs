@@ -143,8 +143,8 @@ public class 装备详情视图 : BaseViewModel<装备详情视图>
     public ObjectId IdB;
     Color _颜色A;
     Color _颜色B;
-    ItemEquipmentType _分类A;
-    ItemEquipmentType _分类B;
+    HHItemEquipmentType _分类A;
+    HHItemEquipmentType _分类B;
     string _名字A;
     string _名字B;
     int _等级A;
@@ -155,8 +155,8 @@ public class 装备详情视图 : BaseViewModel<装备详情视图>
 
     public Color 颜色A { get => _颜色A; set => SetProperty(ref _颜色A, value); }
     public Color 颜色B { get => _颜色B; set => SetProperty(ref _颜色B, value); }
-    public ItemEquipmentType 分类A { get => _分类A; set => SetProperty(ref _分类A, value); }
-    public ItemEquipmentType 分类B { get => _分类B; set => SetProperty(ref _分类B, value); }
+    public HHItemEquipmentType 分类A { get => _分类A; set => SetProperty(ref _分类A, value); }
+    public HHItemEquipmentType 分类B { get => _分类B; set => SetProperty(ref _分类B, value); }
     public string 名字A { get => _名字A; set => SetProperty(ref _名字A, value); }
     public string 名字B { get => _名字B; set => SetProperty(ref _名字B, value); }
     public int 等级A { get => _等级A; set => SetProperty(ref _等级A, value); }
@@ -200,7 +200,7 @@ public class 装备详情视图 : BaseViewModel<装备详情视图>
     {
         // Read before the list is rebuilt, so every material button created below sends against
         // this id.
-        GameUtils.TryReadDic(response.Parameters, (byte)E_Pack.Id, out mainId);
+        GameUtils.TryReadDic(response.Parameters, (byte)E_Pack.主Id, out mainId);
         升级选择列表.Clear();
         if (GameUtils.TryReadDic(response.Parameters, (byte)E_Pack.装备列表, out System.Collections.IList list))
         {
@@ -246,7 +246,7 @@ public class 装备详情视图 : BaseViewModel<装备详情视图>
         {
             就绪A = true;
             GameUtils.TryReadDic(valueA, (byte)E_Equipment.Name, out string equipName);
-            GameUtils.TryReadDic(valueA, (byte)E_Equipment.分类, out ItemEquipmentType type);
+            GameUtils.TryReadDic(valueA, (byte)E_Equipment.分类, out HHItemEquipmentType type);
             GameUtils.TryReadDic(valueA, (byte)E_Equipment.等级, out int level);
             GameUtils.TryReadDic(valueA, (byte)E_装备.品质, out QualityTypeCode quality);
 
@@ -365,7 +365,7 @@ public class 装备详情视图 : BaseViewModel<装备详情视图>
         {
             就绪B = true;
             GameUtils.TryReadDic(valueB, (byte)E_Equipment.Name, out string equipName);
-            GameUtils.TryReadDic(valueB, (byte)E_Equipment.分类, out ItemEquipmentType type);
+            GameUtils.TryReadDic(valueB, (byte)E_Equipment.分类, out HHItemEquipmentType type);
             GameUtils.TryReadDic(valueB, (byte)E_Equipment.等级, out int level);
             GameUtils.TryReadDic(valueB, (byte)E_装备.品质, out QualityTypeCode quality);
 

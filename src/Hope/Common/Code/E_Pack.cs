@@ -2,9 +2,9 @@ namespace Hope.Common.Code
 {
     /// <summary>
     /// Equipment detail keys of 装备详情视图, the keys its twins read. E_Pack.Id is 0, the id inside
-    /// an item; the view also reads the upgrade's main id with it, which its twins read at key 1.
+    /// an item; 主Id is 1, the upgrade's main id in the material list.
     /// </summary>
-    public enum E_Pack : byte { Id = 0, 装备信息A = 1, 装备信息B = 2, 装备列表 = 2 }
+    public enum E_Pack : byte { Id = 0, 主Id = 1, 装备信息A = 1, 装备信息B = 2, 装备列表 = 2 }
 
     public enum E_Equipment : byte { Name = 3, 等级 = 4, 属性列表 = 9, 分类 = 14, 属性列表未保存 = 32, 额外属性未保存 = 33, 额外属性 = 38 }
 
