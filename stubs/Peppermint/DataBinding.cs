@@ -9,28 +9,28 @@ namespace Peppermint.DataBinding
 {
     public interface INotifyPropertyChanged { event Action<object, string> PropertyChanged; }
 
-    public class BindableObject : INotifyPropertyChanged
+    static class Notify
     {
-        public event Action<object, string> PropertyChanged;
-        protected bool SetProperty<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
+        /// <summary>Stores the value and raises the change only when it changed.</summary>
+        internal static bool Set<T>(object sender, ref T field, T value, string name, Action<object, string> changed)
         {
             if (EqualityComparer<T>.Default.Equals(field, value)) return false;
             field = value;
-            PropertyChanged?.Invoke(this, propertyName);
+            changed?.Invoke(sender, name);
             return true;
         }
+    }
+
+    public class BindableObject : INotifyPropertyChanged
+    {
+        public event Action<object, string> PropertyChanged;
+        protected bool SetProperty<T>(ref T field, T value, [CallerMemberName] string propertyName = null) => Notify.Set(this, ref field, value, propertyName, PropertyChanged);
     }
 
     public class BindableMonoBehaviour : MonoBehaviour, INotifyPropertyChanged
     {
         public event Action<object, string> PropertyChanged;
-        protected bool SetProperty<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
-        {
-            if (EqualityComparer<T>.Default.Equals(field, value)) return false;
-            field = value;
-            PropertyChanged?.Invoke(this, propertyName);
-            return true;
-        }
+        protected bool SetProperty<T>(ref T field, T value, [CallerMemberName] string propertyName = null) => Notify.Set(this, ref field, value, propertyName, PropertyChanged);
     }
 
     public class ObservableList<T> : List<T>, INotifyCollectionChanged
