@@ -1,4 +1,3 @@
-using Assets.Scripts.ILRuntimeMain;
 using Cysharp.Threading.Tasks;
 using Cysharp.Threading.Tasks.Linq;
 using DamageNumbersPro;
@@ -18,11 +17,8 @@ using ThinkingData.Analytics;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using Hope.Common.Table;
 using static NetworkFactory;
-using Photon.MmoDemo.Common.NetworkChange;
 using DG.Tweening;
-using Photon.MmoDemo.Common;
 using TMPro;
 using Peppermint.DataBinding;
 using Unity.VisualScripting;
@@ -238,7 +234,7 @@ public class 装备视图 : BaseViewModel<装备视图>
 
     private void 切换装备组(SlotTypeId slotTypeId)
     {
-        SendOperationEvent(OperationEventCode.洪荒_请求_切换装备包, (byte)slotTypeId);
+        SendOperationEvent(OperationEventCode.洪荒_装备_已装备列表, (byte)slotTypeId);
     }
 
     private void 点击一键出售白色按钮()
@@ -526,7 +522,7 @@ public class 装备视图 : BaseViewModel<装备视图>
     {
         // Equipped gear and spare items are requested separately, and each reply is handled by its
         // own listener.
-        SendOperationEvent(OperationEventCode.洪荒_请求_装备列表);
+        SendOperationEvent(OperationEventCode.洪荒_装备_已装备列表);
         查询数据();
     }
 
@@ -541,7 +537,7 @@ public class 装备视图 : BaseViewModel<装备视图>
         // The argument order (level, quality, part, storage flag, page) must match what the server
         // reads. The indices are narrowed to bytes, so option arrays longer than 256 entries would
         // wrap.
-        SendOperationEvent(OperationEventCode.洪荒_请求_未装备列表, (byte)LevelIndex
+        SendOperationEvent(OperationEventCode.洪荒_装备_未装备列表, (byte)LevelIndex
             , (byte)QualityIndex
             , (byte)PartIndex
             , IsLock
@@ -674,7 +670,7 @@ public class 装备视图 : BaseViewModel<装备视图>
                 return;
             }
 
-            NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_请求_装备_, Id);
+            NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_激活, Id);
         }
     }
 }

@@ -11,7 +11,6 @@ using Peppermint.DataBinding;
 using UnityEngine.UI;
 
 using Color = UnityEngine.Color;
-using Peppermint.UI;
 /// <summary>
 /// Detail panel for one item. It fills itself from the server's item-detail event, shows the Doozy
 /// view, and sends use or sell requests for the current Id.
@@ -130,19 +129,19 @@ public class 道具详情视图 : BaseViewModel<道具详情视图>
     /// </summary>
     void On出售全部()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_道具出售全部, Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_道具_出售全部, Id);
         _view.Hide();
     }
 
     void On出售单个()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_道具出售, Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_道具_出售单个, Id);
         _view.Hide();
     }
 
     void On使用按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_道具使用, Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_道具_使用, Id);
         _view.Hide();
     }
 

@@ -4,8 +4,6 @@ using Doozy.Runtime.Signals;
 using ExitGames.Client.Photon;
 using Hope.Common.Code;
 using Peppermint.DataBinding;
-using Photon.MmoDemo.Client;
-using Photon.MmoDemo.Common;
 using QuantumTek.QuantumUI;
 using UnityEngine;
 
@@ -41,17 +39,17 @@ public class 修真_游历视图 : BaseViewModel<修真_游历视图>
     /// </summary>
     private void 点击一念化魔按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.I点击一念化魔按钮);
+        NetworkFactory.SendOperationEvent(OperationEventCode.修真_一念化魔);
     }
 
     private void 点击一念成仙按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.I点击一念成仙按钮);
+        NetworkFactory.SendOperationEvent(OperationEventCode.修真_一念成仙);
     }
 
     private void 点击秘境入口按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.I点击秘境入口按钮);
+        NetworkFactory.SendOperationEvent(OperationEventCode.修真_秘境入口);
     }
 
     /// <summary>
