@@ -70,7 +70,7 @@ static class GameServer
         PhotonPeer.RegisterType(typeof(IntItem), (byte)CustomTypeCodes.Gain, CustomProtocol.SerializeGain, CustomProtocol.DeserializeGain);
         PhotonPeer.RegisterType(typeof(ByteItem), (byte)CustomTypeCodes.Spell, CustomProtocol.SerializeSpell, CustomProtocol.DeserializeSpell);
         PhotonPeer.RegisterType(typeof(DateTime), (byte)CustomTypeCodes.DateTime, CustomProtocol.SerializeDateTime, CustomProtocol.DeserializeDateTime);
-        PhotonPeer.RegisterType(typeof(IntIntItem), (byte)CustomTypeCodes.IntInt, CustomProtocol.SerializeIntInt, CustomProtocol.DeserializeIntInt);
+        PhotonPeer.RegisterType(typeof(IntIntItem), (byte)CustomTypeCodes.IntIntItem, CustomProtocol.SerializeIntInt, CustomProtocol.DeserializeIntInt);
     }
 
     /// <summary>
