@@ -44,6 +44,7 @@ namespace UnityEngine
             "GetChannelType" => ChannelType,
             "GetVersionCode" => VersionCode,
             "GetVersionName" => VersionName,
+            "TryGetPendingAward" => false, // no rewarded ad ever plays here, so none is pending
             _ => null
         };
     }
