@@ -14,8 +14,8 @@ using UnityEngine;
 static class Program
 {
     const string Help = @"new <Type>[,<Type>...] [Category/Name]   create a GameObject holding the components (and that UIView)
-set <Type>.<member> <value>              set an inspector field or a bound property
-press <Type>.<command>                   run a bound command of a view
+set <Type>.<member> <value>              set an inspector field or a bound property (a path: <Type>.列表[0].名字)
+press <Type>.<command>                   run a bound command of a view or of a list row (<Type>.列表[1].按钮)
 click <object name>                      click the UIButton on that object
 call <Type>.<method> [args...]           call a method of the live component (what another script would call)
 signal <category> <name> [message]       send a Doozy signal
@@ -56,10 +56,8 @@ quit";
             case "new":
                 Scene.Create(w[1].Split(',')[0], arg(2), w[1].Split(',').Select(Scene.Type).ToArray());
                 break;
-            case "set": Set(Live(w[1]), Member(w[1]), arg(2) ?? ""); break;
-            case "press":
-                ((ICommand)Live(w[1]).GetType().GetProperty(Member(w[1])).GetValue(Live(w[1]))).Execute();
-                break;
+            case "set": Set(Owner(w[1]), w[1].Substring(w[1].LastIndexOf('.') + 1), arg(2) ?? ""); break;
+            case "press": ((ICommand)Get(Owner(w[1]), w[1].Substring(w[1].LastIndexOf('.') + 1))).Execute(); break;
             case "click":
                 GameObject.Find(line.Substring(6)).GetComponent<UIButton>().Click();
                 break;
@@ -94,6 +92,19 @@ quit";
     }
 
     static string Member(string spec) => spec.Substring(spec.IndexOf('.') + 1);
+
+    /// <summary>The object that holds the path's last member: the live component, or a row reached through it.</summary>
+    static object Owner(string spec) => spec.Split('.').Skip(1).SkipLast(1).Aggregate((object)Live(spec), Get);
+
+    /// <summary>A field or property of the object, with an optional list index: 列表[2].</summary>
+    static object Get(object target, string member)
+    {
+        var name = member.Split('[')[0];
+        var t = target.GetType();
+        var v = t.GetProperty(name) is PropertyInfo p ? p.GetValue(target)
+            : (t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) ?? throw new ArgumentException("no member " + name)).GetValue(target);
+        return member.Contains('[') ? ((System.Collections.IList)v)[int.Parse(member.Split('[', ']')[1])] : v;
+    }
 
     static void Set(object target, string member, string value)
     {
