@@ -9,11 +9,11 @@ using UnityEngine.UI;
 public class 聊天视图 : BaseViewModel<聊天视图>
 {
     private int _已激活数量;
-    private InputField _InputField;
-    private ScrollRect _ScrollRect_世界;
-    private ScrollRect _ScrollRect_帮派;
-    private ScrollRect _ScrollRect_系统;
-    private ScrollRect _ScrollRect_跨服;
+    [SerializeField] private InputField _InputField;
+    [SerializeField] private ScrollRect _ScrollRect_世界;
+    [SerializeField] private ScrollRect _ScrollRect_帮派;
+    [SerializeField] private ScrollRect _ScrollRect_系统;
+    [SerializeField] private ScrollRect _ScrollRect_跨服;
 
     public InputField InputField
     {
@@ -53,12 +53,16 @@ public class 聊天视图 : BaseViewModel<聊天视图>
     {
         NetworkFactory.AddSubEventListener(Hope.Common.Code.SubEventCode.频道_广播世界消息, 频道_广播世界消息);
         NetworkFactory.AddSubEventListener(Hope.Common.Code.SubEventCode.频道_广播跨服消息, 频道_广播跨服消息);
+        NetworkFactory.AddSubEventListener(Hope.Common.Code.SubEventCode.频道_广播系统消息, 频道_广播系统消息);
+        NetworkFactory.AddSubEventListener(Hope.Common.Code.SubEventCode.频道_广播帮派消息, 频道_广播帮派消息);
     }
 
     void OnDisable()
     {
         NetworkFactory.RemoveSubEventListener(Hope.Common.Code.SubEventCode.频道_广播世界消息, 频道_广播世界消息);
         NetworkFactory.RemoveSubEventListener(Hope.Common.Code.SubEventCode.频道_广播跨服消息, 频道_广播跨服消息);
+        NetworkFactory.RemoveSubEventListener(Hope.Common.Code.SubEventCode.频道_广播系统消息, 频道_广播系统消息);
+        NetworkFactory.RemoveSubEventListener(Hope.Common.Code.SubEventCode.频道_广播帮派消息, 频道_广播帮派消息);
     }
 
     public enum ChatChannelTypeCode : byte
@@ -392,11 +396,10 @@ public class 聊天视图 : BaseViewModel<聊天视图>
         // Setup waits one frame so the ScrollRect fields assigned from the scene are in place
         // before they are copied into the channel view models.
         yield return new WaitForEndOfFrame();
-        // Only the world and guild channels are registered here. ScrollDown and OnClickChannel see
-        // only channels in ChannelViewModelList, so the cross-server and system channels are never
-        // found as the active one.
         SetupChannel(世界频道, 世界消息列表, _ScrollRect_世界);
         SetupChannel(帮派频道, 帮派消息列表, _ScrollRect_帮派);
+        SetupChannel(跨服频道, 跨服消息列表, _ScrollRect_跨服);
+        SetupChannel(系统频道, 系统消息列表, _ScrollRect_系统);
         AutoDown = true;
         ClickAutoDownCommand = new DelegateCommand(OnClickAutoDown);
         SendMessageCommand = new DelegateCommand(OnClickSendMessageCommand);
@@ -495,7 +498,7 @@ public class 聊天视图 : BaseViewModel<聊天视图>
         GameUtils.TryReadDic(response.Parameters, (4), out string content);
         GameUtils.TryReadDic(response.Parameters, (5), out DateTime dt);
         GameUtils.TryReadDic(response.Parameters, (6), out bool isVip);
-        AddMessage(系统频道, ChatChannelTypeCode.世界, id, playerName, gameId, content, dt,isVip);
+        AddMessage(系统频道, ChatChannelTypeCode.系统, id, playerName, gameId, content, dt,isVip);
     }
 
     private void 频道_广播帮派消息(ExitGames.Client.Photon.EventData response)
@@ -507,7 +510,7 @@ public class 聊天视图 : BaseViewModel<聊天视图>
         GameUtils.TryReadDic(response.Parameters, (4), out string content);
         GameUtils.TryReadDic(response.Parameters, (5), out DateTime dt);
         GameUtils.TryReadDic(response.Parameters, (6), out bool isVip);
-        AddMessage(帮派频道, ChatChannelTypeCode.世界, id, playerName, gameId, content, dt,isVip);
+        AddMessage(帮派频道, ChatChannelTypeCode.帮派, id, playerName, gameId, content, dt,isVip);
     }
 
     private void 频道_广播跨服消息(ExitGames.Client.Photon.EventData response)
@@ -519,7 +522,7 @@ public class 聊天视图 : BaseViewModel<聊天视图>
         GameUtils.TryReadDic(response.Parameters, (4), out string content);
         GameUtils.TryReadDic(response.Parameters, (5), out DateTime dt);
         GameUtils.TryReadDic(response.Parameters, (6), out bool isVip);
-        AddMessage(跨服频道, ChatChannelTypeCode.世界, id, playerName, gameId, content, dt,isVip);
+        AddMessage(跨服频道, ChatChannelTypeCode.跨服, id, playerName, gameId, content, dt,isVip);
     }
 
     void AddMessage(ChannelViewModel channel, ChatChannelTypeCode channelTypeCode, int id, string playerName,

@@ -30,8 +30,8 @@ public class 排行视图 : BaseViewModel<排行视图>
 
     private void On排行榜_通天塔排行榜(EventData response)
     {
-        // Rows are cleared on every reply; the loop below adds nothing back, so ItemList stays
-        // empty after any reply.
+        // Rows are cleared on every reply and rebuilt from key 1 (row keys as in the power ranking:
+        // 1 rank, 3 name, 4 floor).
         ItemList.Clear();
         Debug.LogFormat("排行");
         if (GameUtils.TryReadDic<IList>(response.Parameters, 1, out var list))
@@ -41,6 +41,10 @@ public class 排行视图 : BaseViewModel<排行视图>
             // an InvalidCastException.
             foreach (Dictionary<byte, object> item in list)
             {
+                GameUtils.TryReadDic<int>(item, 1, out var rank);
+                GameUtils.TryReadDic<string>(item, 3, out var name);
+                GameUtils.TryReadDic<int>(item, 4, out var floor);
+                ItemList.Add(new ItemViewModel { 名次 = rank, 名字 = name, 层数 = floor });
             }
         }
     }

@@ -61,6 +61,7 @@ public class 广告界面视图 : BaseViewModel<广告界面视图>
     {
         NetworkFactory.AddSubEventListener(SubEventCode.广告特权信息, On广告特权信息);
         NetworkFactory.AddSubEventListener(SubEventCode.福利_加载聚合广告, On福利_加载聚合广告);
+        StartCoroutine(CountDown());
     }
 
     void OnDisable()
