@@ -23,7 +23,7 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Engine.Reset();
-        PlayerPrefs.Path = Path.GetTempFileName();
+        PlayerPrefs.Path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
         NetworkFactory.StatusCode = StatusCode.Disconnect;
     }
 

@@ -133,7 +133,6 @@ public class ShopTests : GameTest
     public void AdPageShowsPrivilegeAndAdsReportsAWatchedAdAndPollsWhileShown()
     {
         Connect();
-        PlayerPrefs.Path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");   // GameTest's empty temp file reads as null
         var ads = Create<广告界面视图>("页面/广告");
         ads.GetComponent<UIView>().Show();
         Sent(OperationEventCode.广告获取是否有免广告特权);
