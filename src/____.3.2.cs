@@ -43,7 +43,6 @@ public class 法宝视图 : BaseViewModel<法宝视图>
                 GameUtils.TryReadDic<string>(item, 2, out var category);
                 GameUtils.TryReadDic<string>(item, 3, out var name);
                 GameUtils.TryReadDic<int>(item, 4, out var level);
-                // isUsed is read but never used; every row goes into 未激活列表.
                 GameUtils.TryReadDic<bool>(item, 13, out var isUsed);
                 GameUtils.TryReadDic<QualityTypeCode>(item, 7, out var quality);
                 GameUtils.TryReadDic<int>(item, 5, out var count);
@@ -65,14 +64,16 @@ public class 法宝视图 : BaseViewModel<法宝视图>
                 vm.颜色 = GameUtils.ToQualityColor(vm.品质);
                 // The lambda captures this row's vm, so each button sends its own artifact Id.
                 vm.按钮 = new DelegateCommand(()=>{点击按钮(vm);}, null);
-                未激活列表.Add(vm);
+                if (isUsed)
+                    已激活列表.Add(vm);
+                else
+                    未激活列表.Add(vm);
                
 
 
             }
         }
 
-        // Nothing adds to 已激活列表, so this count is always 0 after a reply.
         已激活数量 = 已激活列表.Count;
     }
 

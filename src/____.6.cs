@@ -34,12 +34,14 @@ public class 心魔视图 : BaseViewModel<心魔视图>
     {
         NetworkFactory.AddSubEventListener(SubEventCode.洪荒_心魔_初始化, On洪荒_心魔_初始化);
         NetworkFactory.AddSubEventListener(SubEventCode.洪荒_心魔_心跳表演, On洪荒_心魔_心跳表演);
+        NetworkFactory.AddSubEventListener(SubEventCode.排行榜_战力榜, On排行榜_战力榜);
     }
 
     void OnDisable()
     {
         NetworkFactory.RemoveSubEventListener(SubEventCode.洪荒_心魔_初始化, On洪荒_心魔_初始化);
         NetworkFactory.RemoveSubEventListener(SubEventCode.洪荒_心魔_心跳表演, On洪荒_心魔_心跳表演);
+        NetworkFactory.RemoveSubEventListener(SubEventCode.排行榜_战力榜, On排行榜_战力榜);
 
     }
 

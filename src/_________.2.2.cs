@@ -23,11 +23,11 @@ public  class 洪荒炼丹炉视图: BaseViewModel< 洪荒炼丹炉视图>
     }
     protected override void OnStart()
     {
-
+        InvokeRepeating(nameof(CountDown), 1f, 1f);
     }
     /// <summary>
-    /// Each call subtracts one second from every recipe that is working and not finished. Timing
-    /// depends on how often the caller invokes it. For example, 237 becomes 236, shown as
+    /// Each call subtracts one second from every recipe that is working and not finished. OnStart
+    /// invokes it once a second. For example, 237 becomes 236, shown as
     /// "0天00:03:56".
     /// </summary>
     public void CountDown()
