@@ -111,8 +111,6 @@ public class 洪荒法宝视图 : BaseViewModel<洪荒法宝视图>
                 GameUtils.TryReadDic(info, (byte)ParameterCode.Name, out string name); //名称
                 GameUtils.TryReadDic(info, (byte)ParameterCode.Level, out int level); //等级
                 GameUtils.TryReadDic(info, (byte)ParameterCode.IsEquipment, out bool isEquipment);
-                // Quality is read as a raw byte here; the row's quality property is never set from
-                // it.
                 GameUtils.TryReadDic(info, (byte)ParameterCode.Quality, out byte quality); //品质-颜色
                 var vm = new ItemViewModel
                 {
@@ -120,10 +118,10 @@ public class 洪荒法宝视图 : BaseViewModel<洪荒法宝视图>
                     分类 = suffix,
                     名字 = name,
                     等级 = level,
+                    品质 = (QualityTypeCode)quality,
                 };
 
-                // This colour comes from the unset default quality and is always overwritten
-                // below.
+                // This colour is always overwritten below from the raw quality.
                 vm.颜色 = GameUtils.ToQualityColor(vm.品质);
                 // Raw quality 2 to 5 pick green, blue, red and gold; any other value, including a
                 // missing one that reads as zero, shows white.

@@ -81,13 +81,13 @@ public class HongHuangSkillTests : GameTest
     }
 
     [Fact]
-    public void HongHuangTreasureListColoursByRawQualityAndARowActivates()
+    public void HongHuangTreasureListTakesTheRawQualityAndARowActivates()
     {
         Connect();
         var vm = Open<洪荒法宝视图>("主页/法宝");
         Sent(OperationEventCode.洪荒_法宝列表);
         Push(SubEventCode.洪荒_法宝列表, (1, new object[] { Row(A, "番天印", true, 5), Row(B, "捆仙绳", false, 9) }));
-        Assert.Equal(Color.red, Assert.Single(vm.已激活列表).颜色);
+        Assert.Equal((Color.red, QualityTypeCode.金色), (Assert.Single(vm.已激活列表).颜色, vm.已激活列表[0].品质));
         Assert.Equal(Color.white, Assert.Single(vm.未激活列表).颜色);
         vm.未激活列表[0].按钮.Execute();
         Assert.Equal(B, Sent(OperationEventCode.洪荒_法宝_激活)[1]);
