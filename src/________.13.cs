@@ -125,7 +125,7 @@ public class 西游装备详情视图 : BaseViewModel<西游装备详情视图>
     {
 
         _view.Hide();
-        NetworkFactory.SendOperationEvent(OperationEventCode.XY_一键卖出装备, IdB);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_装备_出售, IdB);
     }
     public ICommand 出售按钮
     {
