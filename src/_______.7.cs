@@ -259,7 +259,8 @@ public class 修真_道场视图 : BaseViewModel<修真_道场视图>
 
         GameUtils.TryReadDic<int>(森林储量, (byte)1, out var _森林级别);
         GameUtils.TryReadDic<int>(森林储量, (byte)2, out var _森林储量最小值);
-        GameUtils.TryReadDic<int>(森林储量, (byte)3, out var _森林产量);
+        GameUtils.TryReadDic<int>(森林储量, (byte)3, out var _森林道童上场量);
+        GameUtils.TryReadDic<int>(森林储量, (byte)6, out var _森林产量);
         GameUtils.TryReadDic<int>(森林储量, (byte)4, out var _森林道童上限);
         GameUtils.TryReadDic<int>(森林储量, (byte)5, out var _森林储量最大值);
         GameUtils.TryReadDic<int>(森林储量, (byte)7, out var _森林升级需求);
@@ -268,7 +269,7 @@ public class 修真_道场视图 : BaseViewModel<修真_道场视图>
         this.森林储量最大值 = _森林储量最大值;
         this.森林产量 = _森林产量;
         this.森林是否满仓 = false;
-        this.森林道童上场量 = _森林产量;
+        this.森林道童上场量 = _森林道童上场量;
         this.森林道童上限 = _森林道童上限;
         this.森林升级需求 = _森林升级需求;
         if (_森林储量最小值 >= _森林储量最大值)
@@ -282,7 +283,8 @@ public class 修真_道场视图 : BaseViewModel<修真_道场视图>
 
         GameUtils.TryReadDic<int>(石矿储量, (byte)1, out var _石矿级别);
         GameUtils.TryReadDic<int>(石矿储量, (byte)2, out var _石矿储量最小值);
-        GameUtils.TryReadDic<int>(石矿储量, (byte)3, out var _石矿产量);
+        GameUtils.TryReadDic<int>(石矿储量, (byte)3, out var _石矿道童上场量);
+        GameUtils.TryReadDic<int>(石矿储量, (byte)6, out var _石矿产量);
         GameUtils.TryReadDic<int>(石矿储量, (byte)4, out var _石矿道童上限);
         GameUtils.TryReadDic<int>(石矿储量, (byte)5, out var _石矿储量最大值);
         GameUtils.TryReadDic<int>(石矿储量, (byte)7, out var _石矿升级需求);
@@ -291,7 +293,7 @@ public class 修真_道场视图 : BaseViewModel<修真_道场视图>
         this.石矿储量最大值 = _石矿储量最大值;
         this.石矿产量 = _石矿产量;
         this.石矿是否满仓 = false;
-        this.石矿道童上场量 = _石矿产量;
+        this.石矿道童上场量 = _石矿道童上场量;
         this.石矿道童上限 = _石矿道童上限;
         this.石矿升级需求 = _石矿升级需求;
         if (_石矿储量最小值 >= _石矿储量最大值)
@@ -304,7 +306,8 @@ public class 修真_道场视图 : BaseViewModel<修真_道场视图>
         }
         GameUtils.TryReadDic<int>(铁矿储量, (byte)1, out var _铁矿级别);
         GameUtils.TryReadDic<int>(铁矿储量, (byte)2, out var _铁矿储量最小值);
-        GameUtils.TryReadDic<int>(铁矿储量, (byte)3, out var _铁矿产量);
+        GameUtils.TryReadDic<int>(铁矿储量, (byte)3, out var _铁矿道童上场量);
+        GameUtils.TryReadDic<int>(铁矿储量, (byte)6, out var _铁矿产量);
         GameUtils.TryReadDic<int>(铁矿储量, (byte)4, out var _铁矿道童上限);
         GameUtils.TryReadDic<int>(铁矿储量, (byte)5, out var _铁矿储量最大值);
         GameUtils.TryReadDic<int>(铁矿储量, (byte)7, out var _铁矿升级需求);
@@ -313,7 +316,7 @@ public class 修真_道场视图 : BaseViewModel<修真_道场视图>
         this.铁矿储量最大值 = _铁矿储量最大值;
         this.铁矿产量 = _铁矿产量;
         this.铁矿是否满仓 = false;
-        this.铁矿道童上场量 = _铁矿产量;
+        this.铁矿道童上场量 = _铁矿道童上场量;
         this.铁矿道童上限 = _铁矿道童上限;
         this.铁矿升级需求 = _铁矿升级需求;
         if (_铁矿储量最小值 >= _铁矿储量最大值)

@@ -180,6 +180,7 @@ public class 修真_首页视图 : BaseViewModel<修真_首页视图>
         NetworkFactory.AddSubEventListener( Hope.Common.Code.SubEventCode.修真_修炼_初始化, On初始化);
         NetworkFactory.AddSubEventListener( Hope.Common.Code.SubEventCode.洪荒_人物信息, On洪荒_人物信息);
         NetworkFactory.AddSubEventListener( Hope.Common.Code.SubEventCode.修真_修炼_加速查询, On修真_修炼_加速查询);
+        NetworkFactory.AddSubEventListener( Hope.Common.Code.SubEventCode.排行榜_战力榜, On排行榜_战力榜);
     }
     
     
@@ -202,6 +203,7 @@ public class 修真_首页视图 : BaseViewModel<修真_首页视图>
         NetworkFactory.RemoveSubEventListener( Hope.Common.Code.SubEventCode.修真_修炼_初始化, On初始化);
         NetworkFactory.RemoveSubEventListener( Hope.Common.Code.SubEventCode.洪荒_人物信息, On洪荒_人物信息);
         NetworkFactory.RemoveSubEventListener( Hope.Common.Code.SubEventCode.修真_修炼_加速查询, On修真_修炼_加速查询);
+        NetworkFactory.RemoveSubEventListener( Hope.Common.Code.SubEventCode.排行榜_战力榜, On排行榜_战力榜);
     }
 
     

@@ -47,9 +47,6 @@ public class 修真_炼丹师视图 : BaseViewModel<修真_炼丹师视图>
         NetworkFactory.RemoveSubEventListener(SubEventCode.修真_炼丹炉_刷新丹方状态, On修真_炼丹炉_刷新丹方状态);
     }
 
-    /// <summary>
-    /// The three values are read but not yet applied to any list entry.
-    /// </summary>
     private void On修真_炼丹炉_刷新丹方状态(EventData response)
     {
         GameUtils.TryReadDic(response.Parameters, (byte)1,
@@ -58,6 +55,12 @@ public class 修真_炼丹师视图 : BaseViewModel<修真_炼丹师视图>
             out 丹药状态 状态); //2: 丹药状态 
         GameUtils.TryReadDic(response.Parameters, (byte)3,
             out float 剩余时间); //3: 剩余时间
+        var vm = 丹药物品列表.FirstOrDefault(p => p.Id == id);
+        if (vm != null)
+        {
+            vm.状态 = 状态;
+            vm.RemainSecond = 剩余时间;
+        }
     }
 
     private string nodeName = "炼丹师";

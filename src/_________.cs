@@ -69,7 +69,7 @@ public class 修真_人物界面视图 : BaseViewModel<修真_人物界面视图
 
     public override void OnShowStart()
     {
-
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_人物属性);
     }
 
     public void OnHide()

@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>
 /// 师门贡献
 /// </summary>
-public class 修真_师门贡献视图 : BaseViewModel<修真_师门视图>
+public class 修真_师门贡献视图 : BaseViewModel<修真_师门贡献视图>
 {
     #region //视图--绑定属性
 
