@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using Doozy.Runtime.Nody;
 using Doozy.Runtime.UIManager.Containers;
 using Hope.Common.Code;
@@ -277,8 +276,6 @@ public class XiuZhenTests : GameTest
     [Fact]
     public void SettingsKeepMuteAndVolumeInPlayerPrefs()
     {
-        File.Delete(PlayerPrefs.Path); // the harness's temp file is empty, which is no prefs file
-        PlayerPrefs.Path = PlayerPrefs.Path;
         var vm = Create<修真_系统设置视图>();
         Assert.Equal((true, 0.5f), (vm.音乐是否开启, vm.音量大小));
         vm.静音按钮.Execute();
