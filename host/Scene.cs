@@ -70,7 +70,7 @@ public static class Scene
         inspector?.Invoke(gm);
         Create<NetworkFactory>();
         var flows = Create<FlowControllerManager>();
-        flows.ControllerList = new[] { "主视图控制器", "二级视图控制器" }.Select(n => Create(n, null, typeof(FlowController)).GetComponent<FlowController>()).ToList();
+        flows.ControllerList = new[] { "主视图控制器", "二级视图控制器", "修真" }.Select(n => Create(n, null, typeof(FlowController)).GetComponent<FlowController>()).ToList();
         var slider = Create<SliderControl>();
         slider.Pages = Enumerable.Range(1, 5).Select(i => { var page = new GameObject("Page" + i); page.transform.SetParent(slider.transform); return page; }).ToArray();
         Create<小提示视图>("功能页面/小提示");
