@@ -276,7 +276,7 @@ public class 战斗视图 : BaseViewModel<战斗视图>
 
     private void 点击开停止战斗按钮()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_战斗锁定, MasterId);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_停止战斗, MasterId);
     }
 
     private void 点击开始战斗按钮()

@@ -161,6 +161,7 @@ public partial class MmoManager {
         if (mmo == null) {
             mmo = AddInstanceMmo(leader, teamId, targetPosition);
         }
+        foreach (MmoClientItem member in members) AddInstanceMmo(member, teamId, targetPosition).Leader = mmo;
         // Units with an empty team id are excluded so unrelated teamless units are never grouped
         // together.
         var mmos = MmoViewModelList.Where(p => p.TeamId != ObjectId.Empty && p.TeamId == teamId).ToList();
@@ -173,6 +174,7 @@ public partial class MmoManager {
         if (mmo == null) {
             mmo = new MmoItemViewModel(clientItem.Id) {
                 MmoName = clientItem.Name,
+                TeamId = teamId,
                 Position = position.VectorToVector2()
             };
 

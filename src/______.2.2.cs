@@ -70,7 +70,7 @@ public class 副本活动视图 : BaseViewModel<副本活动视图>
         // The battle node load signal goes out before the network request, so the scene switch
         // starts without waiting for a reply.
         Signal.Send("加载节点", "战斗", "");
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_锻造, vm.Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_挑战, vm.Id);
     }
 
     public ObservableList<ItemViewModel> ItemList { get; } = new ObservableList<ItemViewModel>();

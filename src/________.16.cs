@@ -405,6 +405,7 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
                 case BattleClientBehaviorTypeCode.倒地动作:
                     break;
                 case BattleClientBehaviorTypeCode.离场动作:
+                    解析离场行为(record);
                     break;
                 case BattleClientBehaviorTypeCode.复位动作:
                     break;
