@@ -63,10 +63,9 @@ public class BattleTests : GameTest
             cache.Clear();
             add("战斗开始");
             add("道友使用普攻");
-            var log = Create<TLog>("详情页/战报");
+            dynamic log = Create<TLog>("详情页/战报");
             Show(log);
-            Assert.Equal("<color=orange>【战斗开始】</color>道友使用普攻\n", log.GetType().GetProperty("战报内容").GetValue(log));
-            Assert.Equal(2, log.GetType().GetProperty("战报数量").GetValue(log));
+            Assert.Equal(("<color=orange>【战斗开始】</color>道友使用普攻\n", 2), ((string)log.战报内容, (int)log.战报数量));
         }
         Check<战报详情视图>(Create<战斗视图>().AddMessage, 战斗视图.MessageCache);
         Check<修真_战报详情视图>(Create<修真_战斗视图>().AddMessage, 修真_战斗视图.MessageCache);
