@@ -38,7 +38,7 @@ public class ExplosionManager : MonoBehaviour
         effectPosition += effectItem.Offset;
 
         GameObject obj = Instantiate(effectItem.预制体, effectPosition, effectItem.预制体.transform.rotation);
-        obj.name = "PE_" + effectItem.预制体;
+        obj.name = "PE_" + effectItem.预制体.name;
         // The instance is destroyed after Delay seconds, so Delay sets its lifetime.
         Destroy(obj, effectItem.Delay);
 

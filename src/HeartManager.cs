@@ -11,6 +11,7 @@ public class HeartManager : MonoBehaviour
 
     void Start()
     {
+        StartCoroutine(Tick());
     }
 
     /// <summary>

@@ -88,6 +88,7 @@ public class 顶部冒泡消息视图 : BaseViewModel<顶部冒泡消息视图>
 
     protected override void OnStart()
     {
+        CurrentUiView = GetComponent<UIView>();
     }
 
 

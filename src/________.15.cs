@@ -53,15 +53,13 @@ public class 顶部角色信息视图 : BaseViewModel<顶部角色信息视图>
         NetworkFactory.RemoveSubEventListener(SubEventCode.Tap_打开评论, OnTap_打开评论);
     }
 
-    /// <summary>
-    /// Updates 经验 and 经验上限 but not 经验条, so the bar only moves when 人物信息 arrives again.
-    /// </summary>
     private void On角色_经验值(EventData response)
     {
         GameUtils.TryReadDic(response.Parameters, 1, out long a);
         GameUtils.TryReadDic(response.Parameters, 2, out long b);
         经验   = a;
         经验上限 = b;
+        this.经验条 = (float)this.经验 / this.经验上限;
     }
 
     private void On货币_更新(EventData response)
