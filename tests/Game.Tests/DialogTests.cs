@@ -177,8 +177,6 @@ public class DialogTests : GameTest
     public void RedDotsStayClearedOnceClicked()
     {
         Game0.AddressableLevelName = "洪荒";
-        System.IO.File.Delete(PlayerPrefs.Path); // the harness's empty temp file reads as no prefs at all
-        PlayerPrefs.Path = PlayerPrefs.Path;
         var dot = Make<红点控制器>(c => c.RedItem = new GameObject("商店红点"));
         var global = Make<全局红点控制器>(c => c.RedItem = new GameObject("活动红点"));
         Assert.True(dot.RedItem.activeSelf && global.RedItem.activeSelf);
