@@ -119,5 +119,6 @@ quit";
 
     static object Convert(string value, Type type) =>
         type.IsEnum ? Enum.Parse(type, value) : type == typeof(Color) && ColorUtility.TryParseHtmlString(value, out var c) ? c
+        : type == typeof(Vector3) ? new Vector3(float.Parse(value.Split(',')[0]), float.Parse(value.Split(',')[1]), value.Split(',').Length > 2 ? float.Parse(value.Split(',')[2]) : 0)
         : System.Convert.ChangeType(value, type);
 }

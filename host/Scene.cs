@@ -23,13 +23,13 @@ public static class Scene
     public static GameObject Create(string name, string viewId, params Type[] types)
     {
         var go = new GameObject(name);
+        go.SetActive(false); // inspector values are in place before Awake, as a scene loads them
         if (viewId != null)
         {
             var view = go.AddComponent<UIView>();
             var id = viewId.Split('/');
             view.Id.Category = id[0];
             view.Id.Name = id[1];
-            view.InstantHide(false);
         }
         foreach (var t in types)
         {
@@ -40,6 +40,8 @@ public static class Scene
             if (t.GetMethod("OnShowStart") is MethodInfo show) view.OnShowCallback.Event.AddListener(() => show.Invoke(c, null));
             if (t.GetMethod("OnHide", System.Type.EmptyTypes) is MethodInfo hide) view.OnHideCallback.Event.AddListener(() => hide.Invoke(c, null));
         }
+        go.SetActive(true);
+        go.GetComponent<UIView>()?.InstantHide(false);
         return go;
     }
 

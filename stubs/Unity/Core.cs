@@ -508,6 +508,7 @@ namespace UnityEngine
         {
             foreach (var g in objects.ToList()) if (g.transform.parent == null) DestroyNow(g);
             objects.Clear(); coroutines.Clear(); timers.Clear(); destroyQueue.Clear(); invokes.Clear();
+            Time.time = Time.unscaledTime = Time.realtimeSinceStartup = 0; Time.frameCount = 0; Time.timeScale = 1;
         }
     }
 }

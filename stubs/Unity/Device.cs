@@ -18,7 +18,8 @@ namespace UnityEngine
     /// Hosts: each named host is reached as plain http on the given loopback address:port; a request to
     /// any other host that is not loopback fails as a network error and is never sent.
     /// ApiHost, ChannelType, VersionCode, VersionName: what the device answers to GetApiHost, GetChannelType,
-    /// GetVersionCode, GetVersionName (a null answer fails the call, as on an older device build).
+    /// GetVersionCode, GetVersionName (a null answer fails the call, as on an older device build); it also answers no to
+    /// TryGetPendingAward and joinQQGroup, and every other call fails, as off a device.
     /// </summary>
     public class StandInSettings
     {
@@ -45,6 +46,7 @@ namespace UnityEngine
             "GetVersionCode" => VersionCode,
             "GetVersionName" => VersionName,
             "TryGetPendingAward" => false, // no rewarded ad ever plays here, so none is pending
+            "joinQQGroup" => false, // no QQ app here to join with
             _ => null
         };
     }

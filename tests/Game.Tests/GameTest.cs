@@ -49,7 +49,8 @@ public abstract class GameTest : IDisposable
         nf.Connect("127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
         server = new WireConnection(listener.AcceptTcpClient());
         new Thread(() => { try { for (object m; (m = server.Read()) != null;) if (m is OperationRequest r) received.Add(r); } catch (IOException) { } }) { IsBackground = true }.Start();
-        Assert.True(Engine.RunUntil(() => NetworkFactory.StatusCode == StatusCode.Connected));
+        for (var end = DateTime.Now.AddSeconds(10); NetworkFactory.StatusCode != StatusCode.Connected && DateTime.Now < end;) Engine.Tick();
+        Assert.Equal(StatusCode.Connected, NetworkFactory.StatusCode);
         return nf;
     }
 
