@@ -68,7 +68,7 @@ public class 首页视图 : BaseViewModel<首页视图>
         // Loads the activity node first, then asks the server for the details of this activity id.
         Signal.Send("加载节点", "副本活动", "");
         NetworkFactory.SendOperationEvent
-                (OperationEventCode.洪荒_副本_活动查看, vm.Id);
+                (OperationEventCode.洪荒_怪物列表, vm.Id);
     }
 
 

@@ -165,7 +165,7 @@ Debug.LogFormat("主神偷菜视图,OnShowStart");
     {
 Debug.LogFormat("当前页当前页当前页当前页当前页当前页当前页="+当前页);
         // The page number is one-based and goes after the base type id.
-        NetworkFactory.SendOperationEvent(OperationEventCode.主神偷菜玩家列表, new object[]
+        NetworkFactory.SendOperationEvent(OperationEventCode.主神基地_刷新玩家列表, new object[]
         {
             (byte) 主神基地首页视图.BaseTypeId, 当前页
         });

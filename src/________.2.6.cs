@@ -57,21 +57,21 @@ public class 西游阵法详情视图 : BaseViewModel<西游阵法详情视图>
     private void On卸下按钮()
     {
         _view.Hide();
-        NetworkFactory.SendOperationEvent(OperationEventCode.XY_CancelFormLightItem, Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_阵法_卸下, Id);
     }
 
     private void On装备按钮()
     {
         
         _view.Hide();
-        NetworkFactory.SendOperationEvent(OperationEventCode.XY_SelectFormLightItem, Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_阵法_激活, Id);
     }
 
     private void On升级按钮()
     {
         // Upgrade leaves the page open, unlike equip and unequip, so a fresh detail event can
         // refresh the level and cost.
-        NetworkFactory.SendOperationEvent(OperationEventCode.XY_类型1升级, Id);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_阵法_升级, Id);
     }
 
     private void OnEnable()

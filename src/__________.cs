@@ -206,7 +206,7 @@ public class 主神_底部按钮组视图 : BaseViewModel<主神_底部按钮组
     private void 点击物品(ItemViewModel vm)
     {
         // Sends the item Id together with the last ad eCPM value read from JavaManager.
-        NetworkFactory.SendOperationEvent(OperationEventCode.主神宝库_背包操作, vm.Id, JavaManager.LastEcpmValue);
+        NetworkFactory.SendOperationEvent(OperationEventCode.主神宝库_领取奖励, vm.Id, JavaManager.LastEcpmValue);
     }
 
     protected override void OnStart()

@@ -140,7 +140,7 @@ public class BattleTests : GameTest
         Assert.Equal(new[] { "妖兽谷:1-20", "锁妖塔:10-50" }, home.活动列表.Select(i => $"{i.名字}:{i.最低等级}-{i.最高等级}"));
         Assert.True(home.节日活动已开启);
         home.活动列表[1].按钮.Execute();
-        Assert.Equal((short)2, Sent(OEC.洪荒_副本_活动查看)[1]);
+        Assert.Equal((short)2, Sent(OEC.洪荒_怪物列表)[1]);
     }
 
     [Fact]

@@ -129,11 +129,11 @@ public class XiYouTests : GameTest
         Assert.True(Shown(vm));
         Assert.Equal(("天罡阵", "三十六天罡", 2, true, 80), (vm.名字, vm.介绍, vm.等级, vm.是否已装备, vm.消耗));
         vm.升级按钮.Execute();
-        Assert.Equal(A, Sent(OperationEventCode.XY_类型1升级)[1]);
+        Assert.Equal(A, Sent(OperationEventCode.洪荒_阵法_升级)[1]);
         vm.装备按钮.Execute();
-        Assert.Equal(A, Sent(OperationEventCode.XY_SelectFormLightItem)[1]);
+        Assert.Equal(A, Sent(OperationEventCode.洪荒_阵法_激活)[1]);
         vm.卸下按钮.Execute();
-        Assert.Equal(A, Sent(OperationEventCode.XY_CancelFormLightItem)[1]);
+        Assert.Equal(A, Sent(OperationEventCode.洪荒_阵法_卸下)[1]);
         Assert.False(Shown(vm));
     }
 

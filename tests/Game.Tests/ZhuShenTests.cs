@@ -41,7 +41,7 @@ public class ZhuShenTests : GameTest
         Assert.Equal(new[] { "银币", "晶核" }, vm.物品列表.Select(i => i.名字));
         JavaManager.LastEcpmValue = 37;
         vm.物品列表[0].按钮.Execute();
-        var claim = Sent(OperationEventCode.主神宝库_背包操作);
+        var claim = Sent(OperationEventCode.主神宝库_领取奖励);
         Assert.Equal((B, 37), (claim[1], claim[2]));
         vm.升级按钮.Execute();
         Sent(OperationEventCode.主神宝库_升级空间);
@@ -53,12 +53,12 @@ public class ZhuShenTests : GameTest
     public void 偷菜视图_PagesPlayersAndViewsOne()
     {
         var vm = Open<主神偷菜视图>("主页/偷菜");
-        var ask = Sent(OperationEventCode.主神偷菜玩家列表);
+        var ask = Sent(OperationEventCode.主神基地_刷新玩家列表);
         Assert.Equal(((byte)0, 1), (ask[1], ask[2]));
         Push(SubEventCode.主神偷菜视图_玩家列表, (1, new object[] { D((1, 101), (2, "张三")), D((1, 102), (2, "李四"), (3, (byte)QualityTypeCode.红色)) }), (2, 1), (3, 2));
         Assert.Equal((2, 1, "李四", QualityTypeCode.红色), (vm.总页数, vm.当前页, vm.ItemList[1].名字, vm.ItemList[1].品质));
         vm.下一页按钮.Execute();
-        Assert.Equal(2, Sent(OperationEventCode.主神偷菜玩家列表)[2]);
+        Assert.Equal(2, Sent(OperationEventCode.主神基地_刷新玩家列表)[2]);
         vm.ItemList[1].按钮.Execute();
         Assert.Equal(102, Sent(OperationEventCode.主神偷菜视图_点击玩家)[1]);
         vm.刷新按钮.Execute();
