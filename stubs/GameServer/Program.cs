@@ -188,6 +188,7 @@ static class GameServer
             case "ii": return new IntItem { Id = byte.Parse(n[0]), V = int.Parse(n[1]) };
             case "bi": return new ByteItem { Id = byte.Parse(n[0]), V = byte.Parse(n[1]) };
             case "iii": return new IntIntItem { Id = int.Parse(n[0]), V = int.Parse(n[1]) };
+            case "mmo": return new MmoManager.MmoClientItem(new ObjectId(n[0]), Enum.Parse<MmoManager.MmoTypeCode>(n[1]), short.Parse(n[2]), byte.Parse(n[3]), n[4], n[5], bool.Parse(n[6]), bool.Parse(n[7]), byte.Parse(n[8]));
             case "e": var e = Resolve(v); return Convert.ChangeType(e, Enum.GetUnderlyingType(e.GetType()));
         }
         return s;
@@ -212,6 +213,7 @@ static class GameServer
         IntItem x => $"ii:{x.Id},{x.V}",
         ByteItem x => $"bi:{x.Id},{x.V}",
         IntIntItem x => $"iii:{x.Id},{x.V}",
+        MmoManager.MmoClientItem x => $"mmo:{x.Id},{x.MmoType},{x.ModelTypeId},{x.Stage},{x.Name},{x.Title},{x.IsTeamLeader},{x.IsInBattle},{x.Star}",
         _ => (Tags.TryGetValue(v.GetType(), out var tag) ? tag : v.GetType().Name) + ":" + Convert.ToString(v, Inv),
     };
 }
