@@ -332,7 +332,7 @@ public class Game2游戏登录视图 : BaseViewModel<Game2游戏登录视图>
 
     private void 点击检查更新按钮()
     {
-                
+        JavaManager.Instance.UpdateApp();
     }
 
     private void 点击退出登录按钮()

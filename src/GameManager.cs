@@ -757,10 +757,12 @@ public class GameManager : MonoBehaviour {
 		GameUtils.TryReadDic<string>(eventData.Parameters, 2, out string nodeName);
 		GameUtils.TryReadDic<Dictionary<byte, object>>(eventData.Parameters, 3, out Dictionary<byte, object> jsonObject);
 		Debug.LogFormat("will open graph {0},node {1}", graphName, nodeName);
+		GraphNodeLoader.OpenNode(graphName, nodeName);
 	}
 
 	private void Ui_打开视图(EventData response) {
 		GameUtils.TryReadDic<string>(response.Parameters, 1, out string graphName);
 		GameUtils.TryReadDic<string>(response.Parameters, 2, out string nodeName);
+		GraphNodeLoader.OpenNode(graphName, nodeName);
 	}
 }

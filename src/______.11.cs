@@ -463,6 +463,7 @@ public class 游戏登录视图 : BaseViewModel<游戏登录视图>
 
     void 点击检查更新按钮()
     {
+        JavaManager.Instance.UpdateApp();
     }
 
     public void 点击退出登录按钮()
