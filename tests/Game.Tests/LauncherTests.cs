@@ -89,12 +89,8 @@ public class LauncherTests : GameTest, IDisposable
         return new WireConnection(client.Result);
     }
 
-    // The harness's empty temp file reads as no PlayerPrefs at all (null); a file not yet written starts them empty.
-    public LauncherTests() => PlayerPrefs.Path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
-
     public new void Dispose()
     {
-        File.Delete(PlayerPrefs.Path);
         own.Stop();
         base.Dispose();
     }
