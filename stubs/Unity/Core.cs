@@ -305,7 +305,10 @@ namespace UnityEngine
             while (stack.Count > 0)
             {
                 var top = stack.Peek();
-                if (!top.MoveNext()) { stack.Pop(); continue; }
+                bool more;
+                try { more = top.MoveNext(); }
+                catch (Exception ex) { Debug.LogException(ex); break; } // as Unity: logged, and the coroutine ends
+                if (!more) { stack.Pop(); continue; }
                 var y = top.Current;
                 if (y is IEnumerator e) { stack.Push(e); continue; }
                 waiting = y;

@@ -19,7 +19,7 @@ namespace UnityEngine
     /// any other host that is not loopback fails as a network error and is never sent.
     /// ApiHost, ChannelType, VersionCode, VersionName: what the device answers to GetApiHost, GetChannelType,
     /// GetVersionCode, GetVersionName (a null answer fails the call, as on an older device build); it also answers no to
-    /// TryGetPendingAward and joinQQGroup, and every other call fails, as off a device.
+    /// TryGetPendingAward and joinQQGroup, takes Logout, and every other call fails, as off a device.
     /// </summary>
     public class StandInSettings
     {
@@ -103,7 +103,8 @@ namespace UnityEngine
     {
         readonly string className;
         public AndroidJavaObject(string className, params object[] args) => this.className = className;
-        public void Call(string methodName, params object[] args) => throw Missing(methodName);
+        // Logout has no SDK session to end here, so it succeeds; every other call fails, as off a device.
+        public void Call(string methodName, params object[] args) { if (methodName != "Logout") throw Missing(methodName); }
         public T Call<T>(string methodName, params object[] args)
         {
             var answer = StandInSettings.Current.Answer(methodName);
