@@ -34,7 +34,7 @@ static class GameServer
         if (args.Length < 1) { Console.WriteLine("usage: GameServer <scenario.json> [photonPort=5055] [httpPort=8080]"); return; }
         scenario = JObject.Parse(File.ReadAllText(args[0]));
         int photonPort = args.Length > 1 ? int.Parse(args[1]) : 5055, httpPort = args.Length > 2 ? int.Parse(args[2]) : 8080;
-        RegisterTypes();
+        TypeRegistry.Register();
         var tcp = new TcpListener(IPAddress.Loopback, photonPort);
         tcp.Start();
         new Thread(() => { for (;;) { var c = new WireConnection(tcp.AcceptTcpClient()); new Thread(() => Serve(c)) { IsBackground = true }.Start(); } }) { IsBackground = true }.Start();
@@ -58,19 +58,10 @@ static class GameServer
         Thread.Sleep(Timeout.Infinite);
     }
 
-    /// <summary>The same custom types under the same codes as NetworkFactory.registerTypes, so both ends read each other.</summary>
-    static void RegisterTypes()
+    /// <summary>Registers the custom types through the game's own NetworkFactory.registerTypes, so both ends read each other.</summary>
+    class TypeRegistry : NetworkFactory
     {
-        NetworkFactory.registType<CreatureAttribute>(CustomTypeCodes.CreatureAttribute);
-        NetworkFactory.registType<MmoManager.MmoClientItem>(CustomTypeCodes.MmoClientItem);
-        PhotonPeer.RegisterType(typeof(ObjectId), (byte)CustomTypeCodes.ObjectId, HopeProtocol.SerializeObjectId, HopeProtocol.DeserializeObjectId);
-        PhotonPeer.RegisterType(typeof(Vector), (byte)CustomTypeCodes.Vector, CustomProtocol.SerializeVector, CustomProtocol.DeserializeVector);
-        PhotonPeer.RegisterType(typeof(BattleUnitId), (byte)CustomTypeCodes.BattleUnitId, CustomProtocol.SerializeBattleUnitId, CustomProtocol.DeserializeBattleUnitId);
-        PhotonPeer.RegisterType(typeof(DaoChangResource), (byte)CustomTypeCodes.DaoChangResource, CustomProtocol.SerializeDaoChangResource, CustomProtocol.DeserializeDaoChangResource);
-        PhotonPeer.RegisterType(typeof(IntItem), (byte)CustomTypeCodes.Gain, CustomProtocol.SerializeGain, CustomProtocol.DeserializeGain);
-        PhotonPeer.RegisterType(typeof(ByteItem), (byte)CustomTypeCodes.Spell, CustomProtocol.SerializeSpell, CustomProtocol.DeserializeSpell);
-        PhotonPeer.RegisterType(typeof(DateTime), (byte)CustomTypeCodes.DateTime, CustomProtocol.SerializeDateTime, CustomProtocol.DeserializeDateTime);
-        PhotonPeer.RegisterType(typeof(IntIntItem), (byte)CustomTypeCodes.IntIntItem, CustomProtocol.SerializeIntInt, CustomProtocol.DeserializeIntInt);
+        public static void Register() => new UnityEngine.GameObject().AddComponent<TypeRegistry>().registerTypes();
     }
 
     /// <summary>

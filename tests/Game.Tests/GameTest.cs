@@ -7,6 +7,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using Doozy.Runtime.UIManager.Containers;
 using ExitGames.Client.Photon;
 using Hope.Common.Code;
 using UnityEngine;
@@ -40,6 +41,18 @@ public abstract class GameTest : IDisposable
         Engine.RunFrames(1);
         return c;
     }
+
+    /// <summary>A screen on a connected game, with the GameManager its colours come from; shown if asked.</summary>
+    protected T Open<T>(string viewId, bool show = false) where T : Component
+    {
+        Connect();
+        Create<GameManager>();
+        var vm = Create<T>(viewId);
+        if (show) vm.GetComponent<UIView>().Show();
+        return vm;
+    }
+
+    protected static bool Shown(Component c) => c.GetComponent<UIView>().isVisible;
 
     /// <summary>Creates the game's NetworkFactory and connects it to this test's server end.</summary>
     protected NetworkFactory Connect()

@@ -9,18 +9,6 @@ public class XiYouTests : GameTest
 {
     static readonly ObjectId A = ObjectId.Parse("65a000000000000000000001"), B = ObjectId.Parse("65a000000000000000000002");
 
-    /// <summary>The screen on a connected game, with the GameManager its colours come from.</summary>
-    T Open<T>(string viewId, bool show = false) where T : Component
-    {
-        Connect();
-        Create<GameManager>();
-        var vm = Create<T>(viewId);
-        if (show) vm.GetComponent<UIView>().Show();
-        return vm;
-    }
-
-    static bool Shown(Component c) => c.GetComponent<UIView>().isVisible;
-
     [Fact]
     public void 西游法宝视图_SplitsTreasuresByActivatedAndARowEquips()
     {

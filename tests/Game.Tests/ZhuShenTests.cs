@@ -12,14 +12,6 @@ public class ZhuShenTests : GameTest
 {
     static readonly ObjectId A = ObjectId.Parse("65a000000000000000000001"), B = ObjectId.Parse("65a000000000000000000002");
 
-    T Open<T>(string viewId, bool show = true) where T : Component
-    {
-        Connect();
-        var vm = Create<T>(viewId);
-        if (show) vm.GetComponent<UIView>().Show();
-        return vm;
-    }
-
     [Fact]
     public void 底部按钮组视图_TabsLoadTheirNodesAndTheVaultListsClaimsUpgradesClears()
     {
@@ -52,7 +44,7 @@ public class ZhuShenTests : GameTest
     [Fact]
     public void 偷菜视图_PagesPlayersAndViewsOne()
     {
-        var vm = Open<主神偷菜视图>("主页/偷菜");
+        var vm = Open<主神偷菜视图>("主页/偷菜", true);
         var ask = Sent(OperationEventCode.主神基地_刷新玩家列表);
         Assert.Equal(((byte)0, 1), (ask[1], ask[2]));
         Push(SubEventCode.主神偷菜视图_玩家列表, (1, new object[] { D((1, 101), (2, "张三")), D((1, 102), (2, "李四"), (3, (byte)QualityTypeCode.红色)) }), (2, 1), (3, 2));
@@ -68,14 +60,14 @@ public class ZhuShenTests : GameTest
     [Fact]
     public void 基地首页视图_ClaimsTheOutputOnShow()
     {
-        Open<主神基地首页视图>("主页/首页");
+        Open<主神基地首页视图>("主页/首页", true);
         Assert.Equal(new byte[] { 255 }, Sent(OperationEventCode.基地领取产物).Keys);
     }
 
     [Fact]
     public void 基地详情视图_ShowsTheBaseAndUpgradesProduces()
     {
-        var vm = Open<主神基地详情视图>("主页/基地详情");
+        var vm = Open<主神基地详情视图>("主页/基地详情", true);
         Assert.Equal((byte)主神基地首页视图.BaseTypeId, Sent(OperationEventCode.主神基地详情视图)[1]);
         Push(SubEventCode.主神基地详情视图, (1, "末世基地"), (2, 3), (3, "每小时10"), (11, 100), (21, 40), (13, 60), (23, 10), (31, "净水"));
         Assert.Equal(("末世基地", 3, "每小时10", 100, 40, 60, 10, "净水"), (vm.基地名字, vm.基地等级, vm.当前产量, vm.升级所需净水量, vm.当前净水量, vm.升级所需蔬菜量, vm.当前蔬菜量, vm.名字A));
@@ -88,7 +80,7 @@ public class ZhuShenTests : GameTest
     [Fact]
     public void 节日活动视图_AsksThePanelPerTabAndClaimsAGift()
     {
-        var vm = Open<主神节日活动视图>("主页/节日活动");
+        var vm = Open<主神节日活动视图>("主页/节日活动", true);
         Assert.Equal((byte)1, Sent(OperationEventCode.节日活动_请求面板详情)[1]);
         Push(SubEventCode.节日活动_面板详情, (1, (byte)7), (2, "中秋"), (4, new DateTime(2026, 9, 20)), (6, 500), (10, new object[]
         {
