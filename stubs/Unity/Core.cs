@@ -492,11 +492,15 @@ namespace UnityEngine
 
         public static void RunFrames(int n) { for (int i = 0; i < n; i++) Tick(); }
         public static void RunSeconds(float seconds) { var end = Time.time + seconds; while (Time.time < end) Tick(); }
-        /// <summary>Runs frames until the condition holds or the (game) seconds run out; tells whether it held.</summary>
+        /// <summary>
+        /// Runs frames until the condition holds or the seconds run out, in game time and in real time both (a reply
+        /// from the network takes real time); tells whether it held.
+        /// </summary>
         public static bool RunUntil(Func<bool> condition, float seconds = 10f)
         {
             var end = Time.unscaledTime + seconds;
-            while (!condition()) { if (Time.unscaledTime >= end) return false; Tick(); }
+            var realEnd = DateTime.Now.AddSeconds(seconds);
+            while (!condition()) { if (Time.unscaledTime >= end && DateTime.Now >= realEnd) return false; Tick(); }
             return true;
         }
 

@@ -210,43 +210,14 @@ public class DialogTests : GameTest
     [Fact]
     public void ConfigButtonShowsTheConfigReadOverHttpInTheAlert()
     {
-        var free = new TcpListener(IPAddress.Loopback, 0);
-        free.Start();
-        var port = ((IPEndPoint)free.LocalEndpoint).Port;
-        free.Stop();
-        var http = new HttpListener();
-        http.Prefixes.Add($"http://127.0.0.1:{port}/");
-        http.Start();
-        StandInSettings.Current.Hosts["config.example"] = "127.0.0.1:" + port;
-        new Thread(() =>
-        {
-            try
-            {
-                for (;;)
-                {
-                    var ctx = http.GetContext();
-                    var body = Encoding.UTF8.GetBytes(ctx.Request.QueryString["id"] == "7" ? "{\"title\":\"公告\",\"content\":\"今晚维护\"}" : "null");
-                    ctx.Response.OutputStream.Write(body);
-                    ctx.Response.Close();
-                }
-            }
-            catch (Exception) { }
-        }) { IsBackground = true }.Start();
-        try
-        {
-            var alert = Create<提示框视图>("功能页面/提示框");
-            Make<读取配置>(r => r.Id = 7).GetComponent<UIButton>().Click();
-            Assert.True(Engine.RunUntil(() => alert.Title == "公告"));
-            Assert.Equal("今晚维护", alert.Message);
-            Make<读取配置>(r => r.Id = 8).GetComponent<UIButton>().Click();
-            Assert.True(Engine.RunUntil(() => alert.Title == "读取配置"));
-            Assert.Equal("配置错误(8)", alert.Message);
-        }
-        finally
-        {
-            StandInSettings.Current.Hosts.Remove("config.example");
-            http.Close();
-        }
+        using var web = new Web(("/api/config/read?id=7", 200, "{\"title\":\"公告\",\"content\":\"今晚维护\"}"), ("/api/config/read", 200, "null"));
+        var alert = Create<提示框视图>("功能页面/提示框");
+        Make<读取配置>(r => r.Id = 7).GetComponent<UIButton>().Click();
+        Assert.True(Engine.RunUntil(() => alert.Title == "公告"));
+        Assert.Equal("今晚维护", alert.Message);
+        Make<读取配置>(r => r.Id = 8).GetComponent<UIButton>().Click();
+        Assert.True(Engine.RunUntil(() => alert.Title == "读取配置"));
+        Assert.Equal("配置错误(8)", alert.Message);
     }
 
     [Fact]

@@ -4,8 +4,10 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 using Doozy.Runtime.UIManager.Containers;
 using ExitGames.Client.Photon;
@@ -62,8 +64,7 @@ public abstract class GameTest : IDisposable
         nf.Connect("127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
         server = new WireConnection(listener.AcceptTcpClient());
         new Thread(() => { try { for (object m; (m = server.Read()) != null;) if (m is OperationRequest r) received.Add(r); } catch (IOException) { } }) { IsBackground = true }.Start();
-        for (var end = DateTime.Now.AddSeconds(10); NetworkFactory.StatusCode != StatusCode.Connected && DateTime.Now < end;) Engine.Tick();
-        Assert.Equal(StatusCode.Connected, NetworkFactory.StatusCode);
+        Assert.True(Engine.RunUntil(() => NetworkFactory.StatusCode == StatusCode.Connected));
         return nf;
     }
 
@@ -118,5 +119,53 @@ public abstract class GameTest : IDisposable
         var d = new Dictionary<byte, object>();
         foreach (var (k, v) in ps) d[k] = v;
         return d;
+    }
+
+    /// <summary>The web API and the fixed hosts, answered on this machine from a table (path, or path and query → status, body); records what was asked.</summary>
+    protected sealed class Web : IDisposable
+    {
+        readonly HttpListener http = new HttpListener();
+        readonly StandInSettings before = StandInSettings.Current;
+        readonly Dictionary<string, (int status, string body)> routes = new Dictionary<string, (int, string)>();
+        public readonly ConcurrentQueue<string> Asked = new ConcurrentQueue<string>();
+
+        public Web(params (string path, int status, string body)[] table)
+        {
+            foreach (var r in table) routes[r.path] = (r.status, r.body);
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            var to = "127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            http.Prefixes.Add("http://" + to + "/");
+            http.Start();
+            StandInSettings.Current = new StandInSettings();
+            foreach (var host in new[] { "www.game-api.example", "www.game-portal.example", "www.site.example", "www.game.example", "config.example" }) StandInSettings.Current.Hosts[host] = to;
+            new Thread(Serve) { IsBackground = true }.Start();
+        }
+
+        void Serve()
+        {
+            try
+            {
+                for (;;)
+                {
+                    var c = http.GetContext();
+                    Asked.Enqueue(c.Request.HttpMethod + " " + c.Request.Url.PathAndQuery + " " + new StreamReader(c.Request.InputStream).ReadToEnd());
+                    var (status, body) = routes.TryGetValue(c.Request.Url.PathAndQuery, out var r) || routes.TryGetValue(c.Request.Url.AbsolutePath, out r) ? r : (404, "");
+                    c.Response.StatusCode = status;
+                    c.Response.OutputStream.Write(Encoding.UTF8.GetBytes(body));
+                    c.Response.Close();
+                }
+            }
+            catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException) { }
+        }
+
+        public bool Got(string request) => Engine.RunUntil(() => Asked.Contains(request), 100);
+
+        public void Dispose()
+        {
+            StandInSettings.Current = before;
+            http.Close();
+        }
     }
 }

@@ -23,54 +23,6 @@ using Xunit;
 
 public class LauncherTests : GameTest, IDisposable
 {
-    /// <summary>The web API and the fixed hosts, answered on this machine from a table (path → status, body); records what was asked.</summary>
-    sealed class Web : IDisposable
-    {
-        readonly HttpListener http = new HttpListener();
-        readonly StandInSettings before = StandInSettings.Current;
-        readonly Dictionary<string, (int status, string body)> routes = new Dictionary<string, (int, string)>();
-        public readonly ConcurrentQueue<string> Asked = new ConcurrentQueue<string>();
-
-        public Web(params (string path, int status, string body)[] table)
-        {
-            foreach (var r in table) routes[r.path] = (r.status, r.body);
-            var free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            var to = "127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            http.Prefixes.Add("http://" + to + "/");
-            http.Start();
-            StandInSettings.Current = new StandInSettings();
-            foreach (var host in new[] { "www.game-api.example", "www.game-portal.example", "www.site.example", "www.game.example" }) StandInSettings.Current.Hosts[host] = to;
-            new Thread(Serve) { IsBackground = true }.Start();
-        }
-
-        void Serve()
-        {
-            try
-            {
-                for (;;)
-                {
-                    var c = http.GetContext();
-                    Asked.Enqueue(c.Request.HttpMethod + " " + c.Request.Url.PathAndQuery + " " + new StreamReader(c.Request.InputStream).ReadToEnd());
-                    var (status, body) = routes.TryGetValue(c.Request.Url.AbsolutePath, out var r) ? r : (404, "");
-                    c.Response.StatusCode = status;
-                    c.Response.OutputStream.Write(Encoding.UTF8.GetBytes(body));
-                    c.Response.Close();
-                }
-            }
-            catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException) { }
-        }
-
-        public bool Got(string request) => Until(() => Asked.Contains(request));
-
-        public void Dispose()
-        {
-            StandInSettings.Current = before;
-            http.Close();
-        }
-    }
-
     /// <summary>A server end at the address the game finds by itself (the user info, an inspector field).</summary>
     readonly TcpListener own = new TcpListener(IPAddress.Loopback, 0);
 
