@@ -22,7 +22,8 @@ signal <category> <name> [message]       send a Doozy signal
 node <name>                              open a flow node
 showview|hideview <Category/Name>        show or hide a UIView
 run <seconds>                            run that many seconds of frames
-show <Type>                              print a view's bound values and lists
+pause true|false                         the app goes to the background or comes back (OnApplicationPause)
+show [<Type>]                            print a view's bound values and lists (alone: the bound sources)
 quit";
 
     static void Main(string[] args)
@@ -75,7 +76,11 @@ quit";
             case "showview": View(w[1]).Show(); break;
             case "hideview": View(w[1]).Hide(); break;
             case "run": Engine.RunSeconds(float.Parse(w[1])); break;
-            case "show": Console.Write(Scene.Show(Live(w[1]))); break;
+            case "pause": Engine.Pause(bool.Parse(w[1])); break;
+            case "show":
+                if (w.Length > 1) Console.Write(Scene.Show(Live(w[1])));
+                else foreach (var source in BindingManager.Instance.Sources) Console.WriteLine(source.Key);
+                break;
             default: Console.WriteLine(Help); break;
         }
     }

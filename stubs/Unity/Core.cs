@@ -30,7 +30,6 @@ namespace UnityEngine
             if (t <= 0f) Engine.destroyQueue.Add(obj);
             else Engine.Later(t, () => Engine.DestroyNow(obj));
         }
-        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object target)
         {
             var g = target as GameObject ?? (target as Component)?.gameObject;
@@ -112,7 +111,6 @@ namespace UnityEngine
         }
         public static GameObject Find(string name) => Engine.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         public static GameObject FindWithTag(string tag) => Engine.objects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.objects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
     }
 
     public class Component : Object
@@ -150,7 +148,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool awoken, started;
-        public bool useGUILayout;
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             var c = new Coroutine(this, routine);
@@ -166,9 +163,7 @@ namespace UnityEngine
         public void StopAllCoroutines() { foreach (var c in Engine.coroutines) if (c.owner == this) c.done = true; }
         public void Invoke(string methodName, float time) => Engine.Later(time, () => { if (this) Engine.Send(this, methodName); });
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
-            Engine.Later(time, () => { if (!this || !Engine.invokes.Contains(this)) return; Engine.Send(this, methodName); InvokeRepeating(methodName, repeatRate, repeatRate); }, this);
-        public void CancelInvoke() => Engine.invokes.Remove(this);
-        public bool IsInvoking() => Engine.invokes.Contains(this);
+            Engine.Later(time, () => { if (!this) return; Engine.Send(this, methodName); InvokeRepeating(methodName, repeatRate, repeatRate); });
         public static void print(object message) => Debug.Log(message);
     }
 
@@ -187,12 +182,9 @@ namespace UnityEngine
         }
         public Quaternion rotation { get => localRotation; set => localRotation = value; }
         public Vector3 eulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => eulerAngles; set => eulerAngles = value; }
-        public Vector3 lossyScale => localScale;
         public Vector3 forward => Vector3.forward;
         public Vector3 up => Vector3.up;
         public Vector3 right => Vector3.right;
-        public int childCount => children.Count;
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
         {
@@ -204,12 +196,6 @@ namespace UnityEngine
             if (worldPositionStays) position = world;
             if (was != gameObject.activeInHierarchy) Engine.ActiveChanged(gameObject, !was);
         }
-        public Transform GetChild(int index) => children[index];
-        public int GetSiblingIndex() => _parent == null ? 0 : _parent.children.IndexOf(this);
-        public void SetSiblingIndex(int i) { if (_parent == null) return; _parent.children.Remove(this); _parent.children.Insert(Math.Min(i, _parent.children.Count), this); }
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null); }
         public Transform Find(string path)
         {
             Transform t = this;
@@ -217,8 +203,6 @@ namespace UnityEngine
                 if ((t = t.children.FirstOrDefault(c => c.name == part)) == null) return null;
             return t;
         }
-        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t._parent) if (t == p) return true; return false; }
-        public void Translate(Vector3 v) => localPosition += v;
         public void Rotate(Vector3 euler) => localRotation = Quaternion.Euler(eulerAngles + euler);
         public void Rotate(Vector3 euler, Space relativeTo) => Rotate(euler);
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
@@ -231,11 +215,7 @@ namespace UnityEngine
 
     public class RectTransform : Transform
     {
-        public Vector2 anchoredPosition, sizeDelta, anchorMin, anchorMax, pivot = new Vector2(0.5f, 0.5f), offsetMin, offsetMax;
-        public Vector3 anchoredPosition3D { get => localPosition; set => localPosition = value; }
-        public Rect rect => new Rect(0, 0, sizeDelta.x, sizeDelta.y);
-        public void SetSizeWithCurrentAnchors(Axis axis, float size) { if (axis == Axis.Horizontal) sizeDelta.x = size; else sizeDelta.y = size; }
-        public enum Axis { Horizontal, Vertical }
+        public Vector2 anchoredPosition, sizeDelta, anchorMin, anchorMax, offsetMin, offsetMax;
     }
 
     public class YieldInstruction { }
@@ -271,7 +251,6 @@ namespace UnityEngine
     {
         public virtual bool isDone { get; internal set; }
         public virtual float progress => isDone ? 1f : 0f;
-        public bool allowSceneActivation = true;
         public int priority;
         public event Action<AsyncOperation> completed;
         internal void Complete() { isDone = true; completed?.Invoke(this); }
@@ -323,9 +302,6 @@ namespace UnityEngine
     {
         public static float time, deltaTime = 1f / 30, unscaledTime, unscaledDeltaTime = 1f / 30, timeScale = 1f, fixedDeltaTime = 0.02f, realtimeSinceStartup;
         public static int frameCount;
-        public static float fixedTime => time;
-        public static float timeSinceLevelLoad => time;
-        public static double timeAsDouble => time;
     }
 
     /// <summary>The engine's part: the frame loop that hosts and tests drive.</summary>
@@ -334,7 +310,6 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<Object> destroyQueue = new List<Object>();
-        internal static readonly HashSet<MonoBehaviour> invokes = new HashSet<MonoBehaviour>();
         static readonly List<(float at, Action act)> timers = new List<(float, Action)>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         /// <summary>Runs once per frame after the behaviours' Update (tweens and the like hook in here).</summary>
@@ -419,11 +394,7 @@ namespace UnityEngine
             c.destroyed = true;
         }
 
-        internal static void Later(float seconds, Action act, MonoBehaviour invoker = null)
-        {
-            if (invoker != null) invokes.Add(invoker);
-            timers.Add((Time.time + seconds, act));
-        }
+        internal static void Later(float seconds, Action act) => timers.Add((Time.time + seconds, act));
 
         internal static GameObject Clone(GameObject source, Transform parent)
         {
@@ -514,7 +485,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var g in objects.ToList()) if (g.transform.parent == null) DestroyNow(g);
-            objects.Clear(); coroutines.Clear(); timers.Clear(); destroyQueue.Clear(); invokes.Clear();
+            objects.Clear(); coroutines.Clear(); timers.Clear(); destroyQueue.Clear();
             Time.time = Time.unscaledTime = Time.realtimeSinceStartup = 0; Time.frameCount = 0; Time.timeScale = 1;
         }
     }
