@@ -38,11 +38,10 @@ quit";
         Engine.RunFrames(2);
         while (!input.IsCompleted)
         {
-            if (!input.TryTake(out var line, 30)) { Engine.Tick(); continue; }
-            if (line.Trim() == "quit") break;
-            try { Do(line.Trim()); }
+            var line = input.TryTake(out var l, 30) ? l.Trim() : null;
+            if (line == "quit") break;
+            try { if (line != null) Do(line); Engine.Tick(); }
             catch (Exception e) { Console.WriteLine("! " + (e is TargetInvocationException t ? t.InnerException : e).Message); }
-            Engine.Tick();
         }
     }
 
