@@ -15,8 +15,12 @@ static class Program
 {
     const string Help = @"new <Type>[,<Type>...] [Category/Name]   create a GameObject holding the components (and that UIView)
 set <Type>.<member> <value>              set an inspector field or a bound property (a path: <Type>.列表[0].名字)
+add <Type>.<list> [member=""a b"" ...]     append an element to a list or array field (a GameObject or component: a prefab, name=)
+get <Type>.<path>                        print the value at the path (<Type>.Target.activeSelf)
 press <Type>.<command>                   run a bound command of a view or of a list row (<Type>.列表[1].按钮)
 click <object name>                      click the UIButton on that object
+tap <Type> <x,y>                         a pointer click on the component at that screen point
+find <object name>                       print whether such objects are in the scene, active, and where
 call <Type>.<method> [args...]           call a method of the live component (what another script would call)
 signal <category> <name> [message]       send a Doozy signal
 node <name>                              open a flow node
@@ -57,9 +61,19 @@ quit";
                 Scene.Create(w[1].Split(',')[0], arg(2), w[1].Split(',').Select(Scene.Type).ToArray());
                 break;
             case "set": Set(Owner(w[1]), w[1].Substring(w[1].LastIndexOf('.') + 1), arg(2) ?? ""); break;
+            case "add": Add(w[1], System.Text.RegularExpressions.Regex.Matches(arg(2) ?? "", "(\\S+?)=(\"[^\"]*\"|\\S*)").Select(m => new[] { m.Groups[1].Value, m.Groups[2].Value.Trim('"') })); break;
+            case "get": Console.WriteLine(Get(Owner(w[1]), w[1].Substring(w[1].LastIndexOf('.') + 1)) ?? "null"); break;
             case "press": ((ICommand)Get(Owner(w[1]), w[1].Substring(w[1].LastIndexOf('.') + 1))).Execute(); break;
             case "click":
                 GameObject.Find(line.Substring(6)).GetComponent<UIButton>().Click();
+                break;
+            case "tap":
+                ((UnityEngine.EventSystems.IPointerClickHandler)Live(w[1])).OnPointerClick(new UnityEngine.EventSystems.PointerEventData { position = (Vector2)(Vector3)Convert(w[2], typeof(Vector3)) });
+                break;
+            case "find":
+                foreach (var g in Engine.Objects.Where(g => g.name == line.Substring(5)))
+                    Console.WriteLine($"{g.name}: {(g.activeInHierarchy ? "active" : "inactive")} at {g.transform.position}");
+                if (!Engine.Objects.Any(g => g.name == line.Substring(5))) Console.WriteLine("not in the scene");
                 break;
             case "call":
             {
@@ -110,14 +124,37 @@ quit";
         return member.Contains('[') ? ((System.Collections.IList)v)[int.Parse(member.Split('[', ']')[1])] : v;
     }
 
-    static void Set(object target, string member, string value)
+    /// <summary>Appends an element to the list or array at the path: an inactive blank object for a GameObject or a component, else a new one filled as `new` fills.</summary>
+    static void Add(string spec, System.Collections.Generic.IEnumerable<string[]> members)
+    {
+        var owner = Owner(spec);
+        var field = spec.Substring(spec.LastIndexOf('.') + 1);
+        var list = (System.Collections.IList)Get(owner, field);
+        var type = list.GetType().IsArray ? list.GetType().GetElementType() : list.GetType().GetGenericArguments()[0];
+        var parent = Live(spec).transform;
+        object item;
+        if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) item = Scene.Blank(type, type.Name, parent, true);
+        else Scene.Fill(item = Activator.CreateInstance(type), parent);
+        foreach (var m in members)
+            Set(m[0].Split('.').SkipLast(1).Aggregate(item, Get), m[0].Split('.').Last(), m[1]);
+        if (list.IsFixedSize)
+        {
+            var grown = Array.CreateInstance(type, list.Count + 1);
+            list.CopyTo(grown, 0);
+            grown.SetValue(item, list.Count);
+            Set(owner, field, grown);
+        }
+        else list.Add(item);
+    }
+
+    static void Set(object target, string member, object value)
     {
         var t = target.GetType();
-        if (t.GetProperty(member) is PropertyInfo p) p.SetValue(target, Convert(value, p.PropertyType));
+        if (t.GetProperty(member) is PropertyInfo p) p.SetValue(target, value is string s ? Convert(s, p.PropertyType) : value);
         else
         {
             var f = t.GetField(member, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) ?? throw new ArgumentException("no member " + member);
-            f.SetValue(target, Convert(value, f.FieldType));
+            f.SetValue(target, value is string s ? Convert(s, f.FieldType) : value);
         }
     }
 

@@ -34,7 +34,7 @@ public static class Scene
         foreach (var t in types)
         {
             var c = go.GetComponent(t) ?? go.AddComponent(t);
-            Fill(c);
+            Fill(c, go.transform);
             var view = go.GetComponent<UIView>();
             if (view == null || t == typeof(UIView)) continue;
             if (t.GetMethod("OnShowStart") is MethodInfo show) view.OnShowCallback.Event.AddListener(() => show.Invoke(c, null));
@@ -47,20 +47,39 @@ public static class Scene
 
     public static T Create<T>(string viewId = null) where T : Component => Create(typeof(T).Name, viewId, typeof(T)).GetComponent<T>();
 
-    /// <summary>Gives each empty inspector reference of the component a blank object of its type.</summary>
-    static void Fill(Component c)
+    /// <summary>
+    /// Gives each empty inspector reference of the object (a component, or an element of its lists) a blank object
+    /// of its type, and each empty list or array an empty one, as a scene holds them. Within a prefab, references to
+    /// game components stay empty (two prefabs could name each other).
+    /// </summary>
+    public static void Fill(object c, Transform parent, bool games = true)
     {
         for (var t = c.GetType(); t != null && t.Assembly.GetName().Name == "Game"; t = t.BaseType)
             foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
                 var type = f.FieldType;
-                if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.GetValue(c) is UnityEngine.Object o && o
-                    || !(type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type.Assembly.GetName().Name == "Stubs")) continue;
-                var child = new GameObject(f.Name);
-                child.transform.SetParent(c.transform, false);
-                if (type == typeof(GameObject)) child.SetActive(false);
-                f.SetValue(c, type == typeof(GameObject) ? child : child.GetComponent(type) ?? child.AddComponent(type));
+                if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(NonSerializedAttribute)) || f.GetValue(c) is object v && !(v is UnityEngine.Object o && !o)) continue;
+                if (type.IsArray) f.SetValue(c, Array.CreateInstance(type.GetElementType(), 0));
+                else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>)) f.SetValue(c, Activator.CreateInstance(type));
+                else if ((type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type.Assembly.GetName().Name is "Stubs" or "Game")
+                         && (games || type.Assembly.GetName().Name != "Game"))
+                    f.SetValue(c, Blank(type, f.Name, parent, type == typeof(GameObject) || type.Assembly.GetName().Name == "Game"));
             }
+    }
+
+    /// <summary>
+    /// A blank object under the parent holding the type; an inactive one is a prefab as the scene holds it, not awake
+    /// until instantiated.
+    /// </summary>
+    public static object Blank(Type type, string name, Transform parent, bool prefab)
+    {
+        var child = new GameObject(name);
+        child.transform.SetParent(parent, false);
+        if (prefab) child.SetActive(false);
+        if (type == typeof(GameObject)) return child;
+        var c = child.GetComponent(type) ?? child.AddComponent(type);
+        Fill(c, child.transform, false);
+        return c;
     }
 
     /// <summary>The launcher scene: the objects it holds, in the order its scripts need them.</summary>

@@ -82,7 +82,7 @@ static class GameServer
                 string name = op.ToString();
                 JToken line;
                 if (op == OperationCode.OperationEvent && q.Parameters.TryGetValue(255, out var code) && code is short s)
-                    line = scenario["operationEvents"]?[name = ((OperationEventCode)s).ToString()];
+                    line = (scenario["operationEvents"] ?? new JObject())[name = ((OperationEventCode)s).ToString()];
                 else line = scenario["operations"]?[name];
                 Console.WriteLine($"{(op == OperationCode.OperationEvent ? "operation event" : "operation")} {name} {Show(q.Parameters)}{(line == null ? "  (no scenario line: ignored)" : "")}");
                 if (line == null) continue;
@@ -179,6 +179,7 @@ static class GameServer
             case "ii": return new IntItem { Id = byte.Parse(n[0]), V = int.Parse(n[1]) };
             case "bi": return new ByteItem { Id = byte.Parse(n[0]), V = byte.Parse(n[1]) };
             case "iii": return new IntIntItem { Id = int.Parse(n[0]), V = int.Parse(n[1]) };
+            case "bb": return n.Where(x => x != "").ToDictionary(x => byte.Parse(x.Split('=')[0]), x => byte.Parse(x.Split('=')[1]));
             case "mmo": return new MmoManager.MmoClientItem(new ObjectId(n[0]), Enum.Parse<MmoManager.MmoTypeCode>(n[1]), short.Parse(n[2]), byte.Parse(n[3]), n[4], n[5], bool.Parse(n[6]), bool.Parse(n[7]), byte.Parse(n[8]));
             case "e": var e = Resolve(v); return Convert.ChangeType(e, Enum.GetUnderlyingType(e.GetType()));
         }
@@ -196,6 +197,7 @@ static class GameServer
     {
         null => "null",
         string s => JsonConvert.ToString(s),
+        Dictionary<byte, byte> x => "bb:" + string.Join(",", x.Select(p => $"{p.Key}={p.Value}")),
         IDictionary d => "{" + string.Join(", ", d.Keys.Cast<object>().Select(k => $"{k}: {Show(d[k])}")) + "}",
         IList l => "[" + string.Join(", ", l.Cast<object>().Select(Show)) + "]",
         DateTime t => "dt:" + t.ToString("s"),

@@ -56,6 +56,23 @@ public class BattleTests : GameTest
     }
 
     [Fact]
+    public void XiYouBattleManagerFillsTheBattleViewAndShowsOnlyTheKnownBuffsOnce()
+    {
+        Create<首页视图>("主页面/首页");
+        var view = Create<战斗视图>();
+        Create<BattleManager>();
+        Connect();
+        FightOneRound("黄巾");
+        Fight(FightEventCode.BattleVideo, 1, new object[]
+        {
+            D((0, (byte)BattleClientBehaviorTypeCode.被攻击动作), (1, Red), (4, 90), (15, new Dictionary<byte, byte> { [13] = 1, [8] = 2, [5] = 1 })),
+        });
+        Assert.Equal(("黄巾", 60), (view.BlueList.Single().UnitName, view.BlueList.Single().Hp));
+        Assert.Equal(90, view.RedList.Single().Hp);
+        Assert.Equal(new[] { "晕眩", "破防" }, view.RedList.Single().Buffs.Select(b => b.BuffName));
+    }
+
+    [Fact]
     public void BattleLogViewsShowTheirBattleViewsCache()
     {
         void Check<TLog>(System.Action<string> add, List<string> cache) where TLog : Component
