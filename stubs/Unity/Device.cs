@@ -1,4 +1,4 @@
-// Stand-in for Unity (UnityEngine): the device — Application, Screen, SystemInfo, PlayerPrefs, AndroidJavaClass/AndroidJavaObject — and the settings that tie it to this machine.
+// Stand-in for Unity (UnityEngine): the device — Application, Screen, SystemInfo, PlayerPrefs, AndroidJavaClass/AndroidJavaObject, whose calls that hand work to the device are printed and never answered — and the settings that tie it to this machine.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,7 +19,7 @@ namespace UnityEngine
     /// any other host that is not loopback fails as a network error and is never sent.
     /// ApiHost, ChannelType, VersionCode, VersionName: what the device answers to GetApiHost, GetChannelType,
     /// GetVersionCode, GetVersionName (a null answer fails the call, as on an older device build); it also answers no to
-    /// TryGetPendingAward and joinQQGroup, takes Logout, and every other call fails, as off a device.
+    /// TryGetPendingAward and joinQQGroup, and every other call that must answer fails, as off a device.
     /// </summary>
     public class StandInSettings
     {
@@ -94,15 +94,16 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// The Android side off a device: the activity answers only the device queries listed in
-    /// <see cref="StandInSettings"/>; every other call (ads, login, pay, toast, ...) throws, as it does where there is no device.
+    /// The Android side off a device: a call that hands work to the device (pay, ads, login, toast, update, ...) is taken
+    /// and printed as "device: Name(args)", and nothing ever comes back from it: no payment, no watched ad, no sign-in.
+    /// A call that must answer answers only the device queries listed in <see cref="StandInSettings"/>; any other
+    /// throws, as it does where there is no device.
     /// </summary>
     public class AndroidJavaObject : IDisposable
     {
         readonly string className;
         public AndroidJavaObject(string className, params object[] args) => this.className = className;
-        // Logout has no SDK session to end here, so it succeeds; every other call fails, as off a device.
-        public void Call(string methodName, params object[] args) { if (methodName != "Logout") throw Missing(methodName); }
+        public void Call(string methodName, params object[] args) => Console.WriteLine($"device: {methodName}({string.Join(", ", args)})");
         public T Call<T>(string methodName, params object[] args)
         {
             var answer = StandInSettings.Current.Answer(methodName);

@@ -217,14 +217,13 @@ public class LauncherTests : GameTest, IDisposable
     }
 
     [Fact]
-    public void DeviceLoginReplyLogsInThroughTheWebApiAndToastsFallBackToBubbles()
+    public void DeviceLoginReplyLogsInThroughTheWebApi()
     {
         using var web = new Web(
             ("/api/oauth/taptap/user", 200, """{"data":{"id":"77","attributes":{"access_token":"tok-77","refresh_token":"r"}}}"""),
             ("/api/user", 200, """{"data":{"attributes":{"server_url":"127.0.0.1","server_id":"5055","username":"塔塔","china_ok":1}}}"""),
             ("/api/user/update/channel", 200, "{}"), ("/api/userwechat/chinaok", 200, "{}"));
         Scene.Launcher(gm => gm.ProdServerApi = "user");
-        var bubbles = Create<冒泡消息视图>("功能页面/冒泡消息");
         JavaManager.Instance.OnChannelLoginSuccess("""{"LoginType":"TapTap","UserId":"tap-9","Code":"c1","Key":"k1","ClientId":"cid"}""");
         Assert.True(web.Got("GET /api/oauth/taptap/user?code=c1&key=k1&client_id=cid "));
         Assert.True(Until(() => PlayerPrefs.GetString("Nickname") == "塔塔"));
@@ -235,9 +234,6 @@ public class LauncherTests : GameTest, IDisposable
         Assert.True(游戏登录视图.IsChinaVerify);
         Assert.True(web.Got("GET /api/userwechat/chinaok?user_id=77 "));
         Assert.Equal("防沉迷验证通过", Tips.Message);
-
-        JavaManager.Instance.ShowToast("已复制");
-        Assert.Equal("已复制", bubbles.ItemViewModel.Last().Content);
     }
 
     [Fact]
