@@ -120,7 +120,7 @@ quit";
         var name = member.Split('[')[0];
         var t = target.GetType();
         var v = t.GetProperty(name) is PropertyInfo p ? p.GetValue(target)
-            : (t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) ?? throw new ArgumentException("no member " + name)).GetValue(target);
+            : (t.GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic) ?? throw new ArgumentException("no member " + name)).GetValue(target);
         return member.Contains('[') ? ((System.Collections.IList)v)[int.Parse(member.Split('[', ']')[1])] : v;
     }
 

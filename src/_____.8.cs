@@ -75,6 +75,7 @@ public class 管理员视图 : BaseViewModel<管理员视图> {
         response.Parameters.TryReadDic(8, out string platformAccount);
         response.Parameters.TryReadDic(9, out int vipLev);
 
+        HeroManager.Id = userId;
         HeroManager.Instance.PlayerId = playerId;
         HeroManager.Instance.PlayerName = userName;
         // Map initialisation is requested only after the player id and name are stored.

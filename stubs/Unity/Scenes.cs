@@ -1,4 +1,4 @@
-// Stand-in for Unity (UnityEngine.SceneManagement) and Addressables (UnityEngine.AddressableAssets, UnityEngine.ResourceManagement): scenes are empty and no asset is built, as src calls them.
+// Stand-in for Unity (UnityEngine.SceneManagement) and Addressables (UnityEngine.AddressableAssets, UnityEngine.ResourceManagement): scenes are empty and the only assets are the game's text files in src/Assets, as src calls them.
 using System;
 using System.Collections;
 using System.Linq;
@@ -68,7 +68,7 @@ namespace UnityEngine.AddressableAssets
 {
     public static class Addressables
     {
-        /// <summary>Completes on the next frame: the scene loads (empty); an asset is never found, as no asset is built.</summary>
+        /// <summary>Completes on the next frame: the scene loads (empty).</summary>
         static AsyncOperationHandle<T> Next<T>(Action<Operation> work)
         {
             var op = new Operation();
@@ -83,8 +83,16 @@ namespace UnityEngine.AddressableAssets
             op.status = AsyncOperationStatus.Succeeded;
         });
 
+        /// <summary>A TextAsset is the text file named by its key in the game's Assets folder (beside the program); any other key fails.</summary>
         public static AsyncOperationHandle<T> LoadAssetAsync<T>(object key) => Next<T>(op =>
         {
+            var file = System.IO.Path.Combine(AppContext.BaseDirectory, "Assets", key + ".txt");
+            if (typeof(T) == typeof(TextAsset) && System.IO.File.Exists(file))
+            {
+                op.result = new TextAsset(System.IO.File.ReadAllText(file));
+                op.status = AsyncOperationStatus.Succeeded;
+                return;
+            }
             op.status = AsyncOperationStatus.Failed;
             Debug.LogError($"InvalidKeyException: No Location found for Key={key}, Type={typeof(T)}");
         });

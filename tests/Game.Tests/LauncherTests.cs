@@ -168,6 +168,7 @@ public class LauncherTests : GameTest, IDisposable
         var auth = Sent(OperationCode.Auth);
         Assert.Equal(31, auth.Parameters[1]);
         Assert.Equal("tok-31", auth.Parameters[2]);
+        Assert.Equal((1, true), (auth.Parameters[12], login.Version.EndsWith("（1）")));   // the shipped "version" asset
         Respond(OperationCode.Auth, 0, "", (6, 2), (7, "二区"));
         Assert.Equal(0, Sent(OperationCode.EnterGame).Parameters[1]);
         Respond(OperationCode.EnterGame, 0, "", (1, ObjectId.GenerateNewId()), (3, "道友"), (4, 1001), (5, 2), (7, false), (8, 10));
@@ -323,8 +324,9 @@ public class LauncherTests : GameTest, IDisposable
         Assert.Equal("tok-31", auth.Parameters[2]);
         Respond(OperationCode.Auth, 0, "");
         Assert.Equal((byte)OperationCode.EnterGame, ((OperationRequest)server.Read()).OperationCode);
-        Respond(OperationCode.EnterGame, 0, "", (3, "管理员"), (4, 7));
-        Assert.Equal((7, "管理员"), (HeroManager.Instance.PlayerId, HeroManager.Instance.PlayerName));
+        var own = MongoDB.Bson.ObjectId.GenerateNewId();
+        Respond(OperationCode.EnterGame, 0, "", (1, own), (3, "管理员"), (4, 7));
+        Assert.Equal((7, "管理员", own), (HeroManager.Instance.PlayerId, HeroManager.Instance.PlayerName, HeroManager.Id));
         Assert.Equal((short)OperationEventCode.地图实例初始化, ((OperationRequest)server.Read()).Parameters[255]);
 
         admin.模拟战斗按钮.Execute();

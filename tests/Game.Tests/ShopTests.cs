@@ -28,8 +28,8 @@ public class ShopTests : GameTest
         Assert.False(shop.首充奖励已领取);
         Assert.Equal(880L, shop.元宝);
 
-        shop.特惠商品列表[1].按钮.Execute();   // the TapTap channel orders by 请求充值, not by 游龙下单
-        Assert.Equal((byte)4, Sent(A(ActionCode.请求充值088010))[1]);
+        shop.特惠商品列表[1].按钮.Execute();   // the TapTap channel orders through Alipay, not YouLong
+        Assert.Equal((byte)4, Sent(OperationEventCode.奇珍异宝_支付宝下单)[1]);
 
         shop.页面4按钮.Execute();
         Sent(A(ActionCode.请求等级战令配置086170));

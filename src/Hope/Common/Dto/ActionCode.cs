@@ -2,8 +2,9 @@ namespace Hope.Common.Dto
 {
     /// <summary>
     /// The shop's requests, sent cast to OperationEventCode, so each value is that of the event it
-    /// asks for; the two with no such event take values no event has. The digits ending some names
-    /// do not fit a short, so they are not values.
+    /// asks for (请求充值 is the Alipay order, 奇珍异宝_支付宝下单, as 购买奇珍异宝 is the YouLong one); the
+    /// one with no such event takes a value no event has. The digits ending some names do not fit a
+    /// short, so they are not values.
     /// </summary>
     public enum ActionCode : short
     {
@@ -21,7 +22,7 @@ namespace Hope.Common.Dto
         领取每日累积奖励85360 = 3553,
         领取首次充值奖励085360 = 3554,
         购买商品086170 = 9068,
-        请求充值088010 = 9300,
+        请求充值088010 = 3542,
         请求角色面板086180 = 9301,
     }
 }
