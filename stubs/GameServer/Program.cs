@@ -82,7 +82,10 @@ static class GameServer
                 string name = op.ToString();
                 JToken line;
                 if (op == OperationCode.OperationEvent && q.Parameters.TryGetValue(255, out var code) && code is short s)
-                    line = (scenario["operationEvents"] ?? new JObject())[name = ((OperationEventCode)s).ToString()];
+                {
+                    name = ((OperationEventCode)s).ToString(); // a value with several names is found under any of them
+                    line = (scenario["operationEvents"] as JObject)?.Properties().FirstOrDefault(p => Enum.TryParse(p.Name, out OperationEventCode c) && (short)c == s)?.Value;
+                }
                 else line = scenario["operations"]?[name];
                 Console.WriteLine($"{(op == OperationCode.OperationEvent ? "operation event" : "operation")} {name} {Show(q.Parameters)}{(line == null ? "  (no scenario line: ignored)" : "")}");
                 if (line == null) continue;
