@@ -25,6 +25,7 @@ namespace DamageNumbersPro
         {
             transform.SetParent(rectParent, false);
             ((RectTransform)transform).anchoredPosition = anchoredPosition;
+            transform.localPosition = anchoredPosition;
         }
     }
 
