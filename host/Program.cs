@@ -60,10 +60,10 @@ quit";
             case "new":
                 Scene.Create(w[1].Split(',')[0], arg(2), w[1].Split(',').Select(Scene.Type).ToArray());
                 break;
-            case "set": Set(Owner(w[1]), w[1].Substring(w[1].LastIndexOf('.') + 1), arg(2) ?? ""); break;
+            case "set": Set(Owner(w[1]), Last(w[1]), arg(2) ?? ""); break;
             case "add": Add(w[1], System.Text.RegularExpressions.Regex.Matches(arg(2) ?? "", "(\\S+?)=(\"[^\"]*\"|\\S*)").Select(m => new[] { m.Groups[1].Value, m.Groups[2].Value.Trim('"') })); break;
-            case "get": Console.WriteLine(Get(Owner(w[1]), w[1].Substring(w[1].LastIndexOf('.') + 1)) ?? "null"); break;
-            case "press": ((ICommand)Get(Owner(w[1]), w[1].Substring(w[1].LastIndexOf('.') + 1))).Execute(); break;
+            case "get": Console.WriteLine(Get(Owner(w[1]), Last(w[1])) ?? "null"); break;
+            case "press": ((ICommand)Get(Owner(w[1]), Last(w[1]))).Execute(); break;
             case "click":
                 GameObject.Find(line.Substring(6)).GetComponent<UIButton>().Click();
                 break;
@@ -71,9 +71,9 @@ quit";
                 ((UnityEngine.EventSystems.IPointerClickHandler)Live(w[1])).OnPointerClick(new UnityEngine.EventSystems.PointerEventData { position = (Vector2)(Vector3)Convert(w[2], typeof(Vector3)) });
                 break;
             case "find":
-                foreach (var g in Engine.Objects.Where(g => g.name == line.Substring(5)))
-                    Console.WriteLine($"{g.name}: {(g.activeInHierarchy ? "active" : "inactive")} at {g.transform.position}");
-                if (!Engine.Objects.Any(g => g.name == line.Substring(5))) Console.WriteLine("not in the scene");
+                var found = Engine.Objects.Where(g => g.name == line.Substring(5)).ToList();
+                foreach (var g in found) Console.WriteLine($"{g.name}: {(g.activeInHierarchy ? "active" : "inactive")} at {g.transform.position}");
+                if (found.Count == 0) Console.WriteLine("not in the scene");
                 break;
             case "call":
             {
@@ -111,6 +111,9 @@ quit";
 
     static string Member(string spec) => spec.Substring(spec.IndexOf('.') + 1);
 
+    /// <summary>The path's last member: "列表[0].名字" of "Type.列表[0].名字" gives "名字".</summary>
+    static string Last(string spec) => spec.Substring(spec.LastIndexOf('.') + 1);
+
     /// <summary>The object that holds the path's last member: the live component, or a row reached through it.</summary>
     static object Owner(string spec) => spec.Split('.').Skip(1).SkipLast(1).Aggregate((object)Live(spec), Get);
 
@@ -128,7 +131,7 @@ quit";
     static void Add(string spec, System.Collections.Generic.IEnumerable<string[]> members)
     {
         var owner = Owner(spec);
-        var field = spec.Substring(spec.LastIndexOf('.') + 1);
+        var field = Last(spec);
         var list = (System.Collections.IList)Get(owner, field);
         var type = list.GetType().IsArray ? list.GetType().GetElementType() : list.GetType().GetGenericArguments()[0];
         var parent = Live(spec).transform;

@@ -58,12 +58,12 @@ public static class Scene
             foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
                 var type = f.FieldType;
+                var from = type.Assembly.GetName().Name;
                 if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(NonSerializedAttribute)) || f.GetValue(c) is object v && !(v is UnityEngine.Object o && !o)) continue;
                 if (type.IsArray) f.SetValue(c, Array.CreateInstance(type.GetElementType(), 0));
                 else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>)) f.SetValue(c, Activator.CreateInstance(type));
-                else if ((type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type.Assembly.GetName().Name is "Stubs" or "Game")
-                         && (games || type.Assembly.GetName().Name != "Game"))
-                    f.SetValue(c, Blank(type, f.Name, parent, type == typeof(GameObject) || type.Assembly.GetName().Name == "Game"));
+                else if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && (from == "Stubs" || from == "Game" && games))
+                    f.SetValue(c, Blank(type, f.Name, parent, type == typeof(GameObject) || from == "Game"));
             }
     }
 
