@@ -14,7 +14,7 @@ using UnityEngine;
 static class Program
 {
     const string Help = @"new <Type>[,<Type>...] [Category/Name]   create a GameObject holding the components (and that UIView)
-set <Type>.<member> <value>              set an inspector field or a bound property (a path: <Type>.列表[0].名字)
+set <Type>.<member> <value>              set an inspector field, a static field or a bound property (a path: <Type>.列表[0].名字)
 add <Type>.<list> [member=""a b"" ...]     append an element to a list or array field (a GameObject or component: a prefab, name=)
 get <Type>.<path>                        print the value at the path (<Type>.Target.activeSelf)
 press <Type>.<command>                   run a bound command of a view or of a list row (<Type>.列表[1].按钮)
@@ -32,11 +32,10 @@ quit";
 
     static void Main(string[] args)
     {
-        Scene.Launcher(gm =>
-        {
-            foreach (var a in args.Where(a => a.Contains('=')))
-                Set(gm, a.Substring(0, a.IndexOf('=')), a.Substring(a.IndexOf('=') + 1));
-        });
+        var given = args.Where(a => a.Contains('=')).Select(a => a.Split('=', 2)).ToList();
+        bool java(string[] a) => typeof(JavaManager).GetField(a[0]) != null;
+        Scene.Launcher(gm => given.Where(a => !java(a)).ToList().ForEach(a => Set(gm, a[0], a[1])),
+            jm => given.Where(java).ToList().ForEach(a => Set(jm, a[0], a[1])));
         var input = new BlockingCollection<string>();
         new Thread(() => { for (string l; (l = Console.ReadLine()) != null;) input.Add(l); input.CompleteAdding(); }) { IsBackground = true }.Start();
         Engine.RunFrames(2);
@@ -156,7 +155,7 @@ quit";
         if (t.GetProperty(member) is PropertyInfo p) p.SetValue(target, value is string s ? Convert(s, p.PropertyType) : value);
         else
         {
-            var f = t.GetField(member, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) ?? throw new ArgumentException("no member " + member);
+            var f = t.GetField(member, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic) ?? throw new ArgumentException("no member " + member);
             f.SetValue(target, value is string s ? Convert(s, f.FieldType) : value);
         }
     }

@@ -83,9 +83,13 @@ public static class Scene
     }
 
     /// <summary>The launcher scene: the objects it holds, in the order its scripts need them.</summary>
-    public static void Launcher(Action<GameManager> inspector)
+    public static void Launcher(Action<GameManager> inspector, Action<JavaManager> javaInspector = null)
     {
-        Create<JavaManager>();
+        var java = new GameObject(nameof(JavaManager));
+        java.SetActive(false); // its inspector values are in place before Awake builds the device's init data
+        var javaManager = java.AddComponent<JavaManager>();
+        javaInspector?.Invoke(javaManager);
+        java.SetActive(true);
         var gm = Create<GameManager>();
         gm.白色颜色 = Color.white; gm.绿色颜色 = Color.green; gm.蓝色颜色 = Color.blue; gm.红色颜色 = Color.red; gm.金色颜色 = new Color(1f, 0.84f, 0f);
         inspector?.Invoke(gm);
