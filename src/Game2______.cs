@@ -243,11 +243,8 @@ public class Game2游戏登录视图 : BaseViewModel<Game2游戏登录视图>
                    
                 }
                 Version = "版本号:" + JavaManager.VersionCode +"（"+a+"）";
-                // The handle is released only on success; other states end the coroutine without
-                // releasing it.
-                Addressables.Release(asyncHandler);
-                yield break;
             }
+            Addressables.Release(asyncHandler);
         }
 
 
@@ -311,17 +308,16 @@ public class Game2游戏登录视图 : BaseViewModel<Game2游戏登录视图>
             
             // A missing china_ok converts to 0, which makes EnterGameAsync call JavaManager.FCM
             // instead of entering the game.
-            PlayerPrefs.SetInt("china_ok", Convert.ToInt32(Convert.ToString(jsonObj["data"]?["attributes"]?["china_ok"])));
+            PlayerPrefs.SetInt("china_ok", Convert.ToInt32(jsonObj["data"]?["attributes"]?["china_ok"]));
     
             PlayerPrefs.SetString("Nickname", Convert.ToString(jsonObj["data"]?["attributes"]?["username"]));
             PlayerPrefs.SetString("Headimgurl", Convert.ToString(jsonObj["data"]?["attributes"]?["avatarUrl"]));
          
             
-            // Convert.ToBoolean accepts only "True" or "False" text, ignoring case; a missing
-            // field gives an empty string, which throws rather than yielding false.
-            PlayerPrefs.SetInt("GameManager", Convert.ToBoolean(Convert.ToString(jsonObj["data"]?["attributes"]?["game_manager"])) ? 1 : 0);
+            // A missing field converts to false.
+            PlayerPrefs.SetInt("GameManager", Convert.ToBoolean(jsonObj["data"]?["attributes"]?["game_manager"]) ? 1 : 0);
            
-            PlayerPrefs.SetInt("GameTester", Convert.ToBoolean(Convert.ToString(jsonObj["data"]?["attributes"]?["game_tester"])) ? 1 : 0);
+            PlayerPrefs.SetInt("GameTester", Convert.ToBoolean(jsonObj["data"]?["attributes"]?["game_tester"]) ? 1 : 0);
             点击开始游戏按钮();
         }); 
     } 

@@ -495,9 +495,8 @@ public class GameManager : MonoBehaviour {
 				mac = adapter.GetPhysicalAddress().ToString();//获取以太网卡的MAC硬件地址
 				break;
 			}
-			mac = adapter.GetPhysicalAddress().ToString();//获取以太网卡的MAC硬件地址
-			if (mac != "") {
-				break;
+			if (mac == "") {
+				mac = adapter.GetPhysicalAddress().ToString();//获取以太网卡的MAC硬件地址
 			}
 		}
 		return mac;

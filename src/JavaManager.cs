@@ -231,12 +231,12 @@ public class JavaManager: MonoBehaviour
         try
         {
             string data = "{\"createRole\":\"" + createRole.ToString() + "\"";
-            data += ",\"serverID\":\"" + serverID + "\"";
-            data += ",\"serverName\":\"" + serverName + "\"";
-            data += ",\"gameRoleName\":\"" + gameRoleName + "\"";
-            data += ",\"gameRoleID\":\"" + gameRoleID + "\"";
-            data += ",\"gameRoleLevel\":\"" + gameRoleLevel + "\"";
-            data += ",\"roleCreateTime\":\"" + roleCreateTime + "\"}";
+            data += ",\"serverID\":" + Newtonsoft.Json.JsonConvert.ToString(serverID);
+            data += ",\"serverName\":" + Newtonsoft.Json.JsonConvert.ToString(serverName);
+            data += ",\"gameRoleName\":" + Newtonsoft.Json.JsonConvert.ToString(gameRoleName);
+            data += ",\"gameRoleID\":" + Newtonsoft.Json.JsonConvert.ToString(gameRoleID);
+            data += ",\"gameRoleLevel\":" + Newtonsoft.Json.JsonConvert.ToString(gameRoleLevel);
+            data += ",\"roleCreateTime\":" + Newtonsoft.Json.JsonConvert.ToString(roleCreateTime) + "}";
             Debug.Log("Quick userInfo Json=" + data);
             jo?.Call("UploadGameRoleInfo", data);
         }
@@ -347,7 +347,7 @@ public class JavaManager: MonoBehaviour
     
     public  void OnGroMoreVideoError(string message)
     {
-        Debug.LogFormat("OnGroMoreVideoError="+message);
+        Debug.Log("OnGroMoreVideoError="+message);
         ShowToast(message);
         if (GameManager.Instance.GameId == 90000)
         {
@@ -719,7 +719,7 @@ public class JavaManager: MonoBehaviour
         }
         else
         {
-            UnityWebRequest webRequest = UnityWebRequest.Get($"{ApiHost}/api/oauth/google/user?gid="+gid+"&name="+username+"&type="+loginType+"&code="+code+"&cid="+GetChannelNumber());
+            UnityWebRequest webRequest = UnityWebRequest.Get($"{ApiHost}/api/oauth/google/user?gid="+gid+"&name="+Uri.EscapeDataString(username)+"&type="+loginType+"&code="+code+"&cid="+GetChannelNumber());
             webRequest.SetRequestHeader("Accept", "application/json");
             yield return webRequest.SendWebRequest();
             NetworkFactory.PostRequest(webRequest, "第三方登录失败", (str) =>

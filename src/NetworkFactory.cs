@@ -545,9 +545,7 @@ public class NetworkFactory : MonoBehaviour, IPhotonPeerListener
         var newData = new DiscuzRequestObject();
         newData.data = new DiscuzRequestObject.Data();
         newData.data.attributes = data;
-        // Encoding.Default depends on the platform, so the bytes are UTF-8 only where that is the
-        // default.
-        var byteArray = System.Text.Encoding.Default.GetBytes(JsonConvert.SerializeObject(newData));
+        var byteArray = System.Text.Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(newData));
         // The body is wrapped as {"data":{"attributes":{...}}}. For example, {"a":"1"} is sent as
         // {"data":{"attributes":{"a":"1"}}}.
         var url = JavaManager.ApiHost + "/api/" + route;
@@ -667,8 +665,13 @@ public class NetworkFactory : MonoBehaviour, IPhotonPeerListener
         catch (WebException e)
         {
             // Non-2xx replies throw WebException, and their response body is still read below. If
-            // there is no response at all, response is null and the next line throws.
+            // there is no response at all, the request failed with the fixed failure text.
             response = (HttpWebResponse) e.Response;
+            if (response == null)
+            {
+                content = "HTTP请求失败";
+                return false;
+            }
         }
 
         var streamResponse = response.GetResponseStream();

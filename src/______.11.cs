@@ -156,12 +156,14 @@ public class 游戏登录视图 : BaseViewModel<游戏登录视图>
     IEnumerator UpdateAccount()
     {
         string token = PlayerPrefs.GetString("Token");
-        string url = JavaManager.ApiHost + "/api/account/update?username=" + EscapeQueryValue(Username) + "&password=" + EscapeQueryValue(Password) + "&password1=" + EscapeQueryValue(Password1) + "&password2=" + EscapeQueryValue(Password2);
+        string url = JavaManager.ApiHost + "/api/account/update";
+        NetworkFactory.DiscuzRequestObject dro = new NetworkFactory.DiscuzRequestObject { data = new NetworkFactory.DiscuzRequestObject.Data { attributes = new Dictionary<string, string> { { "username", Username }, { "password", Password }, { "password1", Password1 }, { "password2", Password2 } } } };
         Debug.Log("------UpdateAccount------" + JavaManager.ApiHost + "/api/account/update");
-        using (UnityWebRequest request = UnityWebRequest.Get(url))
+        using (UnityWebRequest request = new UnityWebRequest(url, "POST") { uploadHandler = new UploadHandlerRaw(System.Text.Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(dro))), downloadHandler = new DownloadHandlerBuffer() })
         {
             request.SetRequestHeader("Authorization", "Bearer " + token);
             request.SetRequestHeader("Accept", "application/json");
+            request.SetRequestHeader("Content-Type", "application/json");
             yield return request.SendWebRequest();
             NetworkFactory.PostRequest(request, "读取用户信息失败", (string str) =>
             {
@@ -300,8 +302,8 @@ public class 游戏登录视图 : BaseViewModel<游戏登录视图>
             }
             catch (Exception) { }
             Version = "版本号:" + JavaManager.VersionCode + "（" + assetNumberText + "）";
-            Addressables.Release(asyncHandler);
         }
+        Addressables.Release(asyncHandler);
     }
 
     public void OnUserLoginSuccess(string jsonData)
@@ -358,7 +360,7 @@ public class 游戏登录视图 : BaseViewModel<游戏登录视图>
                     PlayerPrefs.SetString(Game0.AddressableLevelName + "_server_url", targetServerUrl);
                     string nickName = Convert.ToString(jd["data"]?["attributes"]?["username"]);
                     PlayerPrefs.SetString("Nickname", nickName);
-                    int china_ok = Convert.ToInt32(Convert.ToString(jd["data"]?["attributes"]?["china_ok"]));
+                    int china_ok = Convert.ToInt32(jd["data"]?["attributes"]?["china_ok"]);
                     PlayerPrefs.SetInt("china_ok", china_ok);
                     if (!IsChinaVerify)
                     {
@@ -389,7 +391,7 @@ public class 游戏登录视图 : BaseViewModel<游戏登录视图>
         NetworkFactory.DiscuzRequestObject dro = new NetworkFactory.DiscuzRequestObject();
         dro.data = new NetworkFactory.DiscuzRequestObject.Data();
         dro.data.attributes = attributes;
-        byte[] myData = System.Text.Encoding.Default.GetBytes(JsonConvert.SerializeObject(dro));
+        byte[] myData = System.Text.Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(dro));
         var url = JavaManager.ApiHost + "/api/refresh-token";
         // 用get傳與強烈不建議
         using (var www = new UnityWebRequest(url, "POST") { uploadHandler = new UploadHandlerRaw(myData), downloadHandler = new DownloadHandlerBuffer() })
@@ -432,7 +434,7 @@ public class 游戏登录视图 : BaseViewModel<游戏登录视图>
                 {
                     string nickName = Convert.ToString(jd["data"]?["attributes"]?["username"]);
                     PlayerPrefs.SetString("Nickname", nickName);
-                    int china_ok = Convert.ToInt32(Convert.ToString(jd["data"]?["attributes"]?["china_ok"]));
+                    int china_ok = Convert.ToInt32(jd["data"]?["attributes"]?["china_ok"]);
                     PlayerPrefs.SetInt("china_ok", china_ok);
                     Debug.Log("IsChinaVerify=" + IsChinaVerify);
                     if (!IsChinaVerify)
@@ -799,6 +801,8 @@ public class 游戏登录视图 : BaseViewModel<游戏登录视图>
                 if (string.IsNullOrEmpty(targetServerUrl))
                 {
                     yield return GetUserInfo();
+                    // 单服: the user info's callback has already started the game with that address.
+                    if (!Game0.启用集群 && !string.IsNullOrEmpty(targetServerUrl)) yield break;
                 }
                 if (string.IsNullOrEmpty(targetServerUrl))
                 {

@@ -140,7 +140,7 @@ public class LauncherTests : GameTest, IDisposable
     {
         using var web = new Web(
             ("/api/loginV2", 200, """{"data":{"id":"32","attributes":{"access_token":"tok-32"}}}"""),
-            ("/api/user", 200, """{"data":{"attributes":{"server_url":"127.0.0.1","server_id":"5055","username":"散修","china_ok":1,"game_manager":false,"game_tester":false}}}"""));
+            ("/api/user", 200, """{"data":{"attributes":{"server_url":"127.0.0.1","server_id":"5055","username":"散修","china_ok":1}}}"""));
         Create<JavaManager>();
         Create<GameManager>().ProdServerApi = "user";
         Create<小提示视图>("功能页面/小提示");
@@ -222,7 +222,7 @@ public class LauncherTests : GameTest, IDisposable
     {
         using var web = new Web(
             ("/api/oauth/taptap/user", 200, """{"data":{"id":"77","attributes":{"access_token":"tok-77","refresh_token":"r"}}}"""),
-            ("/api/user", 200, """{"data":{"attributes":{"server_url":"127.0.0.1","server_id":"5055","username":"塔塔","china_ok":1}}}"""),
+            ("/api/user", 200, """{"data":{"attributes":{"server_url":"127.0.0.1","server_id":"5055","username":"塔塔"}}}"""),
             ("/api/user/update/channel", 200, "{}"), ("/api/userwechat/chinaok", 200, "{}"));
         Scene.Launcher(gm => gm.ProdServerApi = "user");
         JavaManager.Instance.OnChannelLoginSuccess("""{"LoginType":"TapTap","UserId":"tap-9","Code":"c1","Key":"k1","ClientId":"cid"}""");
@@ -230,11 +230,23 @@ public class LauncherTests : GameTest, IDisposable
         Assert.True(Until(() => PlayerPrefs.GetString("Nickname") == "塔塔"));
         Assert.Equal((77, "tap-9"), (GameManager.UserId, 游戏登录视图.Unionid));
 
-        PlayerPrefs.SetInt("china_ok", 0);
+        Assert.Equal(0, PlayerPrefs.GetInt("china_ok", -1));   // no china_ok: not verified yet
         JavaManager.Instance.OnFCMSuccess();
         Assert.True(游戏登录视图.IsChinaVerify);
         Assert.True(web.Got("GET /api/userwechat/chinaok?user_id=77 "));
         Assert.Equal("防沉迷验证通过", Tips.Message);
+    }
+
+    [Fact]
+    public void PasswordChangePostsTheFormInTheBody()
+    {
+        using var web = new Web(("/api/account/update", 200, "{}"));
+        Create<小提示视图>("功能页面/小提示");
+        var login = Create<游戏登录视图>("功能页面/登录");
+        (login.Username, login.Password, login.Password1, login.Password2) = ("道友", "旧", "新", "新");
+        login.确认修改密码按钮.Execute();
+        Assert.True(web.Got("""POST /api/account/update {"data":{"attributes":{"username":"道友","password":"旧","password1":"新","password2":"新"}}}"""));
+        Assert.True(Until(() => Tips.Message == "恭喜您修改成功"));
     }
 
     [Fact]
