@@ -87,9 +87,13 @@ public class BattleManager : MonoBehaviour
             BaseViewModel<战斗视图>.Instance.OnBattleStart();
             round = 0;
             
-            // Only the red list is parsed on battle start; blue units arrive with a later
-            // BattleUnits event.
-            ParseSnapShot(redList);
+            // Both camps are parsed on battle start; a missing blue list leaves the red units only.
+            var units = new ArrayList(redList);
+            if (blueList != null)
+            {
+                units.AddRange(blueList);
+            }
+            ParseSnapShot(units);
         }
         else if (fightEventCode == FightEventCode.BattleEnd)
         {

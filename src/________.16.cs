@@ -727,9 +727,11 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
         if (GameUtils.TryReadDic(dic, (byte)BattleParameterCode.EffectId, out effect))
         {
             string targetName = NameManager.GetName(effect.ToString());
-            if (isVisible) { DamageNumberManager.Show("技能名字", from.RectTransform, targetName); }
+            if (isVisible && from != null) { DamageNumberManager.Show("技能名字", from.RectTransform, targetName); }
             AddMessage("<color=" + color + ">" + owner.Name + "</color>使用群体技能[<color=orange>" + targetName + "</color>]");
         }
+        // A caster without a view slot is only logged.
+        if (from == null) { return; }
         (DOTween.Sequence().Append(from.RectTransform.transform.DOScale(1.2f, 0.05f))).OnComplete(() =>
         {
             IList from2to;
@@ -741,7 +743,7 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
                     // If the Effect key was absent, effect keeps its default value, and that name
                     // is what gets passed to the lightning.
                     string value = effect.ToString();
-                    if (isVisible) { LightningManager.CallLightning(value, from.CenterRectTransform.transform.position, to.CenterRectTransform.transform.position); }
+                    if (isVisible && to != null) { LightningManager.CallLightning(value, from.CenterRectTransform.transform.position, to.CenterRectTransform.transform.position); }
                 }
             }
             from.RectTransform.transform.DOScale(1, 0.1f);

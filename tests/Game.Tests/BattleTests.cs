@@ -70,6 +70,10 @@ public class BattleTests : GameTest
         Assert.Equal(("黄巾", 60), (view.BlueList.Single().UnitName, view.BlueList.Single().Hp));
         Assert.Equal(90, view.RedList.Single().Hp);
         Assert.Equal(new[] { "晕眩", "破防" }, view.RedList.Single().Buffs.Select(b => b.BuffName));
+
+        Push(EventCode.FightChanelEvent, (0, (byte)FightEventCode.BattleStart), (6, new object[] { Unit(Red, "道友") }), (7, new object[] { Unit(Blue, "黄巾") }));
+        Fight(FightEventCode.BattleVideo, 1, new object[] { D((0, (byte)BattleClientBehaviorTypeCode.被攻击动作), (1, Blue), (4, 70)) });
+        Assert.Equal(70, view.BlueList.Single().Hp);
     }
 
     [Fact]
@@ -129,7 +133,8 @@ public class BattleTests : GameTest
         view.切换静音按钮.Execute();
         Assert.False(view.静音);
 
-        Fight(FightEventCode.BattleInit, 6, new object[] { Unit(Red, "道友"), Unit(Blue, "黄巾") });
+        var slotless = new BattleUnitId(BattleCamp.红方, BattleRow.前排, BattleUnitOrder.Order1);
+        Fight(FightEventCode.BattleInit, 6, new object[] { Unit(Red, "道友"), Unit(Blue, "黄巾"), Unit(slotless, "张飞") });
         Assert.True(view.玩家.IsReady && view.主怪.IsReady && !view.小怪1.IsReady);
         Fight(FightEventCode.BattleVideo, 1, new object[]
         {
@@ -142,6 +147,10 @@ public class BattleTests : GameTest
         Assert.False(view.主怪.IsReady);
         Assert.Equal(new[] { "战斗开始", "<color=#00000000>道友</color>使用普攻，<color=#00000000>黄巾</color>被击中，血量<color=red>-100</color>(<color=red>被击败</color>)" },
             view.MessageList.Select(m => m.Message));
+
+        Fight(FightEventCode.BattleVideo, 1, new object[] { D((0, (byte)BattleClientBehaviorTypeCode.群体特效), (1, slotless), (11, (byte)1)), D((0, (byte)BattleClientBehaviorTypeCode.被攻击动作), (1, Red), (4, 80)) });
+        Engine.RunSeconds(1);
+        Assert.Equal(80, view.玩家.Hp);
     }
 
     [Fact]
