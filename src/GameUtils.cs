@@ -71,8 +71,8 @@ public static class GameUtils
 
     public static bool IsOdd(int num)
     {
-        // A negative odd number gives -1 here, so it returns false for negatives.
-        return num % 2 == 1;
+        // A negative odd number gives -1 here, so the remainder is checked against 0.
+        return num % 2 != 0;
     }
 
     static GameUtils()

@@ -163,9 +163,9 @@ public partial class MmoManager : BaseViewModel<MmoManager> {
         public Vector3 Destination {
             get => _destination;
             set {
-                // The field is reset first, so SetProperty always sees a change and notifies even
-                // when the same destination is sent again.
-                _destination = Vector3.zero;
+                // The field is first moved off the new point, so SetProperty always sees a change and
+                // notifies even when the same destination is sent again.
+                _destination = value + Vector3.one;
                 SetProperty(ref _destination, value);
             }
         }

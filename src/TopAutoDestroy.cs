@@ -42,8 +42,9 @@ public class TopAutoDestroy : MonoBehaviour
         var canvasGroup = GetComponent<CanvasGroup>();
         if (canvasGroup == null)
         {
-            // Without a CanvasGroup there is nothing to fade, so the object is destroyed right
-            // after the delay.
+            // Without a CanvasGroup there is nothing to fade, so the view model is removed and the
+            // object destroyed right after the delay.
+            OnComplete();
             Destroy(gameObject);
             yield break;
         }

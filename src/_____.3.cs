@@ -21,7 +21,7 @@ public class 礼包码兑换 : MonoBehaviour
         {
             gId = _TMPInput.text;
         }
-        Debug.LogFormat("开始兑换:"+ gId);
+        Debug.LogFormat("开始兑换:{0}", gId);
         NetworkFactory.SendOperationEvent(OperationEventCode.礼包码_兑换, gId);
     }
 }

@@ -45,8 +45,8 @@ public class 顶部冒泡消息视图 : BaseViewModel<顶部冒泡消息视图>
     void OnOpenMessagePop(EventData eventData)
     {
         // Expects a string at key 1. A missing key throws, and a non-string value fails the cast.
-        // The text also passes through string.Format with no arguments.
-        ShowMessage((string)eventData.Parameters[1]);
+        // The text is passed as an argument, so braces in it are shown as they are.
+        ShowMessage("{0}", (string)eventData.Parameters[1]);
     }
 
     /// <summary>
