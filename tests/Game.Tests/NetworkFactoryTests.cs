@@ -23,4 +23,21 @@ public class NetworkFactoryTests : GameTest
         Push(SubEventCode.洪荒_道具列表, (1, "after removal"));
         Assert.Equal(new object[] { "row" }, got);
     }
+
+    [Fact]
+    public void CodesOfDifferentRequestsAndEventsAreToldApart()
+    {
+        Connect();
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_心魔_页面打开);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_炼丹炉_看广告兑换, 1);
+        Assert.Equal(1, Sent(OperationEventCode.洪荒_炼丹炉_看广告兑换)[1]);
+
+        var got = new List<object>();
+        NetworkFactory.EventDelegate handler = e => got.Add(e.Parameters[255]);
+        var mine = new[] { SubEventCode.在线领奖_列表, SubEventCode.在线领奖_领取, SubEventCode.官职信息, SubEventCode.VIP_捐献返还, SubEventCode.新联赛_挑战赛_参战武将列表 };
+        foreach (var c in mine) NetworkFactory.AddSubEventListener(c, handler);
+        foreach (var c in new[] { SubEventCode.支票礼包_列表, SubEventCode.支票礼包_领取, SubEventCode.副本战斗结束, SubEventCode.VIP_领取元宝俸禄, SubEventCode.新联赛_巅峰赛_对战列表 }) Push(c);
+        foreach (var c in mine) NetworkFactory.RemoveSubEventListener(c, handler);
+        Assert.Empty(got);
+    }
 }
