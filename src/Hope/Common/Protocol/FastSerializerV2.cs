@@ -134,9 +134,9 @@ namespace Hope.Common.Protocol
                 // land in the wrong field.
                 byte code2 = Debuger.debugMode ? code : att.Code;
 
-                // Any property implementing IList goes to ConvertList using its first generic
-                // argument, so a non-generic list type would fail when this is built.
-                if (prop.PropertyType.GetInterfaces().FirstOrDefault(p => p == typeof(System.Collections.IList)) != null)
+                // Any property but an array implementing IList goes to ConvertList using its first
+                // generic argument, so a non-generic list type would fail when this is built.
+                if (!prop.PropertyType.IsArray && prop.PropertyType.GetInterfaces().FirstOrDefault(p => p == typeof(System.Collections.IList)) != null)
                 {
                     var method = typeof(HopeProtocol).GetMethods().FirstOrDefault(p => p.Name == "ConvertList").MakeGenericMethod(prop.PropertyType.GetGenericArguments()[0]);
                     expressions.Add(

@@ -107,16 +107,18 @@ namespace Hope.Common.Protocol
             ms.Write(objectBytes, 0, objectBytes.Length);
         }
 
-        private static object ReadCustomObject(byte[] dst, ref int index, byte custom_type = 0)
+        private static object ReadCustomObject(byte[] dst, ref int index, byte? custom_type = null)
         {
-            if (custom_type == 0)
+            if (custom_type == null)
             {
                 custom_type = ReadByte(dst, ref index);
             }
 
             Type type;
-            if (!CustomCodeToType.TryGetValue(custom_type, out type))
+            if (!CustomCodeToType.TryGetValue(custom_type.Value, out type))
             {
+                short skipped = ReadShort(dst, ref index);
+                index += skipped;
                 return null;
             }
 
@@ -378,7 +380,7 @@ namespace Hope.Common.Protocol
             WriteListSize(data.Count, ms);
 
             foreach (string str in data)
-                Serialize(str, 0, ms, false);
+                Serialize(str ?? string.Empty, 0, ms, false);
         }
 
         public static void Serialize(this object data, byte key, System.IO.MemoryStream ms, bool includeTypeInfo = true)
@@ -422,13 +424,17 @@ namespace Hope.Common.Protocol
                 Serialize((double)data, key, ms, includeTypeInfo);
                 return;
             }
+            else if (type == typeof(float))
+            {
+                Serialize((float)data, key, ms, includeTypeInfo);
+                return;
+            }
             else if (type == typeof(string))
             {
                 Serialize((string)data, key, ms, includeTypeInfo);
                 return;
             }
 
-            WriteHeader(key, ms, TypeInfo.Custom, includeTypeInfo);
             Func<object, byte[]> value;
 
             if (SerializeDic.TryGetValue(data.GetType(), out value))
@@ -436,6 +442,7 @@ namespace Hope.Common.Protocol
                 byte typeCode;
                 if (CustomTypeToCode.TryGetValue(data.GetType(), out typeCode))
                 {
+                    WriteHeader(key, ms, TypeInfo.Custom, includeTypeInfo);
                     var bytes = value.Invoke(data);
                     byte[] length = BitConverter.GetBytes((short)bytes.Length);
                     if (includeTypeInfo)
@@ -812,7 +819,7 @@ namespace Hope.Common.Protocol
                         break;
                     case TypeInfo.Custom:
                         {
-                            dic.Add(key, ReadCustomObject(data, ref index, 0));
+                            dic.Add(key, ReadCustomObject(data, ref index));
                         }
                         break;
                     case TypeInfo.CustomArray:

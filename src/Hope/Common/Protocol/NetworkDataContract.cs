@@ -66,7 +66,7 @@ namespace Hope.Common.Protocol
                 var attr = (NetworkDataMemberAttribute) p.GetCustomAttribute(typeof (NetworkDataMemberAttribute));
                 if (attr == null || attr.Ignore)
                     continue;
-                if(p.PropertyType.GetInterfaces().FirstOrDefault(t=>t == typeof(System.Collections.IList)) != null)
+                if(!p.PropertyType.IsArray && p.PropertyType.GetInterfaces().FirstOrDefault(t=>t == typeof(System.Collections.IList)) != null)
                 {
                     var pt = p.PropertyType.GetGenericArguments()[0];
                     
