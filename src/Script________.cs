@@ -269,8 +269,7 @@ public class 修真_背包视图 : BaseViewModel<修真_背包视图>
                 已装备列表.FirstOrDefault(p => p.装备类型 == 装备类型)?.Update(_subDic);
             }
         }
-        // When key 1 is absent, _list is left null and this line throws.
-        UnityEngine.Debug.LogFormat("On洪荒_装备_已装备列表 = " + _list.Count);
+        UnityEngine.Debug.LogFormat("On洪荒_装备_已装备列表 = " + _list?.Count);
     }
     
     

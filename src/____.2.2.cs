@@ -94,7 +94,7 @@ public class 拜访视图 : BaseViewModel<拜访视图>
             item.热度 = 0;
         }
 
-        foreach (Dictionary<byte, object> item in list)
+        foreach (Dictionary<byte, object> item in list ?? new object[0])
         {
             GameUtils.TryReadDic(item, (byte)ParameterCode.Items, out DaoChangType dc_id);
             GameUtils.TryReadDic(item, (byte)ParameterCode.设置允许段数, out long 热度);

@@ -242,7 +242,7 @@ public class 装备详情视图 : BaseViewModel<装备详情视图>
         // than showing the previous item.
         就绪A = false;
         就绪B = false;
-        if (valueA.Count > 0)
+        if (valueA?.Count > 0)
         {
             就绪A = true;
             GameUtils.TryReadDic(valueA, (byte)E_Equipment.Name, out string equipName);
@@ -361,7 +361,7 @@ public class 装备详情视图 : BaseViewModel<装备详情视图>
             }
         }
 
-        if (valueB.Count > 0)
+        if (valueB?.Count > 0)
         {
             就绪B = true;
             GameUtils.TryReadDic(valueB, (byte)E_Equipment.Name, out string equipName);

@@ -281,7 +281,7 @@ public class 西游装备视图 : BaseViewModel<西游装备视图>
         // selected.
         GameUtils.TryReadDic(response.Parameters, (byte)2, out SlotTypeId slotTypeId);
         ActiveSlotId = slotTypeId;
-        Debug.LogFormat("On洪荒_装备_已装备列表:" + dd.Count + "," + ActiveSlotId);
+        Debug.LogFormat("On洪荒_装备_已装备列表:" + dd?.Count + "," + ActiveSlotId);
     }
 
     /// <summary>

@@ -391,11 +391,11 @@ public class 修真_炼丹师视图 : BaseViewModel<修真_炼丹师视图>
     }
 
     /// <summary>
-    /// Every time the screen is shown it asks for the default recipe page 11.
+    /// Every time the screen is shown it goes back to the default tab 1, recipe page 11.
     /// </summary>
     public override void OnShowStart()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_炼丹炉_丹方列表, (byte)11);
+        点击页面切换(PageTab.页面1);
     }
 
     public void OnHide()

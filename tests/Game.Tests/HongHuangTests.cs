@@ -139,6 +139,8 @@ public class HongHuangTests : GameTest
         vm.锁定按钮.Execute();
         Assert.Equal(B, Sent(OperationEventCode.洪荒_装备_锁定)[1]);
         Assert.False(Shown(vm));
+        Push(SubEventCode.洪荒_装备详情, (2, D((0, C), (3, "废链"))));   // nothing worn in that slot: no key 1
+        Assert.Equal((true, false, "废链"), (Shown(vm), vm.就绪A, vm.名字B));
     }
 
     [Fact]

@@ -40,6 +40,8 @@ public class RankingTests : GameTest
         Assert.Equal(new[] { ("东海蓬莱仙岛", 900L, 0), ("灵鹫山圆觉洞", 300L, 7) }, v.ItemList.Take(2).Select(i => (i.名字, i.热度, i.个人分数)));
         v.ItemList[1].按钮.Execute();
         Assert.Equal((byte)5, Sent((OperationEventCode)(short)OperationCode.开启神洲地图)[1]);
+        Push(SubEventCode.排行榜_消费榜);   // no site ranked: no items
+        Assert.Equal(0L, v.ItemList[0].热度);
     }
 
     [Fact]

@@ -33,6 +33,8 @@ public class XiYouTests : GameTest
         Assert.Equal(1, Sent(OperationEventCode.洪荒_装备_未装备列表)[5]);
         Push(SubEventCode.洪荒_装备_已装备列表, (1, new object[] { D((0, A), (3, "紫金冠"), (4, 8), (14, (byte)XYItemEquipmentType.头盔)) }), (2, (byte)1));
         Assert.Equal(("紫金冠", "无", 西游装备视图.SlotTypeId.背包2), (vm.头盔.名字, vm.武器.名字, vm.ActiveSlotId));
+        Push(SubEventCode.洪荒_装备_已装备列表, (2, (byte)2));   // an empty set: no key 1
+        Assert.Equal(("无", 西游装备视图.SlotTypeId.背包3), (vm.头盔.名字, vm.ActiveSlotId));
         Push(SubEventCode.洪荒_装备_未装备列表, (1, new object[] { D((0, B), (3, "铁靴"), (14, (byte)XYItemEquipmentType.鞋子)), D((3, "玉戒")) }), (2, 1), (3, 2));
         Assert.Equal((2, XYItemEquipmentType.鞋子), (vm.ItemList.Count, vm.ItemList[0].分类));
         vm.下一页按钮.Execute();

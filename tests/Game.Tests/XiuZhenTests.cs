@@ -84,6 +84,8 @@ public class XiuZhenTests : GameTest
         Push(SubEventCode.洪荒_道具列表, (1, new object[] { D((0, A), (41, "丹"), (5, 3)), D((0, B), (41, "符"), (5, 1)) }), (2, 40), (3, 2));
         Push(SubEventCode.洪荒_装备_已装备列表, (1, new object[] { D((0, B), (14, (byte)HHItemEquipmentType.武器)) }));
         Assert.Equal((2, 40, 2, true, false), (vm.背包物品列表.Count, vm.背包格子数, vm.格子占用数, vm.武器.是否有物品, vm.护甲.是否有物品));
+        Push(SubEventCode.洪荒_装备_已装备列表);   // nothing worn: no key 1
+        Assert.False(vm.武器.是否有物品);
         Push(SubEventCode.洪荒_道具_数量变更, (1, ObjectId.GenerateNewId()), (2, 0));
         Push(SubEventCode.洪荒_道具_数量变更, (1, B), (2, 0));
         Assert.Equal("丹", Assert.Single(vm.背包物品列表).图片名);
@@ -263,6 +265,9 @@ public class XiuZhenTests : GameTest
         Sent(OperationEventCode.洪荒_炼丹炉_升级);
         vm.已服丹药按钮.Execute();
         Sent(OperationEventCode.修真_已服丹药);
+        vm.GetComponent<UIView>().Hide();
+        vm.GetComponent<UIView>().Show();
+        Assert.Equal(((byte)11, PageTab.页面1), (Sent(OperationEventCode.洪荒_炼丹炉_丹方列表)[1], vm.当前页面));
     }
 
     [Fact]
