@@ -346,9 +346,7 @@ public class 篮球装备视图 : BaseViewModel<篮球装备视图>
 
         GameUtils.TryReadDic(response.Parameters, 2, out SlotTypeId _w_ActiveSlotId);
         ActiveSlotId = _w_ActiveSlotId;
-        // If parameter 1 is missing or not a list, TryReadDic leaves list unset, and list.Count
-        // here will then throw.
-        Debug.LogFormat("On洪荒_装备_已装备列表:{0},{1}", list.Count, ActiveSlotId);
+        Debug.LogFormat("On洪荒_装备_已装备列表:{0},{1}", list?.Count, ActiveSlotId);
     }
 
     /// <summary>

@@ -373,10 +373,9 @@ public class 修真_炼丹师视图 : BaseViewModel<修真_炼丹师视图>
                         if (vm.RemainSecond > 0)
                         {
                             vm.RemainSecond -= Time.deltaTime;
-                            // Rounds up so the label shows 00:01 until the time is fully gone,
-                            // e.g. 0.3 s left shows 00:01. The format shows minutes only, so 3700
-                            // s shows as 01:40.
-                            vm.剩余时间 = TimeSpan.FromSeconds(Math.Ceiling(vm.RemainSecond)).ToString(@"mm\:ss");
+                            // Rounds up so the label shows 00:00:01 until the time is fully gone,
+                            // e.g. 0.3 s left shows 00:00:01, and 3700 s shows 01:01:40.
+                            vm.剩余时间 = TimeSpan.FromSeconds(Math.Ceiling(vm.RemainSecond)).ToString(@"hh\:mm\:ss");
                         }
                         else
                         {
