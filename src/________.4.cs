@@ -373,10 +373,9 @@ public class 修真_炼丹师视图 : BaseViewModel<修真_炼丹师视图>
                         if (vm.RemainSecond > 0)
                         {
                             vm.RemainSecond -= Time.deltaTime;
-                            // Rounds up so the label shows 00:01 until the time is fully gone,
-                            // e.g. 0.3 s left shows 00:01. The format shows minutes only, so 3700
-                            // s shows as 01:40.
-                            vm.剩余时间 = TimeSpan.FromSeconds(Math.Ceiling(vm.RemainSecond)).ToString(@"mm\:ss");
+                            // Rounds up so the label shows 00:00:01 until the time is fully gone,
+                            // e.g. 0.3 s left shows 00:00:01, and 3700 s shows 01:01:40.
+                            vm.剩余时间 = TimeSpan.FromSeconds(Math.Ceiling(vm.RemainSecond)).ToString(@"hh\:mm\:ss");
                         }
                         else
                         {
@@ -391,11 +390,11 @@ public class 修真_炼丹师视图 : BaseViewModel<修真_炼丹师视图>
     }
 
     /// <summary>
-    /// Every time the screen is shown it asks for the default recipe page 11.
+    /// Every time the screen is shown it goes back to the default tab 1, recipe page 11.
     /// </summary>
     public override void OnShowStart()
     {
-        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_炼丹炉_丹方列表, (byte)11);
+        点击页面切换(PageTab.页面1);
     }
 
     public void OnHide()
