@@ -125,9 +125,13 @@ public class HHBattleManager : MonoBehaviour
             // Resetting round lets the first RoundStage event, with a round above zero, print its
             // header.
             round = 0;
-            // Only red units are parsed at start; blue units arrive through a later BattleUnits
-            // event.
-            ParseSnapShot(red);
+            // Both camps are parsed at start; a missing blue list leaves the red units only.
+            var units = new ArrayList(red);
+            if (blue != null)
+            {
+                units.AddRange(blue);
+            }
+            ParseSnapShot(units);
         }
         else if (fec == FightEventCode.BattleEnd)
         {

@@ -64,8 +64,13 @@ public class XiuZhenBattleManager : MonoBehaviour
             // The round counter resets so that round 1 of the new battle gets its header.
             round = 0;
 
-            // Only the list read from key 6 is passed on here.
-            ParseSnapShot(redDic);
+            // Both camps are parsed here; a missing blue list leaves the red units only.
+            var units = new ArrayList(redDic);
+            if (blueDic != null)
+            {
+                units.AddRange(blueDic);
+            }
+            ParseSnapShot(units);
             
             return;
         }

@@ -199,7 +199,7 @@ public class 篮球装备详情视图 : BaseViewModel<篮球装备详情视图>
 
         // Key map for each side: 0 id, 3 name, 4 level, 7 quality, 9 attribute list, 14 category.
         // Side B also reads 15 for the lock state.
-        if (data.Count > 0)
+        if (data?.Count > 0)
         {
             就绪A = true;
             GameUtils.TryReadDic(data, 3, out string 名字);
@@ -235,7 +235,7 @@ public class 篮球装备详情视图 : BaseViewModel<篮球装备详情视图>
                 }
             }
         }
-        if (componentData.Count > 0)
+        if (componentData?.Count > 0)
         {
             就绪B = true;
             GameUtils.TryReadDic(componentData, 3, out string 名字);

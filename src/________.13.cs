@@ -203,8 +203,8 @@ public class 西游装备详情视图 : BaseViewModel<西游装备详情视图>
         // from the previous one.
         就绪A = false;
         就绪B = false;
-        // itemA is used without a null check, so the event must always carry key 1, even if empty.
-        if (itemA.Count > 0)
+        // A side missing from the event shows as not ready.
+        if (itemA?.Count > 0)
         {
             就绪A = true;
             itemA.TryReadDic<string>(3, out var name);
@@ -276,7 +276,7 @@ public class 西游装备详情视图 : BaseViewModel<西游装备详情视图>
             }
         }
         // Side B has no unsaved list; only saved refinements (key 33) follow its base attributes.
-        if (itemB.Count > 0)
+        if (itemB?.Count > 0)
         {
             就绪B = true;
             itemB.TryReadDic<string>(3, out var nameb);

@@ -297,8 +297,7 @@ public class 洪荒装备详情视图 : BaseViewModel<洪荒装备详情视图>
     /// </summary>
     void On详情(EventData response)
     {
-        // Both reads are assumed to succeed; if either key is missing, its dictionary is null and
-        // the Count checks below throw.
+        // A missing key leaves its dictionary null, and that slot shows as not ready.
         GameUtils.TryReadDic(response.Parameters, 1, out Dictionary<byte, object> dataA);
         GameUtils.TryReadDic(response.Parameters, 2, out Dictionary<byte, object> dataB);
 
@@ -309,7 +308,7 @@ public class 洪荒装备详情视图 : BaseViewModel<洪荒装备详情视图>
 
         // An empty dictionary for a slot leaves that slot's fields and lists as they were before,
         // only marked not ready.
-        if (dataA.Count > 0)
+        if (dataA?.Count > 0)
         {
             就绪A = true;
             GameUtils.TryReadDic(dataA, 3, out string name);
@@ -487,7 +486,7 @@ public class 洪荒装备详情视图 : BaseViewModel<洪荒装备详情视图>
 
         // Slot B reads the lock flag (key 15) but not keys 38 or 32, so it shows only normal and
         // key 33 attributes.
-        if (dataB.Count > 0)
+        if (dataB?.Count > 0)
         {
             就绪B = true;
             GameUtils.TryReadDic(dataB, 3, out string name);

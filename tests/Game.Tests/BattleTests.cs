@@ -29,6 +29,13 @@ public class BattleTests : GameTest
         });
     }
 
+    /// <summary>A battle start carrying both camps, then the blue unit is hit to 70 hp.</summary>
+    static void StartWithBothCampsThenHitBlue()
+    {
+        Push(EventCode.FightChanelEvent, (0, (byte)FightEventCode.BattleStart), (6, new object[] { Unit(Red, "道友") }), (7, new object[] { Unit(Blue, "黄巾") }));
+        Fight(FightEventCode.BattleVideo, 1, new object[] { D((0, (byte)BattleClientBehaviorTypeCode.被攻击动作), (1, Blue), (4, 70)) });
+    }
+
     static void Show(Component c) => c.GetComponent<UIView>().Show();
 
     [Fact]
@@ -53,6 +60,8 @@ public class BattleTests : GameTest
             view.MessageList.Select(m => m.Message));
         Engine.RunSeconds(1.1f);
         Sent(OperationCode.SetBattleVideoDone);
+        StartWithBothCampsThenHitBlue();
+        Assert.Equal(70, view.BlueList.Single().Hp);
     }
 
     [Fact]
@@ -71,8 +80,7 @@ public class BattleTests : GameTest
         Assert.Equal(90, view.RedList.Single().Hp);
         Assert.Equal(new[] { "晕眩", "破防" }, view.RedList.Single().Buffs.Select(b => b.BuffName));
 
-        Push(EventCode.FightChanelEvent, (0, (byte)FightEventCode.BattleStart), (6, new object[] { Unit(Red, "道友") }), (7, new object[] { Unit(Blue, "黄巾") }));
-        Fight(FightEventCode.BattleVideo, 1, new object[] { D((0, (byte)BattleClientBehaviorTypeCode.被攻击动作), (1, Blue), (4, 70)) });
+        StartWithBothCampsThenHitBlue();
         Assert.Equal(70, view.BlueList.Single().Hp);
     }
 
@@ -116,6 +124,8 @@ public class BattleTests : GameTest
         Assert.Equal("<color=#00000000>道友</color>使用普攻，<color=#00000000>妖狼</color>被击中，血量<color=red>-40</color>", view.MessageList.Last().Message);
         Fight(FightEventCode.BattleEnd);
         Assert.False(view.战斗中 || view.第三层.是否显示战斗图标);
+        StartWithBothCampsThenHitBlue();
+        Assert.Equal(70, view.BlueList.Single().Hp);
     }
 
     [Fact]

@@ -155,6 +155,8 @@ public class HongHuangTests : GameTest
         Assert.Equal((A, B), (sent[1], sent[2]));
         vm.出售按钮.Execute();
         Assert.Equal(B, Sent(OperationEventCode.洪荒_装备_出售)[1]);
+        Push(SubEventCode.洪荒_装备详情, (2, D((0, C), (3, "废链"))));   // nothing worn in that slot: no key 1
+        Assert.Equal((false, "废链"), (vm.就绪A, vm.名字B));
     }
 
     [Fact]

@@ -66,6 +66,8 @@ public class XiYouTests : GameTest
         vm.出售按钮.Execute();
         Assert.Equal(B, Sent(OperationEventCode.洪荒_装备_出售)[1]);
         Assert.False(Shown(vm));
+        Push(SubEventCode.洪荒_装备详情, (2, D((0, B), (3, "草鞋"))));   // nothing worn in that slot: no key 1
+        Assert.Equal((true, false, "草鞋"), (Shown(vm), vm.就绪A, vm.名字B));
     }
 
     [Fact]
@@ -165,7 +167,7 @@ public class XiYouTests : GameTest
     public void 篮球装备详情视图_ShowsTheBagSideAloneAndActsOnIt()
     {
         var vm = Open<篮球装备详情视图>("详情页/装备详情");
-        Push(SubEventCode.洪荒_装备详情, (1, D()), (2, D((0, B), (3, "白护腕"), (4, 2), (14, (byte)LQItemEquipmentType.护腕), (15, true), (9, new object[] { D((1, "防守"), (2, "+2")) }))));
+        Push(SubEventCode.洪荒_装备详情, (2, D((0, B), (3, "白护腕"), (4, 2), (14, (byte)LQItemEquipmentType.护腕), (15, true), (9, new object[] { D((1, "防守"), (2, "+2")) }))));
         Assert.True(Shown(vm));
         Assert.Equal((false, true, "白护腕", LQItemEquipmentType.护腕, true, 1), (vm.就绪A, vm.就绪B, vm.名字B, vm.分类B, vm.IsLockB, vm.属性列表B.Count));
         vm.解锁按钮.Execute();
