@@ -173,11 +173,6 @@ public class 游戏登录视图 : BaseViewModel<游戏登录视图>
         }
     }
 
-    private static string EscapeQueryValue(string value)
-    {
-        return string.IsNullOrEmpty(value) ? "" : Uri.EscapeDataString(value);
-    }
-
     void 点击切换至账号登录()
     {
         通过手机号登录 = false;
