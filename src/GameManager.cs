@@ -212,8 +212,8 @@ public class GameManager : MonoBehaviour {
 	}
 
     private void OnShowVfx(EventData response) {
-		GameUtils.TryReadDic<string>(response.Parameters, 1, out string out_0);
-		ExplosionManager.ShowEffectByName(out_0, BaseViewModel<首页视图>.Instance.transform.position);
+		GameUtils.TryReadDic<string>(response.Parameters, 1, out string effectName);
+		ExplosionManager.ShowEffectByName(effectName, BaseViewModel<首页视图>.Instance.transform.position);
 	}
 	/// <summary>
 	/// Every 10 seconds the time scale is sent as a byte, so a scale of 1.5 is sent as 1. Nothing
@@ -275,10 +275,10 @@ public class GameManager : MonoBehaviour {
     private void OnTap_打开APP(EventData response)
     {
 		//打开TapTap应用到指定商店
-		GameUtils.TryReadDic<string>(response.Parameters, 1, out string out_0);
-		GameUtils.TryReadDic<string>(response.Parameters, 2, out string out_1);
-		Debug.LogFormat("打开TapApp:{0},{1}", out_0, out_1);
-		JavaManager.Instance.UpdateOtherApp(out_0, out_1);
+		GameUtils.TryReadDic<string>(response.Parameters, 1, out string appId);
+		GameUtils.TryReadDic<string>(response.Parameters, 2, out string appUrl);
+		Debug.LogFormat("打开TapApp:{0},{1}", appId, appUrl);
+		JavaManager.Instance.UpdateOtherApp(appId, appUrl);
     }
 
     private void On订单_商品下单(EventData response) {
@@ -339,8 +339,8 @@ public class GameManager : MonoBehaviour {
 		{
 			// A false result means mobile QQ could not handle the join, so the group number from
 			// the QQGroup field is shown for joining by hand.
-			bool r= (bool)jo.Call<bool>("joinQQGroup",new object[] { key });
-			if (!r) {
+			bool joined = jo.Call<bool>("joinQQGroup",new object[] { key });
+			if (!joined) {
 				小提示视图.ShowMessage("未安装手机QQ或者版本不支持\n可以手动加入QQ群:<color=red>"+ QQGroup + "</color>");
 			}
 		}
@@ -374,8 +374,8 @@ public class GameManager : MonoBehaviour {
 	/// </summary>
 	/// <param name="response"></param>
 	private void On打开QQ群(EventData response) {
-		GameUtils.TryReadDic<string>(response.Parameters, 1, out string opConent);
-		JoinQQGroup(opConent);
+		GameUtils.TryReadDic<string>(response.Parameters, 1, out string key);
+		JoinQQGroup(key);
 	}
 
 	/// <summary>
@@ -403,8 +403,8 @@ public class GameManager : MonoBehaviour {
 	/// </summary>
 	/// <param name="response"></param>
 	private void On打开浏览器(EventData response) {
-		GameUtils.TryReadDic<string>(response.Parameters, 1, out string opConent);
-		Application.OpenURL(opConent);
+		GameUtils.TryReadDic<string>(response.Parameters, 1, out string url);
+		Application.OpenURL(url);
 	}
 
 	/// <summary>
@@ -450,7 +450,7 @@ public class GameManager : MonoBehaviour {
 	public static bool GlobalServer;
 
 	/// <summary>
-	/// Field order in this auth request is positional. The fourth value is sent as 100 * 2 = 200.
+	/// Field order in this auth request is positional. The fifth value is sent as 100 * 2 = 200.
 	/// The server reads the fields by index, so changing the order or the types breaks sign-in.
 	/// </summary>
 	public void OnConnected() {
@@ -460,9 +460,9 @@ public class GameManager : MonoBehaviour {
 		NetworkFactory.SendOperation(OperationCode.Auth, new object[] {
 			UserId,
 			Token,
-			(int)clientBit,
-			(int)speed,
-			(int)val* 2,
+			clientBit,
+			speed,
+			val * 2,
 			(byte)0,
 			(byte)8,
 			(byte)GetOsType(),
@@ -595,15 +595,15 @@ public class GameManager : MonoBehaviour {
 
 	public static bool IsInCopy;
 
-	public void OnCreatePlayerResponse(OperationResponse resposne) {
-		if (resposne.ReturnCode == 0) {
-			GameUtils.TryReadDic(resposne.Parameters, 1, out Dictionary<byte, object> parameters);
+	public void OnCreatePlayerResponse(OperationResponse response) {
+		if (response.ReturnCode == 0) {
+			GameUtils.TryReadDic(response.Parameters, 1, out Dictionary<byte, object> parameters);
 			PlayerEntity playerCharacter = new PlayerEntity();
 			NetworkDataContract<PlayerEntity>.Deserialize(parameters, playerCharacter);
 			Debug.LogFormat("创建了新的角色:{0}", playerCharacter.PlayerId);
 			EnterGame(playerCharacter.PlayerId);
 		} else {
-			Debug.LogFormat("... 创建失败 {0}", resposne.DebugMessage);
+			Debug.LogFormat("... 创建失败 {0}", response.DebugMessage);
 		}
 	}
 
