@@ -231,18 +231,18 @@ public class Game2游戏登录视图 : BaseViewModel<Game2游戏登录视图>
 
             if (asyncHandler.Status == AsyncOperationStatus.Succeeded)
             {
-                string a = asyncHandler.Result.text;
+                string assetNumberText = asyncHandler.Result.text;
                 // A non-numeric version text leaves GameManager.AssetNumber unchanged; the raw
                 // text is still shown in the label.
                 try
                 {
-                    GameManager.AssetNumber = Convert.ToInt32(a);
+                    GameManager.AssetNumber = Convert.ToInt32(assetNumberText);
                 }
                 catch (Exception)
                 {
                    
                 }
-                Version = "版本号:" + JavaManager.VersionCode +"（"+a+"）";
+                Version = "版本号:" + JavaManager.VersionCode +"（"+assetNumberText+"）";
             }
             Addressables.Release(asyncHandler);
         }

@@ -127,9 +127,9 @@ public class 星座数据视图 : BaseViewModel<星座数据视图>
                     // the badge rather than keeping the old one.
                     Enum.TryParse<StarStatus>(item["attributes"]?["status"]?.ToString(), out var gameStatus);
                     UnityEngine.Debug.Log($"-=--=-= id={gameId},status={gameStatus}");
-                    if (itemList.TryGetValue(gameId, out var temp))
+                    if (itemList.TryGetValue(gameId, out var starItem))
                     {
-                        temp.Status = gameStatus;
+                        starItem.Status = gameStatus;
                         UnityEngine.Debug.LogFormat("found "+gameId);
                     }
                     else

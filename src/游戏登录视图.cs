@@ -137,8 +137,7 @@ public class 游戏登录视图 : BaseViewModel<游戏登录视图>
             yield return request.SendWebRequest();
             if (!request.isHttpError && !request.isNetworkError)
             {
-                String data = request.downloadHandler.text;
-                游戏介绍 = data;
+                游戏介绍 = request.downloadHandler.text;
             }
         }
     }

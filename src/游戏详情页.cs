@@ -34,9 +34,9 @@ public class 游戏详情页 : MonoBehaviour
         Instance.Panel.SetActive(true);
         // Used only for the log line, for example 200 characters at speed 10 gives 20 seconds. An
         // empty string gives 0.
-        var s = content.Length / speed;
+        var seconds = content.Length / speed;
         
-        Debug.Log($"length={content.Length},speed={speed},second={s}");
+        Debug.Log($"length={content.Length},speed={speed},second={seconds}");
         
         if (showForwardButton)
         {
