@@ -57,29 +57,29 @@ namespace Hope.Common.Protocol
                 // In debug mode the wire code is the property's position among all public
                 // properties, counting skipped ones, so codes differ from the attribute codes and
                 // both sides must agree on the mode.
-                var code2 = Expression.Constant(Debuger.debugMode ? code : att.Code, typeof(byte));
-                var isCompresss = Expression.Constant(true, typeof(bool));
+                var wireCode = Expression.Constant(Debuger.debugMode ? code : att.Code, typeof(byte));
+                var includeTypeInfo = Expression.Constant(true, typeof(bool));
 
                 if (prop.PropertyType.IsEnum)
                 {
                     var method = typeof(HopeProtocol).GetMethod("Serialize", new[] { typeof(byte), typeof(byte), typeof(MemoryStream), typeof(bool) });
                     // Enums are cast to byte, so an enum value above 255 would not survive the
                     // conversion.
-                    expressions.Add(Expression.Call(method, Expression.Convert(member, typeof(byte)), code2, ms, isCompresss));
+                    expressions.Add(Expression.Call(method, Expression.Convert(member, typeof(byte)), wireCode, ms, includeTypeInfo));
                 }
                 else if (prop.PropertyType.IsGenericType && prop.PropertyType.GetGenericTypeDefinition() == typeof(List<>) && prop.PropertyType.GetGenericArguments()[0].IsClass && prop.PropertyType.GetGenericArguments()[0] != typeof(string))
                 {
-                    var t2 = prop.PropertyType.GetGenericArguments()[0];
+                    var elementType = prop.PropertyType.GetGenericArguments()[0];
                     var method = typeof(HopeProtocol).GetMethods().FirstOrDefault(p => p.Name == "SerializeListCustom");
-                    method = method.MakeGenericMethod(t2);
-                    expressions.Add(Expression.Call(method, member, code2, ms, isCompresss));
+                    method = method.MakeGenericMethod(elementType);
+                    expressions.Add(Expression.Call(method, member, wireCode, ms, includeTypeInfo));
                 }
                 else
                 {
                     var method = typeof(HopeProtocol).GetMethods().FirstOrDefault(p => p.Name == "Serialize" && p.GetParameters()[0].ParameterType == prop.PropertyType);
                     if (method != null)
                     {
-                        expressions.Add(Expression.Call(method, member, code2, ms, isCompresss));
+                        expressions.Add(Expression.Call(method, member, wireCode, ms, includeTypeInfo));
                     }
                     else
                     {
@@ -132,7 +132,7 @@ namespace Hope.Common.Protocol
                     continue;
                 // Must match the code chosen by the serializer for the same property, or values
                 // land in the wrong field.
-                byte code2 = Debuger.debugMode ? code : att.Code;
+                byte wireCode = Debuger.debugMode ? code : att.Code;
 
                 // Any property but an array implementing IList goes to ConvertList using its first
                 // generic argument, so a non-generic list type would fail when this is built.
@@ -142,7 +142,7 @@ namespace Hope.Common.Protocol
                     expressions.Add(
                         Expression.Call(method,
                         dic,
-                        Expression.Constant(code2, typeof(byte)),
+                        Expression.Constant(wireCode, typeof(byte)),
                         Expression.Property(obj, typeof(T).GetProperty(prop.Name))
                         ));
                 }
@@ -152,7 +152,7 @@ namespace Hope.Common.Protocol
                     expressions.Add(
                         Expression.Call(method,
                         dic,
-                        Expression.Constant(code2, typeof(byte)),
+                        Expression.Constant(wireCode, typeof(byte)),
                         Expression.Property(obj, typeof(T).GetProperty(prop.Name))
                         ));
                 }

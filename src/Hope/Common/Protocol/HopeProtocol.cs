@@ -854,10 +854,10 @@ namespace Hope.Common.Protocol
                         break;
                     case TypeInfo.BattleUnitId:
                         {
-                            byte[] vectorBytes = new byte[1];
-                            Buffer.BlockCopy(data, index, vectorBytes, 0, 1);
+                            byte[] unitIdBytes = new byte[1];
+                            Buffer.BlockCopy(data, index, unitIdBytes, 0, 1);
                             index += 1;
-                            dic.Add(key, CustomProtocol.DeserializeBattleUnitId(vectorBytes));
+                            dic.Add(key, CustomProtocol.DeserializeBattleUnitId(unitIdBytes));
                         }
                         break;
                     default:

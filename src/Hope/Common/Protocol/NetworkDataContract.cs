@@ -14,9 +14,9 @@ namespace Hope.Common.Protocol
 
         public static Func<T, Dictionary<byte, object>> GetSerializeFunc(Type childType)
         {
-            Func<T, Dictionary<byte, object>> f;
-            if (ChildSerializeDic.TryGetValue(childType, out f))
-                return f;
+            Func<T, Dictionary<byte, object>> func;
+            if (ChildSerializeDic.TryGetValue(childType, out func))
+                return func;
             var t = typeof(T);
             var dic = Expression.Parameter(typeof(Dictionary<byte, object>), "dic");
             var entity = Expression.Parameter(t, "t");
@@ -41,18 +41,18 @@ namespace Hope.Common.Protocol
 
             }
             statemens.Add(dic);
-            f = Expression.Lambda<Func<T, Dictionary<byte, object>>>(Expression.Block(new[] { dic }, statemens), entity).Compile();
-            ChildSerializeDic.Add(childType,f);
-            return f;
+            func = Expression.Lambda<Func<T, Dictionary<byte, object>>>(Expression.Block(new[] { dic }, statemens), entity).Compile();
+            ChildSerializeDic.Add(childType,func);
+            return func;
         }
 
         private static readonly Dictionary<Type, Func<Dictionary<byte, object>, T, T>> ChildDeserializeDic = new Dictionary<Type, Func<Dictionary<byte, object>, T, T>>();
 
         private static Func<Dictionary<byte, object>,T,T> GetDeserializeFunc(Type childType)
         {
-            Func<Dictionary<byte, object>, T,T> f;
-            if (ChildDeserializeDic.TryGetValue(childType, out f))
-                return f;
+            Func<Dictionary<byte, object>, T,T> func;
+            if (ChildDeserializeDic.TryGetValue(childType, out func))
+                return func;
             var dt = typeof(T);
             var dic = Expression.Parameter(typeof(Dictionary<byte, object>), "dic");
             var entity = Expression.Parameter(dt, "t");
@@ -100,9 +100,9 @@ namespace Hope.Common.Protocol
                         Expression.Block(Expression.Assign(leftExp, rightExp))));
             }
             expressions.Add(entity);
-            f = Expression.Lambda<Func<Dictionary<byte, object>, T,T>>(Expression.Block(expressions), dic, entity).Compile();
-            ChildDeserializeDic.Add(childType, f);
-            return f;
+            func = Expression.Lambda<Func<Dictionary<byte, object>, T,T>>(Expression.Block(expressions), dic, entity).Compile();
+            ChildDeserializeDic.Add(childType, func);
+            return func;
         }
 
         public static Dictionary<byte, object> Serialize(T t)
