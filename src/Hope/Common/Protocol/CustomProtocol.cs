@@ -103,12 +103,12 @@ namespace Hope.Common.Protocol
                 if (val - 200 > 20)
                 {
                     row = BattleRow.后排;
-                    order = (BattleUnitOrder)(byte)(val - 200 - 20);
+                    order = (BattleUnitOrder)(val - 200 - 20);
                 }
                 else
                 {
                     row = BattleRow.前排;
-                    order = (BattleUnitOrder)(byte)(val - 200 - 10);
+                    order = (BattleUnitOrder)(val - 200 - 10);
                 }
             }
             else
@@ -117,12 +117,12 @@ namespace Hope.Common.Protocol
                 if (val - 100 > 20)
                 {
                     row = BattleRow.后排;
-                    order = (BattleUnitOrder)(byte)(val - 100 - 20);
+                    order = (BattleUnitOrder)(val - 100 - 20);
                 }
                 else
                 {
                     row = BattleRow.前排;
-                    order = (BattleUnitOrder)(byte)(val - 100 - 10);
+                    order = (BattleUnitOrder)(val - 100 - 10);
                 }
             }
 
