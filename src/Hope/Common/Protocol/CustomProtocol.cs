@@ -218,9 +218,9 @@ namespace Hope.Common.Protocol
         /// </summary>
         public static byte[] SerializeDateTime(object x)
         {
-            int ms = (int)((DateTime)x - StartTime).TotalSeconds;
+            int seconds = (int)((DateTime)x - StartTime).TotalSeconds;
             var bytes = new byte[4];
-            Buffer.BlockCopy(System.BitConverter.GetBytes(ms), 0, bytes, 0, 4);
+            Buffer.BlockCopy(System.BitConverter.GetBytes(seconds), 0, bytes, 0, 4);
             return bytes;
         }
 

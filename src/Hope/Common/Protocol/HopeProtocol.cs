@@ -83,8 +83,7 @@ namespace Hope.Common.Protocol
         /// <returns></returns>
         public static byte[] SerializeObjectId(object objectId)
         {
-            var bytes = ((ObjectId)objectId).ToByteArray();
-            return bytes;
+            return ((ObjectId)objectId).ToByteArray();
         }
 
 
@@ -95,8 +94,7 @@ namespace Hope.Common.Protocol
         /// <returns></returns>
         public static object DeserializeObjectId(byte[] b)
         {
-            ObjectId objectId = new ObjectId(b);
-            return objectId;
+            return new ObjectId(b);
         }
 
 
