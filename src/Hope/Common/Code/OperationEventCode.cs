@@ -971,7 +971,7 @@ namespace Hope.Common.Code
         修真_一念成仙 = 9129, // NEW - 2021年12月24日01:09:51 用于在背包道具一念成仙增加开通次数和道具数量
         修真_一念化魔 = 9130,        // NEW - 2021年12月24日01:09:57 用于在背包道具一念化魔增加开通次数和道具数量
 
-        // Names the views send that no member held; values picked free, from 9200.
+        // Requests the views send, each on a free value from 9201.
         双倍签到 = 9201,
         模拟战斗 = 9202,
         上报游戏加速 = 9203,
