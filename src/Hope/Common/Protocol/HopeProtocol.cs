@@ -105,82 +105,82 @@ namespace Hope.Common.Protocol
             ms.Write(objectBytes, 0, objectBytes.Length);
         }
 
-        private static object ReadCustomObject(byte[] dst, ref int index, byte? custom_type = null)
+        private static object ReadCustomObject(byte[] data, ref int index, byte? custom_type = null)
         {
             if (custom_type == null)
             {
-                custom_type = ReadByte(dst, ref index);
+                custom_type = ReadByte(data, ref index);
             }
 
             Type type;
             if (!CustomCodeToType.TryGetValue(custom_type.Value, out type))
             {
-                short skipped = ReadShort(dst, ref index);
+                short skipped = ReadShort(data, ref index);
                 index += skipped;
                 return null;
             }
 
-            short length = ReadShort(dst, ref index);
+            short length = ReadShort(data, ref index);
             byte[] bytes = new byte[length];
-            Buffer.BlockCopy(dst, index, bytes, 0, length);
+            Buffer.BlockCopy(data, index, bytes, 0, length);
             index += length;
             return DeserializeDic[type](bytes);
         }
 
-        private static float ReadFloat(byte[] dst, ref int index)
+        private static float ReadFloat(byte[] data, ref int index)
         {
-            float res = BitConverter.ToSingle(dst, index);
+            float res = BitConverter.ToSingle(data, index);
             index += 4;
             return res;
         }
 
-        private static int ReadInt(byte[] dst, ref int index)
+        private static int ReadInt(byte[] data, ref int index)
         {
-            int res = BitConverter.ToInt32(dst, index);
+            int res = BitConverter.ToInt32(data, index);
             index += 4;
             return res;
         }
 
-        private static byte ReadByte(byte[] dst, ref int index)
+        private static byte ReadByte(byte[] data, ref int index)
         {
-            byte res = dst[index];
+            byte res = data[index];
             index += 1;
             return res;
         }
 
-        private static bool ReadBool(byte[] dst, ref int index)
+        private static bool ReadBool(byte[] data, ref int index)
         {
-            bool res = BitConverter.ToBoolean(dst, index);
+            bool res = BitConverter.ToBoolean(data, index);
             index += 1;
             return res;
         }
 
-        private static short ReadShort(byte[] dst, ref int index)
+        private static short ReadShort(byte[] data, ref int index)
         {
-            short res = BitConverter.ToInt16(dst, index);
+            short res = BitConverter.ToInt16(data, index);
             index += 2;
             return res;
         }
 
-        private static long ReadLong(byte[] dst, ref int index)
+        private static long ReadLong(byte[] data, ref int index)
         {
-            long res = BitConverter.ToInt64(dst, index);
+            long res = BitConverter.ToInt64(data, index);
             index += 8;
             return res;
         }
 
-        private static double ReadDouble(byte[] dst, ref int index)
+        private static double ReadDouble(byte[] data, ref int index)
         {
-            double res = BitConverter.ToDouble(dst, index);
+            double res = BitConverter.ToDouble(data, index);
             index += 8;
             return res;
         }
 
-        private static string ReadString(byte[] dst, ref int index)
+        private static string ReadString(byte[] data, ref int index)
         {
-            short length = ReadShort(dst, ref index);
+            short length = ReadShort(data, ref index);
             byte[] bytes = new byte[length];
-            Buffer.BlockCopy(dst, index, bytes, 0, length);
+            Buffer.BlockCopy(data, index, bytes, 0, length);
             string res = Encoding.UTF8.GetString(bytes, 0, bytes.Length);
             index += length;
             return res;
