@@ -60,7 +60,7 @@ public class BattleManager : MonoBehaviour
     private void OnFightEvent(ExitGames.Client.Photon.EventData eventData)
     {
         FightEventCode fightEventCode;
-        GameUtils.TryReadDic(eventData.Parameters, (byte) 0, out fightEventCode);
+        GameUtils.TryReadDic(eventData.Parameters, 0, out fightEventCode);
         if (fightEventCode == FightEventCode.BattleStart)
         {
             BattleCamp camp;
@@ -70,14 +70,14 @@ public class BattleManager : MonoBehaviour
             bool 是否可以操作;
             bool 支持免费布阵结束;
             string 队长码;
-            GameUtils.TryReadDic(eventData.Parameters, (byte) 3, out camp);
-            GameUtils.TryReadDic(eventData.Parameters, (byte) 8, out 是否支持);
-            GameUtils.TryReadDic(eventData.Parameters, (byte) 6, out redList);
-            GameUtils.TryReadDic(eventData.Parameters, (byte) 7, out blueList);
+            GameUtils.TryReadDic(eventData.Parameters, 3, out camp);
+            GameUtils.TryReadDic(eventData.Parameters, 8, out 是否支持);
+            GameUtils.TryReadDic(eventData.Parameters, 6, out redList);
+            GameUtils.TryReadDic(eventData.Parameters, 7, out blueList);
 
-            GameUtils.TryReadDic(eventData.Parameters, (byte) 9, out 是否可以操作);
-            GameUtils.TryReadDic(eventData.Parameters, (byte) 10, out 支持免费布阵结束);
-            GameUtils.TryReadDic(eventData.Parameters, (byte) 11, out 队长码);
+            GameUtils.TryReadDic(eventData.Parameters, 9, out 是否可以操作);
+            GameUtils.TryReadDic(eventData.Parameters, 10, out 支持免费布阵结束);
+            GameUtils.TryReadDic(eventData.Parameters, 11, out 队长码);
 
 
             Debug.LogFormat("*** 收到了 战斗开始 {0},{1},support={2},enable={3}", redList?.Count, blueList?.Count, 是否可以操作,
@@ -104,8 +104,8 @@ public class BattleManager : MonoBehaviour
         {
             Int16 roundNumber;
             RoundStageTypeCode stage;
-            GameUtils.TryReadDic(eventData.Parameters, (byte) 1, out roundNumber);
-            GameUtils.TryReadDic(eventData.Parameters, (byte) 2, out stage);
+            GameUtils.TryReadDic(eventData.Parameters, 1, out roundNumber);
+            GameUtils.TryReadDic(eventData.Parameters, 2, out stage);
             // The round header is written only when the round number grows, so repeated stage
             // events for one round add a single header.
             if (roundNumber > round)
@@ -125,14 +125,14 @@ public class BattleManager : MonoBehaviour
         {
             Debug.LogFormat("*** 收到了 全量战斗单位");
             IList battleUnitsDicList;
-            GameUtils.TryReadDic(eventData.Parameters, (byte) 1, out battleUnitsDicList);
+            GameUtils.TryReadDic(eventData.Parameters, 1, out battleUnitsDicList);
             ParseSnapShot(battleUnitsDicList);
         }
         else if (fightEventCode == FightEventCode.BattleVideo)
         {
             // Unlike the other branches this indexes key 1 directly, so a missing key throws
             // instead of defaulting.
-            var videos = ((IList) eventData.Parameters[(byte) 1]).Cast<Dictionary<byte, object>>().ToList();
+            var videos = ((IList) eventData.Parameters[1]).Cast<Dictionary<byte, object>>().ToList();
             ParseVideo(videos);
 
             StartCoroutine(SetBattleVideoDone());
@@ -230,7 +230,7 @@ public class BattleManager : MonoBehaviour
             BattleClientBehaviorTypeCode behavior = BattleClientBehaviorTypeCode.静态动作;
             object behaviorObject;
             // A record without key 0 is treated as a static action and handled by UpdateUnit.
-            if (dic.TryGetValue((byte) 0, out behaviorObject))
+            if (dic.TryGetValue(0, out behaviorObject))
             {
                 behavior = (BattleClientBehaviorTypeCode) (byte) behaviorObject;
             }
@@ -309,7 +309,7 @@ public class BattleManager : MonoBehaviour
         BattleShowTypeCode effectType;
         // Key 17 names the triggered effect; plain attacks and zero are skipped since the action
         // already shows them.
-        if (GameUtils.TryReadDic(dic, (byte) 17, out effectType))
+        if (GameUtils.TryReadDic(dic, 17, out effectType))
         {
             //普通攻击表现内容已经在行为表现里，不重复添加
             if (effectType != BattleShowTypeCode.普攻 && effectType != 0)
@@ -433,17 +433,17 @@ public class BattleManager : MonoBehaviour
             // The buff row is rebuilt from scratch; only keys 8, 12 and 13 are shown, each at most
             // once.
             redList.Buffs.Clear();
-            if (owner.Buffs.ContainsKey((byte) 8))
+            if (owner.Buffs.ContainsKey(8))
             {
                 redList.Buffs.Add(new 战斗视图.BattleItemBuffViewModel() {BuffName = "晕眩"});
             }
 
-            if (owner.Buffs.ContainsKey((byte) 12))
+            if (owner.Buffs.ContainsKey(12))
             {
                 redList.Buffs.Add(new 战斗视图.BattleItemBuffViewModel() {BuffName = "流血"});
             }
 
-            if (owner.Buffs.ContainsKey((byte) 13))
+            if (owner.Buffs.ContainsKey(13))
             {
                 redList.Buffs.Add(new 战斗视图.BattleItemBuffViewModel() {BuffName = "破防"});
             }
@@ -472,7 +472,7 @@ public class BattleManager : MonoBehaviour
 
         //获取要使用的特效
         EffectTypeCode effectType;
-        if (GameUtils.TryReadDic(dic, (byte) 11, out effectType))
+        if (GameUtils.TryReadDic(dic, 11, out effectType))
         {
             AppendMessage("<color=" + color + ">" + owner.Name + "</color>使用群体技能[" + effectType.ToString() + "]");
         }
@@ -515,7 +515,7 @@ public class BattleManager : MonoBehaviour
 
         //解析使用的特效
         BattleShowTypeCode effectType;
-        if (GameUtils.TryReadDic(dic, (byte) 17, out effectType))
+        if (GameUtils.TryReadDic(dic, 17, out effectType))
         {
             if (effectType != BattleShowTypeCode.普攻 && effectType != 0)
             {
@@ -662,7 +662,7 @@ public class BattleManager : MonoBehaviour
         bu = null;
 
         object id;
-        if (!dic.TryGetValue((byte) 1, out id))
+        if (!dic.TryGetValue(1, out id))
         {
             return false;
         }
@@ -690,7 +690,7 @@ public class BattleManager : MonoBehaviour
         bu = null;
 
         object id;
-        if (!dic.TryGetValue((byte) 13, out id))
+        if (!dic.TryGetValue(13, out id))
         {
             return false;
         }

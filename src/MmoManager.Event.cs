@@ -46,9 +46,9 @@ public partial class MmoManager {
         ObjectId id;
         // The read results are ignored, so a missing id or position leaves the default value and
         // the lookup below simply finds nothing or moves to the default point.
-        GameUtils.TryReadDic(response.Parameters, (byte) 1, out id);
+        GameUtils.TryReadDic(response.Parameters, 1, out id);
         Vector v;
-        GameUtils.TryReadDic(response.Parameters, (byte) 2, out v);
+        GameUtils.TryReadDic(response.Parameters, 2, out v);
         var mmo = MmoViewModelList.FirstOrDefault(p => p.Id == id);
         // The hero's own position is never overwritten by server move events; only other units get
         // a new destination.

@@ -35,28 +35,28 @@ public class XiuZhenBattleManager : MonoBehaviour
     private void OnFightEvent(EventData eventData)
     {
         FightEventCode code;
-        GameUtils.TryReadDic(eventData.Parameters, (byte)0, out code);
+        GameUtils.TryReadDic(eventData.Parameters, 0, out code);
         Debug.LogFormat("OnFightEvent=" + code);
 
 
         if (code == FightEventCode.BattleStart)
         {
             BattleCamp camp;
-            GameUtils.TryReadDic(eventData.Parameters, (byte)3, out camp);
+            GameUtils.TryReadDic(eventData.Parameters, 3, out camp);
             bool support;
-            GameUtils.TryReadDic(eventData.Parameters, (byte)8, out support);
+            GameUtils.TryReadDic(eventData.Parameters, 8, out support);
 
             IList redDic;
-            GameUtils.TryReadDic(eventData.Parameters, (byte)6, out redDic);
+            GameUtils.TryReadDic(eventData.Parameters, 6, out redDic);
             IList blueDic;
-            GameUtils.TryReadDic(eventData.Parameters, (byte)7, out blueDic);
+            GameUtils.TryReadDic(eventData.Parameters, 7, out blueDic);
 
             bool enable;
-            GameUtils.TryReadDic(eventData.Parameters, (byte)9, out enable);
+            GameUtils.TryReadDic(eventData.Parameters, 9, out enable);
             bool enableAutoEnd;
-            GameUtils.TryReadDic(eventData.Parameters, (byte)10, out enableAutoEnd);
+            GameUtils.TryReadDic(eventData.Parameters, 10, out enableAutoEnd);
             string bossName;
-            GameUtils.TryReadDic(eventData.Parameters, (byte)11, out bossName);
+            GameUtils.TryReadDic(eventData.Parameters, 11, out bossName);
             Debug.LogFormat("*** 收到了 战斗开始 {0},{1},support={2},enable={3}", redDic?.Count, blueDic?.Count, enable, enableAutoEnd);
             BaseViewModel<修真_战斗视图>.Instance.AddMessage("战斗开始");
 
@@ -87,9 +87,9 @@ public class XiuZhenBattleManager : MonoBehaviour
         if (code == FightEventCode.RoundStage)
         {
             short roundNo;
-            GameUtils.TryReadDic(eventData.Parameters, (byte)1, out roundNo);
+            GameUtils.TryReadDic(eventData.Parameters, 1, out roundNo);
             RoundStageTypeCode roundStage;
-            GameUtils.TryReadDic(eventData.Parameters, (byte)2, out roundStage);
+            GameUtils.TryReadDic(eventData.Parameters, 2, out roundStage);
             // A header is written only when the round number goes up. Later stage events for the
             // same round just log.
             if (roundNo > round)
@@ -112,7 +112,7 @@ public class XiuZhenBattleManager : MonoBehaviour
         {
             Debug.LogFormat("*** 收到了 全量战斗单位");
             IList list;
-            GameUtils.TryReadDic(eventData.Parameters, (byte)1, out list);
+            GameUtils.TryReadDic(eventData.Parameters, 1, out list);
             ParseSnapShot(list);
             return;
         }
@@ -121,7 +121,7 @@ public class XiuZhenBattleManager : MonoBehaviour
         {
             // This indexes the dictionary directly, unlike the TryReadDic calls above, so a
             // missing key 1 throws.
-            var videos = ((IList)eventData.Parameters[(byte)1]).Cast<Dictionary<byte, object>>().ToList();
+            var videos = ((IList)eventData.Parameters[1]).Cast<Dictionary<byte, object>>().ToList();
             ParseVideo(videos);
             StartCoroutine(SetBattleVideoDone());
         }
@@ -220,7 +220,7 @@ public class XiuZhenBattleManager : MonoBehaviour
             // A record with no key 0 counts as a static action and goes to UpdateUnit.
             var type = BattleClientBehaviorTypeCode.静态动作;
             object obj;
-            if (dic.TryGetValue((byte)0, out obj))
+            if (dic.TryGetValue(0, out obj))
             {
                 // Unboxing needs the stored value to be a byte. Any other boxed type throws here.
                 type = (BattleClientBehaviorTypeCode)(byte)obj;
@@ -296,7 +296,7 @@ public class XiuZhenBattleManager : MonoBehaviour
             htmlcolor = "#" + ColorUtility.ToHtmlStringRGBA(蓝方名字颜色);
         }
         BattleShowTypeCode behaviorType;
-        if (GameUtils.TryReadDic(dic, (byte)17, out behaviorType))
+        if (GameUtils.TryReadDic(dic, 17, out behaviorType))
         {
             // A value of 0 or 普攻 counts as no special behaviour and writes nothing. A missing key
             // writes a normal attack line instead.
@@ -412,21 +412,21 @@ public class XiuZhenBattleManager : MonoBehaviour
             // The row's buff list is rebuilt on every update, so a buff missing from the new set
             // disappears. Only keys 8, 12 and 13 get a named entry.
             item.Buffs.Clear();
-            if (owner.Buffs.ContainsKey((byte)8))
+            if (owner.Buffs.ContainsKey(8))
             {
                 item.Buffs.Add(new 修真_战斗视图.BattleItemBuffViewModel()
                 {
                     BuffName = "晕眩",
                 });
             }
-            if (owner.Buffs.ContainsKey((byte)12))
+            if (owner.Buffs.ContainsKey(12))
             {
                 item.Buffs.Add(new 修真_战斗视图.BattleItemBuffViewModel()
                 {
                     BuffName = "流血",
                 });
             }
-            if (owner.Buffs.ContainsKey((byte)13))
+            if (owner.Buffs.ContainsKey(13))
             {
                 item.Buffs.Add(new 修真_战斗视图.BattleItemBuffViewModel()
                 {
@@ -454,7 +454,7 @@ public class XiuZhenBattleManager : MonoBehaviour
         }
 
         EffectTypeCode effectId;
-        if (GameUtils.TryReadDic(dic, (byte)11, out effectId))
+        if (GameUtils.TryReadDic(dic, 11, out effectId))
         {
             AppendMessage("<color=" + htmlcolor + ">" + owner.Name + "</color>使用群体技能[" + effectId.ToString() + "]");
         }
@@ -486,7 +486,7 @@ public class XiuZhenBattleManager : MonoBehaviour
         }
 
         BattleShowTypeCode behaviorType;
-        if (GameUtils.TryReadDic(dic, (byte)17, out behaviorType))
+        if (GameUtils.TryReadDic(dic, 17, out behaviorType))
         {
             if (behaviorType != BattleShowTypeCode.普攻 && (byte)behaviorType != 0)
             {
@@ -630,7 +630,7 @@ public class XiuZhenBattleManager : MonoBehaviour
     {
         bu = null;
         object obj;
-        if (!dic.TryGetValue((byte)1, out obj))
+        if (!dic.TryGetValue(1, out obj))
         {
             return false;
         }
@@ -655,7 +655,7 @@ public class XiuZhenBattleManager : MonoBehaviour
     {
         bu = null;
         object obj;
-        if (!dic.TryGetValue((byte)13, out obj))
+        if (!dic.TryGetValue(13, out obj))
         {
             return false;
         }
@@ -679,51 +679,51 @@ public class XiuZhenBattleManager : MonoBehaviour
     /// </summary>
     public class BattleClientUnitSnapshot
     {
-        [NetworkDataMember(Code = (byte)1)]
+        [NetworkDataMember(Code = 1)]
         public BattleUnitId Id { get; set; }
 
-        [NetworkDataMember(Code = (byte)2)]
+        [NetworkDataMember(Code = 2)]
         public string Name { get; set; }
 
-        [NetworkDataMember(Code = (byte)23)]
+        [NetworkDataMember(Code = 23)]
         public string Title { get; set; }
 
 
-        [NetworkDataMember(Code = (byte)3)]
+        [NetworkDataMember(Code = 3)]
         public int ModelTypeId { get; set; }
 
 
-        [NetworkDataMember(Code = (byte)24)]
+        [NetworkDataMember(Code = 24)]
         public int Level { get; set; }
 
-        [NetworkDataMember(Code = (byte)4)]
+        [NetworkDataMember(Code = 4)]
         public int Hp { get; set; }
 
-        [NetworkDataMember(Code = (byte)5)]
+        [NetworkDataMember(Code = 5)]
         public int HpMax { get; set; }
 
-        [NetworkDataMember(Code = (byte)6)]
+        [NetworkDataMember(Code = 6)]
         public int Mp { get; set; }
 
-        [NetworkDataMember(Code = (byte)7)]
+        [NetworkDataMember(Code = 7)]
         public int MpMax { get; set; }
 
-        [NetworkDataMember(Code = (byte)15)]
+        [NetworkDataMember(Code = 15)]
         public Dictionary<byte, byte> Buffs { get; set; }
 
-        [NetworkDataMember(Code = (byte)8)]
+        [NetworkDataMember(Code = 8)]
         public string Message { get; set; }
 
-        [NetworkDataMember(Code = (byte)16)]
+        [NetworkDataMember(Code = 16)]
         public byte Star { get; set; }
         
-        [NetworkDataMember(Code = (byte)21)]
+        [NetworkDataMember(Code = 21)]
         public byte Stage { get; set; }
 
-        [NetworkDataMember(Code = (byte)20)]
+        [NetworkDataMember(Code = 20)]
         public byte BottomEffectType { get; set; }
 
-        [NetworkDataMember(Code = (byte)22)]
+        [NetworkDataMember(Code = 22)]
         public byte WeaponEffectType { get; set; }
     }
 

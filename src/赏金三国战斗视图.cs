@@ -95,17 +95,17 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
     private void On洪荒_战斗准备(EventData response)
     {
         short worldLevelId;
-        GameUtils.TryReadDic(response.Parameters, (byte)0, out worldLevelId);
+        GameUtils.TryReadDic(response.Parameters, 0, out worldLevelId);
         string 洪荒名字;
-        GameUtils.TryReadDic(response.Parameters, (byte)16, out 洪荒名字);
+        GameUtils.TryReadDic(response.Parameters, 16, out 洪荒名字);
         string 洪荒标题;
-        GameUtils.TryReadDic(response.Parameters, (byte)17, out 洪荒标题);
+        GameUtils.TryReadDic(response.Parameters, 17, out 洪荒标题);
         int 洪荒等级;
-        GameUtils.TryReadDic(response.Parameters, (byte)4, out 洪荒等级);
+        GameUtils.TryReadDic(response.Parameters, 4, out 洪荒等级);
         bool 连续战斗中;
-        GameUtils.TryReadDic(response.Parameters, (byte)18, out 连续战斗中);
+        GameUtils.TryReadDic(response.Parameters, 18, out 连续战斗中);
         bool isContinueFight;
-        GameUtils.TryReadDic(response.Parameters, (byte)20, out isContinueFight);
+        GameUtils.TryReadDic(response.Parameters, 20, out isContinueFight);
 
         挑战 = isContinueFight;
         // MasterId is sent with every button request, so those requests carry 0 until this event
@@ -238,24 +238,24 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
     private void OnFightEvent(EventData eventData)
     {
         FightEventCode tag;
-        GameUtils.TryReadDic(eventData.Parameters, (byte)0, out tag);
+        GameUtils.TryReadDic(eventData.Parameters, 0, out tag);
         switch (tag)
         {
             case FightEventCode.BattleInit://战斗开始
                 BattleCamp attacker;
-                GameUtils.TryReadDic(eventData.Parameters, (byte)3, out attacker);
+                GameUtils.TryReadDic(eventData.Parameters, 3, out attacker);
                 bool isPve;
-                GameUtils.TryReadDic(eventData.Parameters, (byte)8, out isPve);
+                GameUtils.TryReadDic(eventData.Parameters, 8, out isPve);
                 IList snapshotBegin;
-                GameUtils.TryReadDic(eventData.Parameters, (byte)6, out snapshotBegin);
+                GameUtils.TryReadDic(eventData.Parameters, 6, out snapshotBegin);
                 IList infoBegin;
-                GameUtils.TryReadDic(eventData.Parameters, (byte)7, out infoBegin);
+                GameUtils.TryReadDic(eventData.Parameters, 7, out infoBegin);
                 bool isArena;
-                GameUtils.TryReadDic(eventData.Parameters, (byte)9, out isArena);
+                GameUtils.TryReadDic(eventData.Parameters, 9, out isArena);
                 bool isArenaWithTimeLimit;
-                GameUtils.TryReadDic(eventData.Parameters, (byte)10, out isArenaWithTimeLimit);
+                GameUtils.TryReadDic(eventData.Parameters, 10, out isArenaWithTimeLimit);
                 string matchHistory;
-                GameUtils.TryReadDic(eventData.Parameters, (byte)11, out matchHistory);
+                GameUtils.TryReadDic(eventData.Parameters, 11, out matchHistory);
 
                 // A new battle clears the on-screen log and resets the round to 0, so the first
                 // RoundStage event with round 1 or higher prints its header.
@@ -277,9 +277,9 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
                 break;
             case FightEventCode.RoundStage:
                 short roundNumber;
-                GameUtils.TryReadDic(eventData.Parameters, (byte)1, out roundNumber);
+                GameUtils.TryReadDic(eventData.Parameters, 1, out roundNumber);
                 RoundStageTypeCode roundStageType;
-                GameUtils.TryReadDic(eventData.Parameters, (byte)2, out roundStageType);
+                GameUtils.TryReadDic(eventData.Parameters, 2, out roundStageType);
                 // Only a higher round number updates the counter and writes a round header.
                 // Several stage events within one round, or an out-of-order lower number, add
                 // nothing to the log.
@@ -294,17 +294,17 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
                 break;
             case FightEventCode.BattleUnits:
                 IList snapshot;
-                GameUtils.TryReadDic(eventData.Parameters, (byte)1, out snapshot);
+                GameUtils.TryReadDic(eventData.Parameters, 1, out snapshot);
                 ParseSnapShot(snapshot);
                 break;
             case FightEventCode.BattleVideo:
                 // Unlike the other reads, this one indexes the parameters directly and casts. A
                 // missing key or an element that is not a Dictionary<byte, object> throws here,
                 // not inside the coroutine.
-                List<Dictionary<byte, object>> videos = ((IList)eventData.Parameters[(byte)1]).Cast<Dictionary<byte, object>>().ToList();
+                List<Dictionary<byte, object>> videos = ((IList)eventData.Parameters[1]).Cast<Dictionary<byte, object>>().ToList();
 
                 bool isPrePk;
-                GameUtils.TryReadDic(eventData.Parameters, (byte)2, out isPrePk);
+                GameUtils.TryReadDic(eventData.Parameters, 2, out isPrePk);
                 StartCoroutine(这个是什么影片(videos, isPrePk));
                 break;
             default:
@@ -534,7 +534,7 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
         }
 
         BattleShowTypeCode showType;
-        if (GameUtils.TryReadDic(dic, (byte)17, out showType))
+        if (GameUtils.TryReadDic(dic, 17, out showType))
         {
             if (showType != BattleShowTypeCode.普攻 && showType != 0)
             {
@@ -543,7 +543,7 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
         }
 
         ExplosionTypeCode exp;
-        if (GameUtils.TryReadDic(dic, (byte)26, out exp))
+        if (GameUtils.TryReadDic(dic, 26, out exp))
         {
             if (isVisible) { ExplosionManager.ShowEffectByName(exp.ToString(), target.CenterRectTransform.transform.position); }
         }
@@ -693,7 +693,7 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
         // Only a special show type writes a "triggered" line and then returns early. A key that is
         // present but holds 0 or 普攻 writes no attack line at all. Only a missing key writes the
         // normal-attack line.
-        if (GameUtils.TryReadDic(dic, (byte)17, out showType))
+        if (GameUtils.TryReadDic(dic, 17, out showType))
         {
             if (showType != BattleShowTypeCode.普攻 && showType != 0)
             {
