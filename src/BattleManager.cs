@@ -312,7 +312,7 @@ public class BattleManager : MonoBehaviour
         if (GameUtils.TryReadDic(dic, 17, out effectType))
         {
             //普通攻击表现内容已经在行为表现里，不重复添加
-            if (effectType != BattleShowTypeCode.普攻 && effectType != 0)
+            if (effectType != BattleShowTypeCode.普攻 && effectType != BattleShowTypeCode.Nil)
             {
                 AppendMessage(string.Format("<color={0}>{1}</color>触发了<color=orange>{2}</color>", color, owner.Name,
                     effectType));
@@ -517,7 +517,7 @@ public class BattleManager : MonoBehaviour
         BattleShowTypeCode effectType;
         if (GameUtils.TryReadDic(dic, 17, out effectType))
         {
-            if (effectType != BattleShowTypeCode.普攻 && effectType != 0)
+            if (effectType != BattleShowTypeCode.普攻 && effectType != BattleShowTypeCode.Nil)
             {
                 this.AppendMessage(string.Format("<color={0}>{1}</color>触发了<color=orange>{2}</color>", color, owner.Name,
                     effectType));

@@ -101,7 +101,7 @@ public class HHBattleManager : MonoBehaviour
         // start.
         eventData.Parameters.TryReadDic((byte)FightRequestParameterCode.EventCode, out fec);
 
-        if ((byte)fec == 0)
+        if (fec == FightEventCode.BattleStart)
         {
             BattleCamp camp;
             eventData.Parameters.TryReadDic((byte)FightRequestParameterCode.Camp, out camp);

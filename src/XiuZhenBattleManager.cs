@@ -300,7 +300,7 @@ public class XiuZhenBattleManager : MonoBehaviour
         {
             // A value of 0 or 普攻 counts as no special behaviour and writes nothing. A missing key
             // writes a normal attack line instead.
-            if (behaviorType != BattleShowTypeCode.普攻 && (byte)behaviorType != 0)
+            if (behaviorType != BattleShowTypeCode.普攻 && behaviorType != BattleShowTypeCode.Nil)
             {
                 AppendMessage(string.Format("<color={0}>{1}</color>触发了<color=orange>{2}</color>", htmlcolor, owner.Name, behaviorType));
             }
@@ -488,7 +488,7 @@ public class XiuZhenBattleManager : MonoBehaviour
         BattleShowTypeCode behaviorType;
         if (GameUtils.TryReadDic(dic, 17, out behaviorType))
         {
-            if (behaviorType != BattleShowTypeCode.普攻 && (byte)behaviorType != 0)
+            if (behaviorType != BattleShowTypeCode.普攻 && behaviorType != BattleShowTypeCode.Nil)
             {
                 AppendMessage(string.Format("<color={0}>{1}</color>触发了<color=orange>{2}</color>", htmlcolor, owner.Name, behaviorType));
             }

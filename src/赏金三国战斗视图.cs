@@ -81,7 +81,7 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
         isVisible = true;
         // Asks the server for the current fight. The reply's 洪荒_战斗准备 event fills the header fields
         // through On洪荒_战斗准备.
-        NetworkFactory.SendOperationEvent((OperationEventCode)9071);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_战斗准备);
     }
     public void OnHide()
     {
@@ -215,7 +215,7 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
     void 点击签到按钮()
     {
         //请求签到
-        NetworkFactory.SendOperationEvent((OperationEventCode)9075, MasterId);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_怪物签到, MasterId);
     }
     void 点击广告按钮()
     {
@@ -224,16 +224,16 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
     }
     void 点击开停止战斗按钮()
     {
-        NetworkFactory.SendOperationEvent((OperationEventCode)9073, MasterId);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_停止战斗, MasterId);
     }
     void 点击开始战斗按钮()
     {
-        NetworkFactory.SendOperationEvent((OperationEventCode)9072, MasterId);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_开始战斗, MasterId);
     }
     void 点击扫荡按钮()
     {
         //请求扫荡
-        NetworkFactory.SendOperationEvent((OperationEventCode)9085, MasterId);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_挑战_扫荡, MasterId);
     }
     private void OnFightEvent(EventData eventData)
     {
@@ -488,11 +488,11 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
             {
                 // A show type of 0 or 普攻 (normal attack) is not announced. Any other value is
                 // shown by its enum name, both as a floating label and appended to the log line.
-                if (showType != BattleShowTypeCode.普攻 && showType != 0 && isVisible)
+                if (showType != BattleShowTypeCode.普攻 && showType != BattleShowTypeCode.Nil && isVisible)
                 {
                     DamageNumberManager.Show("特殊攻击", target.RectTransform, showType.ToString());
                 }
-                if (showType != BattleShowTypeCode.普攻 && showType != 0)
+                if (showType != BattleShowTypeCode.普攻 && showType != BattleShowTypeCode.Nil)
                 {
                     AddMessage(string.Format("<color={0}>{1}</color>触发了<color=orange>{2}</color>", color, owner.Name, showType), true);
                 }
@@ -536,7 +536,7 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
         BattleShowTypeCode showType;
         if (GameUtils.TryReadDic(dic, 17, out showType))
         {
-            if (showType != BattleShowTypeCode.普攻 && showType != 0)
+            if (showType != BattleShowTypeCode.普攻 && showType != BattleShowTypeCode.Nil)
             {
                 if (isVisible) { DamageNumberManager.Show("特殊攻击", target.CenterRectTransform, showType.ToString()); }
             }
@@ -695,7 +695,7 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
         // normal-attack line.
         if (GameUtils.TryReadDic(dic, 17, out showType))
         {
-            if (showType != BattleShowTypeCode.普攻 && showType != 0)
+            if (showType != BattleShowTypeCode.普攻 && showType != BattleShowTypeCode.Nil)
             {
                 AddMessage(string.Format("<color={0}>{1}</color>触发了<color=orange>{2}</color>", color, owner.Name, showType));
                 return;
