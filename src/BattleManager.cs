@@ -396,25 +396,25 @@ public class BattleManager : MonoBehaviour
     {
         owner.Hp = newHp;
 
-        var redList = BaseViewModel<战斗视图>.Instance.RedList.FirstOrDefault(p => p.Id == owner.Id);
-        if (redList == null)
+        var item = BaseViewModel<战斗视图>.Instance.RedList.FirstOrDefault(p => p.Id == owner.Id);
+        if (item == null)
         {
-            redList = BaseViewModel<战斗视图>.Instance.BlueList.FirstOrDefault(p => p.Id == owner.Id);
+            item = BaseViewModel<战斗视图>.Instance.BlueList.FirstOrDefault(p => p.Id == owner.Id);
         }
 
-        if (redList != null)
+        if (item != null)
         {
-            redList.Hp = newHp;
-            redList.HpBar = (float) redList.Hp / redList.HpMax;
+            item.Hp = newHp;
+            item.HpBar = (float) item.Hp / item.HpMax;
         }
     }
 
     private void UpdateBuffs(BattleClientUnitSnapshot owner)
     {
-        var redList = BaseViewModel<战斗视图>.Instance.RedList.FirstOrDefault(p => p.Id == owner.Id);
-        if (redList == null)
+        var item = BaseViewModel<战斗视图>.Instance.RedList.FirstOrDefault(p => p.Id == owner.Id);
+        if (item == null)
         {
-            redList = BaseViewModel<战斗视图>.Instance.BlueList.FirstOrDefault(p => p.Id == owner.Id);
+            item = BaseViewModel<战斗视图>.Instance.BlueList.FirstOrDefault(p => p.Id == owner.Id);
         }
 
         // Buffs must be non-null here, which the callers ensure by assigning parsed buffs first.
@@ -428,24 +428,24 @@ public class BattleManager : MonoBehaviour
             Debug.Log(string.Format("bfff888---{0}={1}", (Hope.Common.Code.BattleBuffType) buff.Key, buff.Value));
         }
 
-        if (redList != null)
+        if (item != null)
         {
             // The buff row is rebuilt from scratch; only keys 8, 12 and 13 are shown, each at most
             // once.
-            redList.Buffs.Clear();
+            item.Buffs.Clear();
             if (owner.Buffs.ContainsKey(8))
             {
-                redList.Buffs.Add(new 战斗视图.BattleItemBuffViewModel() {BuffName = "晕眩"});
+                item.Buffs.Add(new 战斗视图.BattleItemBuffViewModel() {BuffName = "晕眩"});
             }
 
             if (owner.Buffs.ContainsKey(12))
             {
-                redList.Buffs.Add(new 战斗视图.BattleItemBuffViewModel() {BuffName = "流血"});
+                item.Buffs.Add(new 战斗视图.BattleItemBuffViewModel() {BuffName = "流血"});
             }
 
             if (owner.Buffs.ContainsKey(13))
             {
-                redList.Buffs.Add(new 战斗视图.BattleItemBuffViewModel() {BuffName = "破防"});
+                item.Buffs.Add(new 战斗视图.BattleItemBuffViewModel() {BuffName = "破防"});
             }
         }
     }

@@ -140,20 +140,20 @@ public class HHBattleManager : MonoBehaviour
         }
         else if (fec == FightEventCode.RoundStage)
         {
-            short r;
-            eventData.Parameters.TryReadDic((byte)FightRequestParameterCode.Round, out r);
-            RoundStageTypeCode rs;
-            eventData.Parameters.TryReadDic((byte)FightRequestParameterCode.RoundStage, out rs);
+            short roundNumber;
+            eventData.Parameters.TryReadDic((byte)FightRequestParameterCode.Round, out roundNumber);
+            RoundStageTypeCode roundStage;
+            eventData.Parameters.TryReadDic((byte)FightRequestParameterCode.RoundStage, out roundStage);
             // A round number is printed once; repeated or older stage events for the same round
             // add no header.
-            if (r > round)
+            if (roundNumber > round)
             {
-                round = r;
+                round = roundNumber;
                 BaseViewModel<战斗视图>.Instance.AddMessage("  ");
                 BaseViewModel<战斗视图>.Instance.AddMessage($"【第{round}回合】");
             }
 
-            Debug.LogFormat("第{0}回合,{1}", round, rs);
+            Debug.LogFormat("第{0}回合,{1}", round, roundStage);
         }
         else if (fec == FightEventCode.InputStage)
         {
@@ -204,51 +204,51 @@ public class HHBattleManager : MonoBehaviour
             // Any camp other than 红方 goes to the blue list.
             if (snapshot.Id.Camp == BattleCamp.红方)
             {
-                var m = BaseViewModel<战斗视图>.Instance.RedList.FirstOrDefault(p => p.Id == snapshot.Id);
-                if (m == null)
+                var item = BaseViewModel<战斗视图>.Instance.RedList.FirstOrDefault(p => p.Id == snapshot.Id);
+                if (item == null)
                 {
-                    m = new 战斗视图.BattleItemViewModel();
-                    m.Id = snapshot.Id;
-                    m.UnitName = snapshot.Name;
-                    m.Hp = snapshot.Hp;
-                    m.HpMax = snapshot.HpMax;
-                    m.Level = snapshot.Level;
+                    item = new 战斗视图.BattleItemViewModel();
+                    item.Id = snapshot.Id;
+                    item.UnitName = snapshot.Name;
+                    item.Hp = snapshot.Hp;
+                    item.HpMax = snapshot.HpMax;
+                    item.Level = snapshot.Level;
                     // HpMax of zero gives a NaN or infinite bar value rather than an exception,
                     // since the division is in float.
-                    m.HpBar = (float)m.Hp / m.HpMax;
-                    BaseViewModel<战斗视图>.Instance.RedList.Add(m);
+                    item.HpBar = (float)item.Hp / item.HpMax;
+                    BaseViewModel<战斗视图>.Instance.RedList.Add(item);
                 }
                 else
                 {
-                    m.UnitName = snapshot.Name;
+                    item.UnitName = snapshot.Name;
                     // HpMax is set before HpBar is recomputed so the ratio uses the new maximum.
-                    m.HpMax = snapshot.HpMax;
-                    m.Hp = snapshot.Hp;
-                    m.Level = snapshot.Level;
-                    m.HpBar = (float)m.Hp / m.HpMax;
+                    item.HpMax = snapshot.HpMax;
+                    item.Hp = snapshot.Hp;
+                    item.Level = snapshot.Level;
+                    item.HpBar = (float)item.Hp / item.HpMax;
                 }
             }
             else
             {
-                var m = BaseViewModel<战斗视图>.Instance.BlueList.FirstOrDefault(p => p.Id == snapshot.Id);
-                if (m == null)
+                var item = BaseViewModel<战斗视图>.Instance.BlueList.FirstOrDefault(p => p.Id == snapshot.Id);
+                if (item == null)
                 {
-                    m = new 战斗视图.BattleItemViewModel();
-                    m.Id = snapshot.Id;
-                    m.UnitName = snapshot.Name;
-                    m.Hp = snapshot.Hp;
-                    m.HpMax = snapshot.HpMax;
-                    m.Level = snapshot.Level;
-                    m.HpBar = (float)m.Hp / m.HpMax;
-                    BaseViewModel<战斗视图>.Instance.BlueList.Add(m);
+                    item = new 战斗视图.BattleItemViewModel();
+                    item.Id = snapshot.Id;
+                    item.UnitName = snapshot.Name;
+                    item.Hp = snapshot.Hp;
+                    item.HpMax = snapshot.HpMax;
+                    item.Level = snapshot.Level;
+                    item.HpBar = (float)item.Hp / item.HpMax;
+                    BaseViewModel<战斗视图>.Instance.BlueList.Add(item);
                 }
                 else
                 {
-                    m.UnitName = snapshot.Name;
-                    m.HpMax = snapshot.HpMax;
-                    m.Hp = snapshot.Hp;
-                    m.Level = snapshot.Level;
-                    m.HpBar = (float)m.Hp / m.HpMax;
+                    item.UnitName = snapshot.Name;
+                    item.HpMax = snapshot.HpMax;
+                    item.Hp = snapshot.Hp;
+                    item.Level = snapshot.Level;
+                    item.HpBar = (float)item.Hp / item.HpMax;
                 }
             }
         }
@@ -266,12 +266,12 @@ public class HHBattleManager : MonoBehaviour
 
         for (int i = 0; i < videos.Count; i++)
         {
-            var r = videos[i];
+            var record = videos[i];
 
             // Entries without a behaviour code are handled as static updates.
             BattleClientBehaviorTypeCode code = BattleClientBehaviorTypeCode.静态动作;
 
-            if (r.TryGetValue((byte)BattleParameterCode.BehaviorType, out object v))
+            if (record.TryGetValue((byte)BattleParameterCode.BehaviorType, out object v))
             {
                 code = (BattleClientBehaviorTypeCode)(byte)v;
             }
@@ -279,16 +279,16 @@ public class HHBattleManager : MonoBehaviour
             switch (code)
             {
                 case BattleClientBehaviorTypeCode.近战攻击:
-                    解析近战攻击行为(r);
+                    解析近战攻击行为(record);
                     break;
                 case BattleClientBehaviorTypeCode.被攻击动作:
-                    解析被攻击行为(r);
+                    解析被攻击行为(record);
                     break;
                 case BattleClientBehaviorTypeCode.静态动作:
-                    UpdateUnit(r);
+                    UpdateUnit(record);
                     break;
                 case BattleClientBehaviorTypeCode.群体特效:
-                    解析群体特效(r);
+                    解析群体特效(record);
                     break;
                 case BattleClientBehaviorTypeCode.倒地动作:
 
@@ -307,7 +307,7 @@ public class HHBattleManager : MonoBehaviour
                     battleMessage = "";
                     break;
                 case BattleClientBehaviorTypeCode.离场动作:
-                    解析离场行为(r, ref battleMessage);
+                    解析离场行为(record, ref battleMessage);
                     break;
                 default:
                     Debug.LogErrorFormat("暂未开发:{0}", code);
@@ -331,14 +331,14 @@ public class HHBattleManager : MonoBehaviour
         }
 
         // Red is the default colour; any camp but 蓝方 shows in the red-side colour.
-        string ac = "#" + ColorUtility.ToHtmlStringRGBA(红方名字颜色);
+        string color = "#" + ColorUtility.ToHtmlStringRGBA(红方名字颜色);
         if (owner.Id.Camp == BattleCamp.蓝方)
         {
-            ac = "#" + ColorUtility.ToHtmlStringRGBA(蓝方名字颜色);
+            color = "#" + ColorUtility.ToHtmlStringRGBA(蓝方名字颜色);
         }
 
         // The target is required to log the attack but does not appear in the text.
-        var str = $"<color={ac}>{owner.Name}</color>使用普通攻击";
+        var str = $"<color={color}>{owner.Name}</color>使用普通攻击";
         AppendMessage(str);
     }
 
@@ -350,13 +350,13 @@ public class HHBattleManager : MonoBehaviour
             return;
         }
 
-        string ac = "#" + ColorUtility.ToHtmlStringRGBA(红方名字颜色);
+        string color = "#" + ColorUtility.ToHtmlStringRGBA(红方名字颜色);
         if (owner.Id.Camp == BattleCamp.蓝方)
         {
-            ac = "#" + ColorUtility.ToHtmlStringRGBA(蓝方名字颜色);
+            color = "#" + ColorUtility.ToHtmlStringRGBA(蓝方名字颜色);
         }
 
-        var str = $"<color={ac}>{owner.Name}</color>被击中";
+        var str = $"<color={color}>{owner.Name}</color>被击中";
 
         AppendMessage(str);
 
@@ -384,7 +384,7 @@ public class HHBattleManager : MonoBehaviour
             // again on each hit.
             if (owner.Hp <= 0)
             {
-                AppendMessage($"<color={ac}>{owner.Name}</color>被击败");
+                AppendMessage($"<color={color}>{owner.Name}</color>被击败");
             }
         }
     }
@@ -395,15 +395,15 @@ public class HHBattleManager : MonoBehaviour
     void SetNewHp(BattleClientUnitSnapshot owner, int newHp)
     {
         owner.Hp = newHp;
-        var m = BaseViewModel<战斗视图>.Instance.RedList.FirstOrDefault(p => p.Id == owner.Id);
+        var item = BaseViewModel<战斗视图>.Instance.RedList.FirstOrDefault(p => p.Id == owner.Id);
 
-        if (m == null)
-            m = BaseViewModel<战斗视图>.Instance.BlueList.FirstOrDefault(p => p.Id == owner.Id);
+        if (item == null)
+            item = BaseViewModel<战斗视图>.Instance.BlueList.FirstOrDefault(p => p.Id == owner.Id);
 
-        if (m != null)
+        if (item != null)
         {
-            m.Hp = newHp;
-            m.HpBar = (float)m.Hp / m.HpMax;
+            item.Hp = newHp;
+            item.HpBar = (float)item.Hp / item.HpMax;
         }
     }
 
@@ -416,15 +416,15 @@ public class HHBattleManager : MonoBehaviour
         }
 
         // Red units use the literal "red" here, not 红方名字颜色.
-        var ac = "red";
+        var color = "red";
         if (owner.Id.Camp == BattleCamp.蓝方)
         {
-            ac = "#" + ColorUtility.ToHtmlStringRGBA(蓝方名字颜色);
+            color = "#" + ColorUtility.ToHtmlStringRGBA(蓝方名字颜色);
         }
 
         if (dic.TryReadDic((byte)BattleParameterCode.EffectId, out HHEffectTypeCode 群体特效))
         {
-            AppendMessage($"<color={ac}>{owner.Name}</color>使用群体技能[{群体特效.ToString()}]");
+            AppendMessage($"<color={color}>{owner.Name}</color>使用群体技能[{群体特效.ToString()}]");
         }
     }
 
@@ -444,18 +444,18 @@ public class HHBattleManager : MonoBehaviour
             return;
         }
 
-        var ac = "red";
+        var color = "red";
         if (owner.Id.Camp == BattleCamp.蓝方)
         {
-            ac = "#" + ColorUtility.ToHtmlStringRGBA(蓝方名字颜色);
+            color = "#" + ColorUtility.ToHtmlStringRGBA(蓝方名字颜色);
         }
 
-        if (dic.TryReadDic((byte)BattleParameterCode.ShowType, out BattleShowTypeCode ac2))
+        if (dic.TryReadDic((byte)BattleParameterCode.ShowType, out BattleShowTypeCode showType))
         {
             // Ordinary attacks and None add no text; every other show type is logged by enum name.
-            if (ac2 != BattleShowTypeCode.普攻 && ac2 != BattleShowTypeCode.Nil)
+            if (showType != BattleShowTypeCode.普攻 && showType != BattleShowTypeCode.Nil)
             {
-                AppendMessage($"<color={ac}>{owner.Name}</color>触发了<color=orange>{ac2}</color>");
+                AppendMessage($"<color={color}>{owner.Name}</color>触发了<color=orange>{showType}</color>");
             }
         }
 
@@ -468,26 +468,26 @@ public class HHBattleManager : MonoBehaviour
 
                 if (delta > 0)
                 {
-                    AppendMessage($"<color={ac}>{owner.Name}</color>血量+{delta}");
+                    AppendMessage($"<color={color}>{owner.Name}</color>血量+{delta}");
                 }
                 else
                 {
-                    AppendMessage($"<color={ac}>{owner.Name}</color>血量{delta}");
+                    AppendMessage($"<color={color}>{owner.Name}</color>血量{delta}");
                 }
             }
 
             if (owner.Hp <= 0)
             {
-                AppendMessage($"<color={ac}>{owner.Name}</color>被击败");
+                AppendMessage($"<color={color}>{owner.Name}</color>被击败");
             }
         }
 
         // The message is read but not used.
         TryParse(dic, BattleParameterCode.Message, out string message);
 
-        if (TryParse(dic, BattleParameterCode.Buffs, out Dictionary<byte, byte> Buffs))
+        if (TryParse(dic, BattleParameterCode.Buffs, out Dictionary<byte, byte> buffs))
         {
-            owner.Buffs = Buffs;
+            owner.Buffs = buffs;
         }
     }
 

@@ -307,8 +307,8 @@ public class XiuZhenBattleManager : MonoBehaviour
         }
         else
         {
-            var js = "<color=" + htmlcolor + ">" + owner.Name + "</color>使用普通攻击";
-            AppendMessage(js);
+            var message = "<color=" + htmlcolor + ">" + owner.Name + "</color>使用普通攻击";
+            AppendMessage(message);
         }
     }
 
