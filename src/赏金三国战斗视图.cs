@@ -305,7 +305,7 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
 
                 bool isPrePk;
                 GameUtils.TryReadDic(eventData.Parameters, 2, out isPrePk);
-                StartCoroutine(这个是什么影片(videos, isPrePk));
+                StartCoroutine(播放战斗录像(videos, isPrePk));
                 break;
             default:
                 break;
@@ -329,9 +329,9 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
         }
         else
         {
-            战斗视图.MessageItemViewModel aaa = new 战斗视图.MessageItemViewModel();
-            aaa.Message = message;
-            MessageList.Add(aaa);
+            战斗视图.MessageItemViewModel messageItem = new 战斗视图.MessageItemViewModel();
+            messageItem.Message = message;
+            MessageList.Add(messageItem);
         }
         // The scroll is deferred to the end of the frame so the layout has grown to fit the new
         // line before the view is pinned to the bottom (normalized position 0).
@@ -365,7 +365,7 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
         }
     }
 
-    IEnumerator 这个是什么影片(List<Dictionary<byte, object>> videos, bool isPrePk)
+    IEnumerator 播放战斗录像(List<Dictionary<byte, object>> videos, bool isPrePk)
     {
         for (int i = 0; i < videos.Count; i++)
         {
@@ -429,8 +429,8 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
             Debug.LogFormat("未找到owner");
             return;
         }
-        var a = VmList.FirstOrDefault(p => p.Id == owner.Id);
-        if (a != null) { a.IsReady = false; return; }
+        var vm = VmList.FirstOrDefault(p => p.Id == owner.Id);
+        if (vm != null) { vm.IsReady = false; return; }
     }
     private void UpdateUnit(Dictionary<byte, object> dic)
     {
@@ -505,10 +505,10 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
             AddMessage("(" + msgStr + ")" + "\n", true);
         }
 
-        Dictionary<byte, byte> attribute;
-        if (TryParse(dic, BattleParameterCode.Buffs, out attribute))
+        Dictionary<byte, byte> buffs;
+        if (TryParse(dic, BattleParameterCode.Buffs, out buffs))
         {
-            owner.Buffs = attribute;
+            owner.Buffs = buffs;
             UpdateBuffs(owner);
         }
     }
@@ -588,10 +588,10 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
             }
         }
 
-        Dictionary<byte, byte> attribute;
-        if (TryParse(dic, BattleParameterCode.Buffs, out attribute))
+        Dictionary<byte, byte> buffs;
+        if (TryParse(dic, BattleParameterCode.Buffs, out buffs))
         {
-            owner.Buffs = attribute;
+            owner.Buffs = buffs;
             UpdateBuffs(owner);
         }
 
@@ -765,12 +765,12 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
         {
             return false;
         }
-        BattleUnitId owner = (BattleUnitId)obj;
-        if (!owner.IsValid())
+        BattleUnitId id = (BattleUnitId)obj;
+        if (!id.IsValid())
         {
             return false;
         }
-        bu = Snapshots.FirstOrDefault(p => p.Id == owner);
+        bu = Snapshots.FirstOrDefault(p => p.Id == id);
         if (bu == null)
         {
             return false;
@@ -789,12 +789,12 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
         {
             return false;
         }
-        BattleUnitId owner = (BattleUnitId)obj;
-        if (!owner.IsValid())
+        BattleUnitId id = (BattleUnitId)obj;
+        if (!id.IsValid())
         {
             return false;
         }
-        bu = Snapshots.FirstOrDefault(p => p.Id == owner);
+        bu = Snapshots.FirstOrDefault(p => p.Id == id);
         if (bu == null)
         {
             return false;
