@@ -50,12 +50,12 @@ public class GraphNodeLoader : MonoBehaviour
             return;
         }
 
-        var c = FlowControllerManager.Instance.ControllerList.FirstOrDefault(p => p.name == category);
-        if (c == null)
+        var controller = FlowControllerManager.Instance.ControllerList.FirstOrDefault(p => p.name == category);
+        if (controller == null)
         {
             return;
         }
 
-        c.SetActiveNodeByName(nodeName);
+        controller.SetActiveNodeByName(nodeName);
     }
 }

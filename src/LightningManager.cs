@@ -32,15 +32,15 @@ public class LightningManager : MonoBehaviour
             return;
         }
 
-        var     转职怪物 = new List<GameObject>();
-        转职怪物.Add(BaseViewModel<管理员视图>.Instance.目标A);
-        转职怪物.Add(BaseViewModel<管理员视图>.Instance.目标B);
-        转职怪物.Add(BaseViewModel<管理员视图>.Instance.目标C);
-        转职怪物.Add(BaseViewModel<管理员视图>.Instance.目标D);
+        var     目标列表 = new List<GameObject>();
+        目标列表.Add(BaseViewModel<管理员视图>.Instance.目标A);
+        目标列表.Add(BaseViewModel<管理员视图>.Instance.目标B);
+        目标列表.Add(BaseViewModel<管理员视图>.Instance.目标C);
+        目标列表.Add(BaseViewModel<管理员视图>.Instance.目标D);
         var rd = new System.Random();
 
         GameObject From   = BaseViewModel<管理员视图>.Instance.目标A;
-        List<GameObject> invalidBoxes = 转职怪物.Where(p => p != From).ToList();
+        List<GameObject> invalidBoxes = 目标列表.Where(p => p != From).ToList();
 
         GameObject To = BaseViewModel<管理员视图>.Instance.目标B;
         Sequence sequence = DOTween.Sequence();

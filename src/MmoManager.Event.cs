@@ -47,13 +47,13 @@ public partial class MmoManager {
         // The read results are ignored, so a missing id or position leaves the default value and
         // the lookup below simply finds nothing or moves to the default point.
         GameUtils.TryReadDic(response.Parameters, 1, out id);
-        Vector v;
-        GameUtils.TryReadDic(response.Parameters, 2, out v);
+        Vector position;
+        GameUtils.TryReadDic(response.Parameters, 2, out position);
         var mmo = MmoViewModelList.FirstOrDefault(p => p.Id == id);
         // The hero's own position is never overwritten by server move events; only other units get
         // a new destination.
         if (mmo != null && mmo.Id != HeroManager.Id) {
-            mmo.Destination = v.VectorToVector2();
+            mmo.Destination = position.VectorToVector2();
         }
     }
 
