@@ -81,7 +81,7 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
         isVisible = true;
         // Asks the server for the current fight. The reply's 洪荒_战斗准备 event fills the header fields
         // through On洪荒_战斗准备.
-        NetworkFactory.SendOperationEvent((OperationEventCode)9071);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_战斗准备);
     }
     public void OnHide()
     {
@@ -95,17 +95,17 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
     private void On洪荒_战斗准备(EventData response)
     {
         short worldLevelId;
-        GameUtils.TryReadDic(response.Parameters, (byte)0, out worldLevelId);
+        GameUtils.TryReadDic(response.Parameters, 0, out worldLevelId);
         string 洪荒名字;
-        GameUtils.TryReadDic(response.Parameters, (byte)16, out 洪荒名字);
+        GameUtils.TryReadDic(response.Parameters, 16, out 洪荒名字);
         string 洪荒标题;
-        GameUtils.TryReadDic(response.Parameters, (byte)17, out 洪荒标题);
+        GameUtils.TryReadDic(response.Parameters, 17, out 洪荒标题);
         int 洪荒等级;
-        GameUtils.TryReadDic(response.Parameters, (byte)4, out 洪荒等级);
+        GameUtils.TryReadDic(response.Parameters, 4, out 洪荒等级);
         bool 连续战斗中;
-        GameUtils.TryReadDic(response.Parameters, (byte)18, out 连续战斗中);
+        GameUtils.TryReadDic(response.Parameters, 18, out 连续战斗中);
         bool isContinueFight;
-        GameUtils.TryReadDic(response.Parameters, (byte)20, out isContinueFight);
+        GameUtils.TryReadDic(response.Parameters, 20, out isContinueFight);
 
         挑战 = isContinueFight;
         // MasterId is sent with every button request, so those requests carry 0 until this event
@@ -215,7 +215,7 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
     void 点击签到按钮()
     {
         //请求签到
-        NetworkFactory.SendOperationEvent((OperationEventCode)9075, MasterId);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_怪物签到, MasterId);
     }
     void 点击广告按钮()
     {
@@ -224,38 +224,38 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
     }
     void 点击开停止战斗按钮()
     {
-        NetworkFactory.SendOperationEvent((OperationEventCode)9073, MasterId);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_停止战斗, MasterId);
     }
     void 点击开始战斗按钮()
     {
-        NetworkFactory.SendOperationEvent((OperationEventCode)9072, MasterId);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_开始战斗, MasterId);
     }
     void 点击扫荡按钮()
     {
         //请求扫荡
-        NetworkFactory.SendOperationEvent((OperationEventCode)9085, MasterId);
+        NetworkFactory.SendOperationEvent(OperationEventCode.洪荒_挑战_扫荡, MasterId);
     }
     private void OnFightEvent(EventData eventData)
     {
         FightEventCode tag;
-        GameUtils.TryReadDic(eventData.Parameters, (byte)0, out tag);
+        GameUtils.TryReadDic(eventData.Parameters, 0, out tag);
         switch (tag)
         {
             case FightEventCode.BattleInit://战斗开始
                 BattleCamp attacker;
-                GameUtils.TryReadDic(eventData.Parameters, (byte)3, out attacker);
+                GameUtils.TryReadDic(eventData.Parameters, 3, out attacker);
                 bool isPve;
-                GameUtils.TryReadDic(eventData.Parameters, (byte)8, out isPve);
+                GameUtils.TryReadDic(eventData.Parameters, 8, out isPve);
                 IList snapshotBegin;
-                GameUtils.TryReadDic(eventData.Parameters, (byte)6, out snapshotBegin);
+                GameUtils.TryReadDic(eventData.Parameters, 6, out snapshotBegin);
                 IList infoBegin;
-                GameUtils.TryReadDic(eventData.Parameters, (byte)7, out infoBegin);
+                GameUtils.TryReadDic(eventData.Parameters, 7, out infoBegin);
                 bool isArena;
-                GameUtils.TryReadDic(eventData.Parameters, (byte)9, out isArena);
+                GameUtils.TryReadDic(eventData.Parameters, 9, out isArena);
                 bool isArenaWithTimeLimit;
-                GameUtils.TryReadDic(eventData.Parameters, (byte)10, out isArenaWithTimeLimit);
+                GameUtils.TryReadDic(eventData.Parameters, 10, out isArenaWithTimeLimit);
                 string matchHistory;
-                GameUtils.TryReadDic(eventData.Parameters, (byte)11, out matchHistory);
+                GameUtils.TryReadDic(eventData.Parameters, 11, out matchHistory);
 
                 // A new battle clears the on-screen log and resets the round to 0, so the first
                 // RoundStage event with round 1 or higher prints its header.
@@ -277,9 +277,9 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
                 break;
             case FightEventCode.RoundStage:
                 short roundNumber;
-                GameUtils.TryReadDic(eventData.Parameters, (byte)1, out roundNumber);
+                GameUtils.TryReadDic(eventData.Parameters, 1, out roundNumber);
                 RoundStageTypeCode roundStageType;
-                GameUtils.TryReadDic(eventData.Parameters, (byte)2, out roundStageType);
+                GameUtils.TryReadDic(eventData.Parameters, 2, out roundStageType);
                 // Only a higher round number updates the counter and writes a round header.
                 // Several stage events within one round, or an out-of-order lower number, add
                 // nothing to the log.
@@ -294,18 +294,18 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
                 break;
             case FightEventCode.BattleUnits:
                 IList snapshot;
-                GameUtils.TryReadDic(eventData.Parameters, (byte)1, out snapshot);
+                GameUtils.TryReadDic(eventData.Parameters, 1, out snapshot);
                 ParseSnapShot(snapshot);
                 break;
             case FightEventCode.BattleVideo:
                 // Unlike the other reads, this one indexes the parameters directly and casts. A
                 // missing key or an element that is not a Dictionary<byte, object> throws here,
                 // not inside the coroutine.
-                List<Dictionary<byte, object>> videos = ((IList)eventData.Parameters[(byte)1]).Cast<Dictionary<byte, object>>().ToList();
+                List<Dictionary<byte, object>> videos = ((IList)eventData.Parameters[1]).Cast<Dictionary<byte, object>>().ToList();
 
                 bool isPrePk;
-                GameUtils.TryReadDic(eventData.Parameters, (byte)2, out isPrePk);
-                StartCoroutine(这个是什么影片(videos, isPrePk));
+                GameUtils.TryReadDic(eventData.Parameters, 2, out isPrePk);
+                StartCoroutine(播放战斗录像(videos, isPrePk));
                 break;
             default:
                 break;
@@ -329,9 +329,9 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
         }
         else
         {
-            战斗视图.MessageItemViewModel aaa = new 战斗视图.MessageItemViewModel();
-            aaa.Message = message;
-            MessageList.Add(aaa);
+            战斗视图.MessageItemViewModel messageItem = new 战斗视图.MessageItemViewModel();
+            messageItem.Message = message;
+            MessageList.Add(messageItem);
         }
         // The scroll is deferred to the end of the frame so the layout has grown to fit the new
         // line before the view is pinned to the bottom (normalized position 0).
@@ -365,7 +365,7 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
         }
     }
 
-    IEnumerator 这个是什么影片(List<Dictionary<byte, object>> videos, bool isPrePk)
+    IEnumerator 播放战斗录像(List<Dictionary<byte, object>> videos, bool isPrePk)
     {
         for (int i = 0; i < videos.Count; i++)
         {
@@ -429,8 +429,8 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
             Debug.LogFormat("未找到owner");
             return;
         }
-        var a = VmList.FirstOrDefault(p => p.Id == owner.Id);
-        if (a != null) { a.IsReady = false; return; }
+        var vm = VmList.FirstOrDefault(p => p.Id == owner.Id);
+        if (vm != null) { vm.IsReady = false; return; }
     }
     private void UpdateUnit(Dictionary<byte, object> dic)
     {
@@ -488,11 +488,11 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
             {
                 // A show type of 0 or 普攻 (normal attack) is not announced. Any other value is
                 // shown by its enum name, both as a floating label and appended to the log line.
-                if (showType != BattleShowTypeCode.普攻 && showType != 0 && isVisible)
+                if (showType != BattleShowTypeCode.普攻 && showType != BattleShowTypeCode.Nil && isVisible)
                 {
                     DamageNumberManager.Show("特殊攻击", target.RectTransform, showType.ToString());
                 }
-                if (showType != BattleShowTypeCode.普攻 && showType != 0)
+                if (showType != BattleShowTypeCode.普攻 && showType != BattleShowTypeCode.Nil)
                 {
                     AddMessage(string.Format("<color={0}>{1}</color>触发了<color=orange>{2}</color>", color, owner.Name, showType), true);
                 }
@@ -505,10 +505,10 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
             AddMessage("(" + msgStr + ")" + "\n", true);
         }
 
-        Dictionary<byte, byte> attribute;
-        if (TryParse(dic, BattleParameterCode.Buffs, out attribute))
+        Dictionary<byte, byte> buffs;
+        if (TryParse(dic, BattleParameterCode.Buffs, out buffs))
         {
-            owner.Buffs = attribute;
+            owner.Buffs = buffs;
             UpdateBuffs(owner);
         }
     }
@@ -534,16 +534,16 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
         }
 
         BattleShowTypeCode showType;
-        if (GameUtils.TryReadDic(dic, (byte)17, out showType))
+        if (GameUtils.TryReadDic(dic, 17, out showType))
         {
-            if (showType != BattleShowTypeCode.普攻 && showType != 0)
+            if (showType != BattleShowTypeCode.普攻 && showType != BattleShowTypeCode.Nil)
             {
                 if (isVisible) { DamageNumberManager.Show("特殊攻击", target.CenterRectTransform, showType.ToString()); }
             }
         }
 
         ExplosionTypeCode exp;
-        if (GameUtils.TryReadDic(dic, (byte)26, out exp))
+        if (GameUtils.TryReadDic(dic, 26, out exp))
         {
             if (isVisible) { ExplosionManager.ShowEffectByName(exp.ToString(), target.CenterRectTransform.transform.position); }
         }
@@ -588,10 +588,10 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
             }
         }
 
-        Dictionary<byte, byte> attribute;
-        if (TryParse(dic, BattleParameterCode.Buffs, out attribute))
+        Dictionary<byte, byte> buffs;
+        if (TryParse(dic, BattleParameterCode.Buffs, out buffs))
         {
-            owner.Buffs = attribute;
+            owner.Buffs = buffs;
             UpdateBuffs(owner);
         }
 
@@ -693,9 +693,9 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
         // Only a special show type writes a "triggered" line and then returns early. A key that is
         // present but holds 0 or 普攻 writes no attack line at all. Only a missing key writes the
         // normal-attack line.
-        if (GameUtils.TryReadDic(dic, (byte)17, out showType))
+        if (GameUtils.TryReadDic(dic, 17, out showType))
         {
-            if (showType != BattleShowTypeCode.普攻 && showType != 0)
+            if (showType != BattleShowTypeCode.普攻 && showType != BattleShowTypeCode.Nil)
             {
                 AddMessage(string.Format("<color={0}>{1}</color>触发了<color=orange>{2}</color>", color, owner.Name, showType));
                 return;
@@ -765,12 +765,12 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
         {
             return false;
         }
-        BattleUnitId owner = (BattleUnitId)obj;
-        if (!owner.IsValid())
+        BattleUnitId id = (BattleUnitId)obj;
+        if (!id.IsValid())
         {
             return false;
         }
-        bu = Snapshots.FirstOrDefault(p => p.Id == owner);
+        bu = Snapshots.FirstOrDefault(p => p.Id == id);
         if (bu == null)
         {
             return false;
@@ -789,12 +789,12 @@ public class 赏金三国战斗视图 : BaseViewModel<赏金三国战斗视图>
         {
             return false;
         }
-        BattleUnitId owner = (BattleUnitId)obj;
-        if (!owner.IsValid())
+        BattleUnitId id = (BattleUnitId)obj;
+        if (!id.IsValid())
         {
             return false;
         }
-        bu = Snapshots.FirstOrDefault(p => p.Id == owner);
+        bu = Snapshots.FirstOrDefault(p => p.Id == id);
         if (bu == null)
         {
             return false;
