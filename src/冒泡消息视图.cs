@@ -33,7 +33,7 @@ public class 冒泡消息视图 : BaseViewModel<冒泡消息视图>
     /// </summary>
     private void OnOpenMessagePop(EventData eventData)
     {
-        ShowMessage("{0}", (string)eventData.Parameters[(byte)1]);
+        ShowMessage("{0}", (string)eventData.Parameters[1]);
     }
 
     #endregion

@@ -39,16 +39,16 @@ public class 副本活动视图 : BaseViewModel<副本活动视图>
     {
         // Cleared first, so a reply without key 1 shows an empty list.
         ItemList.Clear();
-        if (GameUtils.TryReadDic<IList>(response.Parameters, (byte)1, out IList list))
+        if (GameUtils.TryReadDic<IList>(response.Parameters, 1, out IList list))
         {
             foreach (Dictionary<byte, object> dic in list)
             {
                 // The id is read as a short and sent back in that same type when the row is
                 // tapped.
-                GameUtils.TryReadDic<short>(dic, (byte)0, out short id);
-                GameUtils.TryReadDic<string>(dic, (byte)3, out string 名字);
-                GameUtils.TryReadDic<string>(dic, (byte)1, out string 分类);
-                GameUtils.TryReadDic<int>(dic, (byte)4, out int level);
+                GameUtils.TryReadDic<short>(dic, 0, out short id);
+                GameUtils.TryReadDic<string>(dic, 3, out string 名字);
+                GameUtils.TryReadDic<string>(dic, 1, out string 分类);
+                GameUtils.TryReadDic<int>(dic, 4, out int level);
 
                 var vm = new ItemViewModel
                 {

@@ -21,7 +21,7 @@ public class 底部按钮组视图 : BaseViewModel<底部按钮组视图>
     }
     void On红点_启用(ExitGames.Client.Photon.EventData response)
     {
-        GameUtils.TryReadDic<bool>(response.Parameters, (byte)1, out var show);
+        GameUtils.TryReadDic<bool>(response.Parameters, 1, out var show);
         // The shop dot follows the server flag exactly; a missing key reads as false and hides it.
         商店按钮红点 = show;
     }

@@ -28,8 +28,8 @@ public class 秘境视图 : BaseViewModel<秘境视图>
     /// </summary>
     void On洪荒_秘境_心跳表演(EventData response)
     {
-        GameUtils.TryReadDic(response.Parameters, (byte)1, out string content);
-        GameUtils.TryReadDic(response.Parameters, (byte)2, out int time);
+        GameUtils.TryReadDic(response.Parameters, 1, out string content);
+        GameUtils.TryReadDic(response.Parameters, 2, out int time);
         AddMessage(content);
 
         剩余时间 = time;
@@ -38,8 +38,8 @@ public class 秘境视图 : BaseViewModel<秘境视图>
     }
     void On洪荒_秘境_初始化(EventData response)
     {
-        GameUtils.TryReadDic(response.Parameters, (byte)1, out IList list);
-        GameUtils.TryReadDic(response.Parameters, (byte)2, out int time);
+        GameUtils.TryReadDic(response.Parameters, 1, out IList list);
+        GameUtils.TryReadDic(response.Parameters, 2, out int time);
         剩余时间 = time;
         更新剩余时间();
         // The log is rebuilt from the full list the server sends. The remaining time is applied
