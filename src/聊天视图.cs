@@ -478,12 +478,12 @@ public class 聊天视图 : BaseViewModel<聊天视图>
         Debug.LogFormat("频道_广播世界消息");
         // Parameter keys 1 to 6 carry id, name, game id, content, time and VIP flag, in that
         // order. A missing key leaves that value at its default.
-        GameUtils.TryReadDic(response.Parameters, (1), out int id);
-        GameUtils.TryReadDic(response.Parameters, (2), out string playerName);
-        GameUtils.TryReadDic(response.Parameters, (3), out byte gameId);
-        GameUtils.TryReadDic(response.Parameters, (4), out string content);
-        GameUtils.TryReadDic(response.Parameters, (5), out DateTime dt);
-        GameUtils.TryReadDic(response.Parameters, (6), out bool isVip);
+        GameUtils.TryReadDic(response.Parameters, 1, out int id);
+        GameUtils.TryReadDic(response.Parameters, 2, out string playerName);
+        GameUtils.TryReadDic(response.Parameters, 3, out byte gameId);
+        GameUtils.TryReadDic(response.Parameters, 4, out string content);
+        GameUtils.TryReadDic(response.Parameters, 5, out DateTime dt);
+        GameUtils.TryReadDic(response.Parameters, 6, out bool isVip);
         // The item is added to the channel's MessageList, which SetupChannel links to the matching
         // ObservableList. A channel not passed through SetupChannel has a null MessageList here.
         AddMessage(世界频道, ChatChannelTypeCode.世界, id, playerName, gameId, content, dt,isVip);
@@ -492,36 +492,36 @@ public class 聊天视图 : BaseViewModel<聊天视图>
     private void 频道_广播系统消息(ExitGames.Client.Photon.EventData response)
     {
         Debug.LogFormat("频道_广播系统消息");
-        GameUtils.TryReadDic(response.Parameters, (1), out int id);
-        GameUtils.TryReadDic(response.Parameters, (2), out string playerName);
-        GameUtils.TryReadDic(response.Parameters, (3), out byte gameId);
-        GameUtils.TryReadDic(response.Parameters, (4), out string content);
-        GameUtils.TryReadDic(response.Parameters, (5), out DateTime dt);
-        GameUtils.TryReadDic(response.Parameters, (6), out bool isVip);
+        GameUtils.TryReadDic(response.Parameters, 1, out int id);
+        GameUtils.TryReadDic(response.Parameters, 2, out string playerName);
+        GameUtils.TryReadDic(response.Parameters, 3, out byte gameId);
+        GameUtils.TryReadDic(response.Parameters, 4, out string content);
+        GameUtils.TryReadDic(response.Parameters, 5, out DateTime dt);
+        GameUtils.TryReadDic(response.Parameters, 6, out bool isVip);
         AddMessage(系统频道, ChatChannelTypeCode.系统, id, playerName, gameId, content, dt,isVip);
     }
 
     private void 频道_广播帮派消息(ExitGames.Client.Photon.EventData response)
     {
         Debug.LogFormat("频道_广播帮派消息");
-        GameUtils.TryReadDic(response.Parameters, (1), out int id);
-        GameUtils.TryReadDic(response.Parameters, (2), out string playerName);
-        GameUtils.TryReadDic(response.Parameters, (3), out byte gameId);
-        GameUtils.TryReadDic(response.Parameters, (4), out string content);
-        GameUtils.TryReadDic(response.Parameters, (5), out DateTime dt);
-        GameUtils.TryReadDic(response.Parameters, (6), out bool isVip);
+        GameUtils.TryReadDic(response.Parameters, 1, out int id);
+        GameUtils.TryReadDic(response.Parameters, 2, out string playerName);
+        GameUtils.TryReadDic(response.Parameters, 3, out byte gameId);
+        GameUtils.TryReadDic(response.Parameters, 4, out string content);
+        GameUtils.TryReadDic(response.Parameters, 5, out DateTime dt);
+        GameUtils.TryReadDic(response.Parameters, 6, out bool isVip);
         AddMessage(帮派频道, ChatChannelTypeCode.帮派, id, playerName, gameId, content, dt,isVip);
     }
 
     private void 频道_广播跨服消息(ExitGames.Client.Photon.EventData response)
     {
         Debug.LogFormat("频道_广播跨服消息");
-        GameUtils.TryReadDic(response.Parameters, (1), out int id);
-        GameUtils.TryReadDic(response.Parameters, (2), out string playerName);
-        GameUtils.TryReadDic(response.Parameters, (3), out byte gameId);
-        GameUtils.TryReadDic(response.Parameters, (4), out string content);
-        GameUtils.TryReadDic(response.Parameters, (5), out DateTime dt);
-        GameUtils.TryReadDic(response.Parameters, (6), out bool isVip);
+        GameUtils.TryReadDic(response.Parameters, 1, out int id);
+        GameUtils.TryReadDic(response.Parameters, 2, out string playerName);
+        GameUtils.TryReadDic(response.Parameters, 3, out byte gameId);
+        GameUtils.TryReadDic(response.Parameters, 4, out string content);
+        GameUtils.TryReadDic(response.Parameters, 5, out DateTime dt);
+        GameUtils.TryReadDic(response.Parameters, 6, out bool isVip);
         AddMessage(跨服频道, ChatChannelTypeCode.跨服, id, playerName, gameId, content, dt,isVip);
     }
 
