@@ -135,12 +135,12 @@ public class 秘境视图 : BaseViewModel<秘境视图>
         isShow = false;
     }
     /// <summary>
-    /// Filling the bar and zeroing timeA lets Update drain the bar over one interval.
+    /// Filling the bar and zeroing elapsed lets Update drain the bar over one interval.
     /// </summary>
     public void Perform()
     {
         进度条 = 1;
-        timeA = 0;
+        elapsed = 0;
     }
 
     public ICommand 重置秘境按钮 { get => _重置秘境按钮; set => SetProperty(ref _重置秘境按钮, value); }
@@ -184,24 +184,24 @@ public class 秘境视图 : BaseViewModel<秘境视图>
 
     float interval = 10;
 
-    float timeA = 0;
+    float elapsed = 0;
     // Update is called once per frame
     void Update()
     {
-        timeA += Time.deltaTime;
-        // timeA is clamped at interval so timeB never goes negative. The bar then bottoms out at 0
+        elapsed += Time.deltaTime;
+        // elapsed is clamped at interval so remaining never goes negative. The bar then bottoms out at 0
         // and stops updating.
-        if (timeA >= interval)
+        if (elapsed >= interval)
         {
-            timeA = interval;
+            elapsed = interval;
         }
         if (进度条 > 0)
         {
-            var timeB = interval-timeA;
-            进度条 = timeB / interval;
-            // Rounding up shows 00:01 until the interval has fully elapsed. For example, timeB of
+            var remaining = interval-elapsed;
+            进度条 = remaining / interval;
+            // Rounding up shows 00:01 until the interval has fully elapsed. For example, remaining of
             // 0.2 displays as 00:01.
-            TimeSpan ts = TimeSpan.FromSeconds(Math.Ceiling(timeB));
+            TimeSpan ts = TimeSpan.FromSeconds(Math.Ceiling(remaining));
             进度条时间 = ts.ToString("mm\\:ss");
             
         }
