@@ -112,17 +112,17 @@ public static class GameUtils
         // Zero and negative durations both show as all zeros.
         if (second <= 0)
             return "00:00:00";
-        var ac = TimeSpan.FromSeconds(second);
+        var span = TimeSpan.FromSeconds(second);
         string str = "";
 
         // Days appear only from one full day up, e.g. 90061 seconds gives "1天01:01:01"; below that
         // the hours field covers 0 to 23.
         if (second >= 24 * 3600)
         {
-            str += ac.ToString("%d") + "天";
+            str += span.ToString("%d") + "天";
         }
 
-        str += ac.ToString("hh\\:mm\\:ss");
+        str += span.ToString("hh\\:mm\\:ss");
         return str;
     }
 

@@ -24,11 +24,11 @@ public class 提示框视图 : BaseViewModel<提示框视图>
 
     private void OnOpenAlertPanelEvent(EventData response)
     {
-        var parames = response.Parameters;
-        GameUtils.TryReadDic<string>(parames, 1, out var message);
-        GameUtils.TryReadDic<string>(parames, 2, out var title);
+        var parameters = response.Parameters;
+        GameUtils.TryReadDic<string>(parameters, 1, out var message);
+        GameUtils.TryReadDic<string>(parameters, 2, out var title);
         // Key 3 toggles the extra ShowQQ element; when it is absent the value is false.
-        GameUtils.TryReadDic<bool>(parames, 3, out var showQQ);
+        GameUtils.TryReadDic<bool>(parameters, 3, out var showQQ);
         ShowQQ = showQQ;
         // Title is blanked before being set again, so the binding sees a change even when the new
         // title equals the old one.

@@ -80,12 +80,12 @@ public class 确认框视图 : BaseViewModel<确认框视图>
     /// <param name="dic"></param>
     protected void OnOpenConfirmPanelEvent(ParameterDictionary dic)
     {
-        dic.TryReadDic<string>(1, out string Message);
-        dic.TryReadDic<string>(2, out string Title);
+        dic.TryReadDic<string>(1, out string message);
+        dic.TryReadDic<string>(2, out string title);
 
         // A null action makes Accept report back to the server instead of running a local
         // callback.
-        OpenConfirm(Title, Message, null);
+        OpenConfirm(title, message, null);
     }
     private void OnOpenConfirmPanelEvent(EventData response)
     {

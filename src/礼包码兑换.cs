@@ -11,17 +11,17 @@ public class 礼包码兑换 : MonoBehaviour
     {
         // When both input fields are set, the TMP field wins because it is read last. With neither
         // set, an empty code is sent.
-        string gId = "";
+        string code = "";
         if (_Input != null)
         {
-            gId = _Input.text;
+            code = _Input.text;
         }
 
         if (_TMPInput != null)
         {
-            gId = _TMPInput.text;
+            code = _TMPInput.text;
         }
-        Debug.LogFormat("开始兑换:{0}", gId);
-        NetworkFactory.SendOperationEvent(OperationEventCode.礼包码_兑换, gId);
+        Debug.LogFormat("开始兑换:{0}", code);
+        NetworkFactory.SendOperationEvent(OperationEventCode.礼包码_兑换, code);
     }
 }

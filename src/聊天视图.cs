@@ -419,12 +419,12 @@ public class 聊天视图 : BaseViewModel<聊天视图>
         
         // The text is copied before the field is cleared, because the request needs the original
         // string.
-        var r = _InputField.text;
+        var text = _InputField.text;
         _InputField.text = "";
 
         // The active channel is sent as its byte value, matching the ChatChannelTypeCode
         // underlying type.
-        NetworkFactory.SendOperationEvent(Hope.Common.Code.OperationEventCode.频道_发送消息, (byte) ActiveChannel, r);
+        NetworkFactory.SendOperationEvent(Hope.Common.Code.OperationEventCode.频道_发送消息, (byte) ActiveChannel, text);
     }
 
     private void OnClickAutoDown()
@@ -576,9 +576,9 @@ public class 聊天视图 : BaseViewModel<聊天视图>
         var scrollRect = vm.ScrollRect;
         if (scrollRect == null)
         {
-            foreach (var VARIABLE in ChannelViewModelList)
+            foreach (var channel in ChannelViewModelList)
             {
-                Debug.LogFormat("---" +VARIABLE.ChannelType.ToString());
+                Debug.LogFormat("---" +channel.ChannelType.ToString());
             }
             Debug.LogFormat("scroll down null" + ActiveChannel.ToString());
             yield break;

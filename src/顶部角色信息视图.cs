@@ -55,10 +55,10 @@ public class 顶部角色信息视图 : BaseViewModel<顶部角色信息视图>
 
     private void On角色_经验值(EventData response)
     {
-        GameUtils.TryReadDic(response.Parameters, 1, out long a);
-        GameUtils.TryReadDic(response.Parameters, 2, out long b);
-        经验   = a;
-        经验上限 = b;
+        GameUtils.TryReadDic(response.Parameters, 1, out long exp);
+        GameUtils.TryReadDic(response.Parameters, 2, out long maxExp);
+        经验   = exp;
+        经验上限 = maxExp;
         this.经验条 = (float)this.经验 / this.经验上限;
     }
 
@@ -76,42 +76,42 @@ public class 顶部角色信息视图 : BaseViewModel<顶部角色信息视图>
     /// </summary>
     private void On洪荒_人物信息(EventData response)
     {
-        GameUtils.TryReadDic(response.Parameters, 3, out string a);
-        GameUtils.TryReadDic(response.Parameters, 5, out int b);
-        GameUtils.TryReadDic(response.Parameters, 6, out long c);
-        GameUtils.TryReadDic(response.Parameters, 7, out long d);
-        GameUtils.TryReadDic(response.Parameters, 2, out int e);
-        GameUtils.TryReadDic(response.Parameters, 38, out string f);
-        GameUtils.TryReadDic(response.Parameters, 37, out string g);
-        GameUtils.TryReadDic(response.Parameters, 35, out short h);
+        GameUtils.TryReadDic(response.Parameters, 3, out string name);
+        GameUtils.TryReadDic(response.Parameters, 5, out int level);
+        GameUtils.TryReadDic(response.Parameters, 6, out long exp);
+        GameUtils.TryReadDic(response.Parameters, 7, out long maxExp);
+        GameUtils.TryReadDic(response.Parameters, 2, out int id);
+        GameUtils.TryReadDic(response.Parameters, 38, out string realm);
+        GameUtils.TryReadDic(response.Parameters, 37, out string serverName);
+        GameUtils.TryReadDic(response.Parameters, 35, out short modelId);
 
-        角色名                         = a;
-        服务器名                       = g;
-        等级                          = b;
-        经验                          = c;
-        经验上限                        = d;
+        角色名                         = name;
+        服务器名                       = serverName;
+        等级                          = level;
+        经验                          = exp;
+        经验上限                        = maxExp;
         // Cast to float before dividing so the ratio isn't cut to 0 by integer division, e.g.
         // 450/1000 gives 0.45. A cap of 0 yields Infinity or NaN rather than an exception.
         this.经验条                    = (float)this.经验 / this.经验上限;
-        境界                          = f;
+        境界                          = realm;
 
         // Resets the rename field to the current name and closes the panel each time fresh info
         // arrives.
-        新名字     = a;
+        新名字     = name;
         显示改名界面 = false;
 
         // The model id comes as a short; an id that is not a defined ModelTypeId falls back to
         // 默认人族 so Sprite always names a known model.
-        if (Enum.IsDefined(typeof(ModelTypeId), h))
+        if (Enum.IsDefined(typeof(ModelTypeId), modelId))
         {
-            Sprite = ((ModelTypeId)h).ToString();
+            Sprite = ((ModelTypeId)modelId).ToString();
         }
         else
         {
             Sprite = ModelTypeId.默认人族.ToString();
         }
 
-        Debug.LogFormat("-----------------{0},{1}", a, h);
+        Debug.LogFormat("-----------------{0},{1}", name, modelId);
     }
 
 

@@ -35,12 +35,12 @@ public class 预约里程碑视图 : BaseViewModel<预约里程碑视图>
         ItemList.Clear();
         foreach (Dictionary<byte, object> item in items)
         {
-            GameUtils.TryReadDic(item, 1, out int Id);
+            GameUtils.TryReadDic(item, 1, out int id);
             GameUtils.TryReadDic(item, 2, out string name);
             GameUtils.TryReadDic(item, 3, out int myAmount);
             GameUtils.TryReadDic(item, 4, out int targetAmount);
             var vm = new ItemViewModel();
-            vm.Id           = Id;
+            vm.Id           = id;
             vm.Name         = name;
             vm.MyAmount     = myAmount;
             vm.TargetAmount = targetAmount;
