@@ -57,10 +57,10 @@ public class 冒泡消息视图 : BaseViewModel<冒泡消息视图>
 
     public static void Remove(MessageViewModel vm)
     {
-        BaseViewModel<冒泡消息视图>.Instance.ItemViewModel.Remove(vm);
+        Instance.ItemViewModel.Remove(vm);
         // The view is hidden only after the final bubble is removed. Removing a bubble while
         // others remain keeps it open.
-        if (BaseViewModel<冒泡消息视图>.Instance.ItemViewModel.Count == 0 && _view != null)
+        if (Instance.ItemViewModel.Count == 0 && _view != null)
         {
             _view.Hide();
         }
@@ -80,7 +80,7 @@ public class 冒泡消息视图 : BaseViewModel<冒泡消息视图>
         var vm = new MessageViewModel(str);
         // The bubble is added before the view lookup, so it stays in the list even when the view
         // is missing.
-        BaseViewModel<冒泡消息视图>.Instance.ItemViewModel.Add(vm);
+        Instance.ItemViewModel.Add(vm);
         // The view is looked up again on every call, by category "功能页面" and name "冒泡消息".
         _view = UIContainerComponent<UIView>.database.FirstOrDefault(p =>
             p.Id.Category == "功能页面" && p.Id.Name == "冒泡消息");
