@@ -28,8 +28,8 @@ public class 秘境视图 : BaseViewModel<秘境视图>
     /// </summary>
     void On洪荒_秘境_心跳表演(EventData response)
     {
-        GameUtils.TryReadDic(response.Parameters, (byte)1, out string content);
-        GameUtils.TryReadDic(response.Parameters, (byte)2, out int time);
+        GameUtils.TryReadDic(response.Parameters, 1, out string content);
+        GameUtils.TryReadDic(response.Parameters, 2, out int time);
         AddMessage(content);
 
         剩余时间 = time;
@@ -38,8 +38,8 @@ public class 秘境视图 : BaseViewModel<秘境视图>
     }
     void On洪荒_秘境_初始化(EventData response)
     {
-        GameUtils.TryReadDic(response.Parameters, (byte)1, out IList list);
-        GameUtils.TryReadDic(response.Parameters, (byte)2, out int time);
+        GameUtils.TryReadDic(response.Parameters, 1, out IList list);
+        GameUtils.TryReadDic(response.Parameters, 2, out int time);
         剩余时间 = time;
         更新剩余时间();
         // The log is rebuilt from the full list the server sends. The remaining time is applied
@@ -135,12 +135,12 @@ public class 秘境视图 : BaseViewModel<秘境视图>
         isShow = false;
     }
     /// <summary>
-    /// Filling the bar and zeroing timeA lets Update drain the bar over one interval.
+    /// Filling the bar and zeroing elapsed lets Update drain the bar over one interval.
     /// </summary>
     public void Perform()
     {
         进度条 = 1;
-        timeA = 0;
+        elapsed = 0;
     }
 
     public ICommand 重置秘境按钮 { get => _重置秘境按钮; set => SetProperty(ref _重置秘境按钮, value); }
@@ -184,24 +184,24 @@ public class 秘境视图 : BaseViewModel<秘境视图>
 
     float interval = 10;
 
-    float timeA = 0;
+    float elapsed = 0;
     // Update is called once per frame
     void Update()
     {
-        timeA += Time.deltaTime;
-        // timeA is clamped at interval so timeB never goes negative. The bar then bottoms out at 0
+        elapsed += Time.deltaTime;
+        // elapsed is clamped at interval so remaining never goes negative. The bar then bottoms out at 0
         // and stops updating.
-        if (timeA >= interval)
+        if (elapsed >= interval)
         {
-            timeA = interval;
+            elapsed = interval;
         }
         if (进度条 > 0)
         {
-            var timeB = interval-timeA;
-            进度条 = timeB / interval;
-            // Rounding up shows 00:01 until the interval has fully elapsed. For example, timeB of
+            var remaining = interval-elapsed;
+            进度条 = remaining / interval;
+            // Rounding up shows 00:01 until the interval has fully elapsed. For example, remaining of
             // 0.2 displays as 00:01.
-            TimeSpan ts = TimeSpan.FromSeconds(Math.Ceiling(timeB));
+            TimeSpan ts = TimeSpan.FromSeconds(Math.Ceiling(remaining));
             进度条时间 = ts.ToString("mm\\:ss");
             
         }
