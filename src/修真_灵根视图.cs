@@ -48,57 +48,57 @@ public class 修真_灵根视图 : BaseViewModel<修真_灵根视图>
     /// </summary>
     private void On修真_灵根_初始化(EventData response)
     {
-        GameUtils.TryReadDic(response.Parameters, (byte)1, out Dictionary<byte, object> 金灵根信息);
-        GameUtils.TryReadDic(金灵根信息, (byte)1, out int 金等级1);
-        GameUtils.TryReadDic(金灵根信息, (byte)2, out int 金属性加成1);
-        GameUtils.TryReadDic(金灵根信息, (byte)3, out int 金升级所需灵气1);
+        GameUtils.TryReadDic(response.Parameters, 1, out Dictionary<byte, object> 金灵根信息);
+        GameUtils.TryReadDic(金灵根信息, 1, out int 金等级1);
+        GameUtils.TryReadDic(金灵根信息, 2, out int 金属性加成1);
+        GameUtils.TryReadDic(金灵根信息, 3, out int 金升级所需灵气1);
         金等级 = 金等级1;
         // The bonus arrives as an int in hundredths. For example, 250 becomes 2.5f.
         金属性加成 = 金属性加成1/100f;
         金升级所需灵气 = 金升级所需灵气1;
-        GameUtils.TryReadDic(response.Parameters, (byte)2, out Dictionary<byte, object> 木灵根信息);
-        GameUtils.TryReadDic(木灵根信息, (byte)1, out int 木等级1);
-        GameUtils.TryReadDic(木灵根信息, (byte)2, out int 木属性加成1);
-        GameUtils.TryReadDic(木灵根信息, (byte)3, out int 木升级所需灵气1);
+        GameUtils.TryReadDic(response.Parameters, 2, out Dictionary<byte, object> 木灵根信息);
+        GameUtils.TryReadDic(木灵根信息, 1, out int 木等级1);
+        GameUtils.TryReadDic(木灵根信息, 2, out int 木属性加成1);
+        GameUtils.TryReadDic(木灵根信息, 3, out int 木升级所需灵气1);
         木等级 = 木等级1;
         木属性加成 = 木属性加成1/100f;
         木升级所需灵气 = 木升级所需灵气1;
-        GameUtils.TryReadDic(response.Parameters, (byte)3, out Dictionary<byte, object> 水灵根信息);
-        GameUtils.TryReadDic(水灵根信息, (byte)1, out int 水等级1);
-        GameUtils.TryReadDic(水灵根信息, (byte)2, out int 水属性加成1);
-        GameUtils.TryReadDic(水灵根信息, (byte)3, out int 水升级所需灵气1);
+        GameUtils.TryReadDic(response.Parameters, 3, out Dictionary<byte, object> 水灵根信息);
+        GameUtils.TryReadDic(水灵根信息, 1, out int 水等级1);
+        GameUtils.TryReadDic(水灵根信息, 2, out int 水属性加成1);
+        GameUtils.TryReadDic(水灵根信息, 3, out int 水升级所需灵气1);
         水等级 = 水等级1;
         水属性加成 = 水属性加成1/100f;
         水升级所需灵气 = 水升级所需灵气1;
-        GameUtils.TryReadDic(response.Parameters, (byte)4, out Dictionary<byte, object> 火灵根信息);
-        GameUtils.TryReadDic(火灵根信息, (byte)1, out int 火等级1);
-        GameUtils.TryReadDic(火灵根信息, (byte)2, out int 火属性加成1);
-        GameUtils.TryReadDic(火灵根信息, (byte)3, out int 火升级所需灵气1);
+        GameUtils.TryReadDic(response.Parameters, 4, out Dictionary<byte, object> 火灵根信息);
+        GameUtils.TryReadDic(火灵根信息, 1, out int 火等级1);
+        GameUtils.TryReadDic(火灵根信息, 2, out int 火属性加成1);
+        GameUtils.TryReadDic(火灵根信息, 3, out int 火升级所需灵气1);
         火等级 = 火等级1;
         火属性加成 = 火属性加成1/100f;
         火升级所需灵气 = 火升级所需灵气1;
-        GameUtils.TryReadDic(response.Parameters, (byte)5, out Dictionary<byte, object> 土灵根信息);
-        GameUtils.TryReadDic(土灵根信息, (byte)1, out int 土等级1);
-        GameUtils.TryReadDic(土灵根信息, (byte)2, out int 土属性加成1);
-        GameUtils.TryReadDic(土灵根信息, (byte)3, out int 土升级所需灵气1);
+        GameUtils.TryReadDic(response.Parameters, 5, out Dictionary<byte, object> 土灵根信息);
+        GameUtils.TryReadDic(土灵根信息, 1, out int 土等级1);
+        GameUtils.TryReadDic(土灵根信息, 2, out int 土属性加成1);
+        GameUtils.TryReadDic(土灵根信息, 3, out int 土升级所需灵气1);
         土等级 = 土等级1;
         土属性加成 = 土属性加成1/100f;
         土升级所需灵气 = 土升级所需灵气1;
-        GameUtils.TryReadDic(response.Parameters, (byte)6, out int 聚灵阵等级1);
-        GameUtils.TryReadDic(response.Parameters, (byte)7, out int 灵气储量1);
-        GameUtils.TryReadDic(response.Parameters, (byte)8, out int 灵气储量上限1);
-        GameUtils.TryReadDic(response.Parameters, (byte)9, out int 基础效率1);
+        GameUtils.TryReadDic(response.Parameters, 6, out int 聚灵阵等级1);
+        GameUtils.TryReadDic(response.Parameters, 7, out int 灵气储量1);
+        GameUtils.TryReadDic(response.Parameters, 8, out int 灵气储量上限1);
+        GameUtils.TryReadDic(response.Parameters, 9, out int 基础效率1);
         聚灵阵等级 = 聚灵阵等级1;
         灵气储量 = 灵气储量1;
         灵气储量上限 = 灵气储量上限1;
         基础效率 = 基础效率1;
 
-        GameUtils.TryReadDic(response.Parameters, (byte)10, out int 木头总量1);
-        GameUtils.TryReadDic(response.Parameters, (byte)11, out int 石矿石总量1);
-        GameUtils.TryReadDic(response.Parameters, (byte)12, out int 铁矿石总量1);
-        GameUtils.TryReadDic(response.Parameters, (byte)13, out int 木材需求1);
-        GameUtils.TryReadDic(response.Parameters, (byte)14, out int 石头需求1);
-        GameUtils.TryReadDic(response.Parameters, (byte)15, out int 黑铁需求1);
+        GameUtils.TryReadDic(response.Parameters, 10, out int 木头总量1);
+        GameUtils.TryReadDic(response.Parameters, 11, out int 石矿石总量1);
+        GameUtils.TryReadDic(response.Parameters, 12, out int 铁矿石总量1);
+        GameUtils.TryReadDic(response.Parameters, 13, out int 木材需求1);
+        GameUtils.TryReadDic(response.Parameters, 14, out int 石头需求1);
+        GameUtils.TryReadDic(response.Parameters, 15, out int 黑铁需求1);
         木头总量 = 木头总量1;
         木材需求 = 木材需求1;
         // A resource shows as short only when its total is strictly below the need, so equal
@@ -136,7 +136,7 @@ public class 修真_灵根视图 : BaseViewModel<修真_灵根视图>
 
         // The server's remaining time replaces the local countdown, so each response re-syncs the
         // timer.
-        GameUtils.TryReadDic(response.Parameters, (byte)16, out float 剩余时间);
+        GameUtils.TryReadDic(response.Parameters, 16, out float 剩余时间);
         remainSecond = 剩余时间;
         Debug.LogFormat("灵根 剩余时间" + 剩余时间.ToString());
     }

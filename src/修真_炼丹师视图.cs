@@ -49,11 +49,11 @@ public class 修真_炼丹师视图 : BaseViewModel<修真_炼丹师视图>
 
     private void On修真_炼丹炉_刷新丹方状态(EventData response)
     {
-        GameUtils.TryReadDic(response.Parameters, (byte)1,
+        GameUtils.TryReadDic(response.Parameters, 1,
             out int id); //1: 丹方Id 
-        GameUtils.TryReadDic(response.Parameters, (byte)2,
+        GameUtils.TryReadDic(response.Parameters, 2,
             out 丹药状态 状态); //2: 丹药状态 
-        GameUtils.TryReadDic(response.Parameters, (byte)3,
+        GameUtils.TryReadDic(response.Parameters, 3,
             out float 剩余时间); //3: 剩余时间
         var vm = 丹药物品列表.FirstOrDefault(p => p.Id == id);
         if (vm != null)
@@ -72,18 +72,18 @@ public class 修真_炼丹师视图 : BaseViewModel<修真_炼丹师视图>
     private void On丹方列表(EventData response)
     {
         丹药物品列表.Clear();
-        if (GameUtils.TryReadDic(response.Parameters, (byte)1,
+        if (GameUtils.TryReadDic(response.Parameters, 1,
                 out System.Collections.IList list))
         {
             // Each entry is cast to Dictionary<byte, object>; an entry of any other type throws
             // here and aborts the rest of the list.
             foreach (Dictionary<byte, object> dic in list)
             {
-                GameUtils.TryReadDic(dic, (byte)1, out int id); // 丹方Id  
-                GameUtils.TryReadDic(dic, (byte)2, out 丹药状态 丹药状态); // 状态 
-                GameUtils.TryReadDic(dic, (byte)3, out float 剩余时间); // 时间   
-                GameUtils.TryReadDic(dic, (byte)4, out string 丹药名); // 丹药名
-                GameUtils.TryReadDic(dic, (byte)5, out string 扩展字段);
+                GameUtils.TryReadDic(dic, 1, out int id); // 丹方Id  
+                GameUtils.TryReadDic(dic, 2, out 丹药状态 丹药状态); // 状态 
+                GameUtils.TryReadDic(dic, 3, out float 剩余时间); // 时间   
+                GameUtils.TryReadDic(dic, 4, out string 丹药名); // 丹药名
+                GameUtils.TryReadDic(dic, 5, out string 扩展字段);
 
                 var vm = new 丹药物品视图();
                 vm.Id = id;
@@ -97,9 +97,9 @@ public class 修真_炼丹师视图 : BaseViewModel<修真_炼丹师视图>
             }
         }
 
-        GameUtils.TryReadDic(response.Parameters, (byte)2,
+        GameUtils.TryReadDic(response.Parameters, 2,
             out int 当前炼丹炉等级); // 2: 当前炼丹炉等级
-        GameUtils.TryReadDic(response.Parameters, (byte)3,
+        GameUtils.TryReadDic(response.Parameters, 3,
             out int 炼丹师等级); // 3: 炼丹师等级  
         炼丹炉等级 = 当前炼丹炉等级;
     }

@@ -43,9 +43,9 @@ public class 修真_系统设置视图 : BaseViewModel<修真_系统设置视图
     {
         音乐是否开启 = !音乐是否开启;
         if (音乐是否开启)
-            PlayerPrefs.SetInt("音乐是否开启", (int)1);
+            PlayerPrefs.SetInt("音乐是否开启", 1);
         else
-            PlayerPrefs.SetInt("音乐是否开启", (int)0);
+            PlayerPrefs.SetInt("音乐是否开启", 0);
     }
 
     private ICommand _静音按钮;

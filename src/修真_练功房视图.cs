@@ -42,28 +42,28 @@ public class 修真_练功房视图 : BaseViewModel<修真_练功房视图>
     /// </summary>
     private void On修真_师门_练功房列表(EventData response)
     {
-        GameUtils.TryReadDic(response.Parameters, (byte)1, out System.Collections.IList 练功房列表); //1: 练功房列表 
+        GameUtils.TryReadDic(response.Parameters, 1, out System.Collections.IList 练功房列表); //1: 练功房列表 
         练功房内容列表.Clear();
         Debug.LogFormat("On修真_师门_练功房列表=" + 练功房列表.Count, Array.Empty<object>());
         // Each entry must be a Dictionary<byte, object>, or the cast throws and the remaining
         // rooms are skipped.
         foreach (Dictionary<byte, object> dic in 练功房列表)
         {
-            GameUtils.TryReadDic(dic, (byte)1,
+            GameUtils.TryReadDic(dic, 1,
                 out byte 序号); //1: 序号 
-            GameUtils.TryReadDic(dic, (byte)2,
+            GameUtils.TryReadDic(dic, 2,
                 out string 要求); //2: 满足练功房要求才能解锁 
-            GameUtils.TryReadDic(dic, (byte)3,
+            GameUtils.TryReadDic(dic, 3,
                 out string 名称); //3: 名称，例如：初级练功房 
-            GameUtils.TryReadDic(dic, (byte)4,
+            GameUtils.TryReadDic(dic, 4,
                 out int 经验加速百分比);  
-            GameUtils.TryReadDic(dic, (byte)5,
+            GameUtils.TryReadDic(dic, 5,
                 out int 修炼时间分钟数);
-            GameUtils.TryReadDic(dic, (byte)6,
+            GameUtils.TryReadDic(dic, 6,
                 out bool 是否激活); //6: 是否激活 
-            GameUtils.TryReadDic(dic, (byte)7,
+            GameUtils.TryReadDic(dic, 7,
                 out float 剩余时间); //7: 剩余时间，单位秒
-            GameUtils.TryReadDic(dic, (byte)8,
+            GameUtils.TryReadDic(dic, 8,
                 out int 时长); //8: 时长，单位秒
             var vm = new 练功房内容视图();
             vm.Id = 序号;

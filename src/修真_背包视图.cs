@@ -114,8 +114,8 @@ public class 修真_背包视图 : BaseViewModel<修真_背包视图>
     /// </summary>
     private void On洪荒_道具_数量变更(EventData response)
     {
-        GameUtils.TryReadDic(response.Parameters, (byte)1, out ObjectId _wupinId);
-        GameUtils.TryReadDic(response.Parameters, (byte)2, out int _num);
+        GameUtils.TryReadDic(response.Parameters, 1, out ObjectId _wupinId);
+        GameUtils.TryReadDic(response.Parameters, 2, out int _num);
         var _vm = 背包物品列表.FirstOrDefault(p => p.Id == _wupinId);
         if (_vm != null)
         {
@@ -132,7 +132,7 @@ public class 修真_背包视图 : BaseViewModel<修真_背包视图>
     /// </summary>
     void On修真_背包占用数量变更(EventData response)
     {
-        GameUtils.TryReadDic(response.Parameters, (byte)1, out int Count);
+        GameUtils.TryReadDic(response.Parameters, 1, out int Count);
         格子占用数 = Count;
     }
     
@@ -141,7 +141,7 @@ public class 修真_背包视图 : BaseViewModel<修真_背包视图>
     /// </summary>
     private void On修真_升级背包完成(ExitGames.Client.Photon.EventData response)
     {
-        GameUtils.TryReadDic(response.Parameters, (byte)1, out int Count);
+        GameUtils.TryReadDic(response.Parameters, 1, out int Count);
         背包格子数 = Count;
     }
     
@@ -154,7 +154,7 @@ public class 修真_背包视图 : BaseViewModel<修真_背包视图>
     /// </summary>
     void On洪荒_装备_添加_未激活(EventData response)
     {
-        GameUtils.TryReadDic(response.Parameters, (byte)0, out ObjectId _id);
+        GameUtils.TryReadDic(response.Parameters, 0, out ObjectId _id);
         Debug.LogFormat("On洪荒_装备_添加_未激活{0}", _id);
         背包物品视图 _vm = new 背包物品视图();
         _vm.Update(response.Parameters.ToDic());
@@ -174,7 +174,7 @@ public class 修真_背包视图 : BaseViewModel<修真_背包视图>
     /// </summary>
     void On洪荒_装备_添加_已激活(EventData response)
     {
-        GameUtils.TryReadDic(response.Parameters, (byte)14, out HHItemEquipmentType _equipmentType);
+        GameUtils.TryReadDic(response.Parameters, 14, out HHItemEquipmentType _equipmentType);
         Debug.LogFormat("On洪荒_装备_添加_已激活{0}", _equipmentType);
         var _vm = 已装备列表.FirstOrDefault(p => p.装备类型 == _equipmentType);
         if (_vm == null)
@@ -193,7 +193,7 @@ public class 修真_背包视图 : BaseViewModel<修真_背包视图>
     /// </summary>
     void On洪荒_装备_删除_未激活(EventData response)
     {
-        GameUtils.TryReadDic(response.Parameters, (byte)1, out ObjectId _id);
+        GameUtils.TryReadDic(response.Parameters, 1, out ObjectId _id);
         Debug.LogFormat("On洪荒_装备_删除_未激活{0}", _id);
         var _vm = 背包物品列表.FirstOrDefault(p => p.Id == _id);
         if (_vm != null)
@@ -207,7 +207,7 @@ public class 修真_背包视图 : BaseViewModel<修真_背包视图>
     /// </summary>
     void On洪荒_装备_删除_已激活(EventData response)
     {
-        GameUtils.TryReadDic(response.Parameters, (byte)1, out ObjectId _id);
+        GameUtils.TryReadDic(response.Parameters, 1, out ObjectId _id);
         Debug.LogFormat("On洪荒_装备_删除_已激活{0}", _id);
         var _vm = 已装备列表.FirstOrDefault(p => p.Id == _id);
         _vm?.Reset();
@@ -220,11 +220,11 @@ public class 修真_背包视图 : BaseViewModel<修真_背包视图>
     void On洪荒_道具列表(EventData response)
     {
         背包物品列表.Clear();
-        if (GameUtils.TryReadDic(response.Parameters, (byte)1, out System.Collections.IList _list))
+        if (GameUtils.TryReadDic(response.Parameters, 1, out System.Collections.IList _list))
         {
             foreach (Dictionary<byte, object> _subDic in _list)
             {
-                GameUtils.TryReadDic(_subDic, (byte)7, out QualityTypeCode _quality);
+                GameUtils.TryReadDic(_subDic, 7, out QualityTypeCode _quality);
                 背包物品视图 _vm = new 背包物品视图();
                 _vm.Update(_subDic);
                 // This repeats the colour Update already set from the same key 7.
@@ -239,8 +239,8 @@ public class 修真_背包视图 : BaseViewModel<修真_背包视图>
             }
         }
 
-        GameUtils.TryReadDic(response.Parameters, (byte)2, out int 背包格子数量);
-        GameUtils.TryReadDic(response.Parameters, (byte)3, out int 格子已占用数量);
+        GameUtils.TryReadDic(response.Parameters, 2, out int 背包格子数量);
+        GameUtils.TryReadDic(response.Parameters, 3, out int 格子已占用数量);
         this.背包格子数 = 背包格子数量;
         this.格子占用数 = 格子已占用数量;
         UnityEngine.Debug.LogFormat("收到了道具列表:" + this.背包物品列表.Count);
@@ -261,11 +261,11 @@ public class 修真_背包视图 : BaseViewModel<修真_背包视图>
     void On洪荒_装备_已装备列表(EventData response)
     {
         已装备列表.ForEach(p => p.Reset());
-        if (GameUtils.TryReadDic(response.Parameters, (byte)1, out System.Collections.IList _list))
+        if (GameUtils.TryReadDic(response.Parameters, 1, out System.Collections.IList _list))
         {
             foreach (Dictionary<byte,object> _subDic in _list)
             {
-                GameUtils.TryReadDic(_subDic, (byte)14, out HHItemEquipmentType 装备类型);
+                GameUtils.TryReadDic(_subDic, 14, out HHItemEquipmentType 装备类型);
                 已装备列表.FirstOrDefault(p => p.装备类型 == 装备类型)?.Update(_subDic);
             }
         }
@@ -432,10 +432,10 @@ public class 修真_背包视图 : BaseViewModel<修真_背包视图>
         /// </summary>
         public void Update(Dictionary<byte, object> dic)
         {
-            GameUtils.TryReadDic(dic, (byte)0, out ObjectId _id);
-            GameUtils.TryReadDic(dic, (byte)41, out string _name);
-            GameUtils.TryReadDic(dic, (byte)5, out int _num);
-            GameUtils.TryReadDic(dic, (byte)7, out QualityTypeCode quality);
+            GameUtils.TryReadDic(dic, 0, out ObjectId _id);
+            GameUtils.TryReadDic(dic, 41, out string _name);
+            GameUtils.TryReadDic(dic, 5, out int _num);
+            GameUtils.TryReadDic(dic, 7, out QualityTypeCode quality);
             this.外框颜色 = GameUtils.ToQualityColor(quality);
             this.Id = _id;
             this.是否有物品 = true;

@@ -210,21 +210,21 @@ public class 修真_道场视图 : BaseViewModel<修真_道场视图>
     void On修真_道场_初始化(EventData response)
     {
         Debug.LogFormat("On修真_道场_初始化");
-        GameUtils.TryReadDic<int>(response.Parameters, (byte)1, out int _道童数量);
+        GameUtils.TryReadDic<int>(response.Parameters, 1, out int _道童数量);
         道童数量 = _道童数量;
 
-        GameUtils.TryReadDic<Dictionary<byte, object>>(response.Parameters, (byte)2, out var 稻田储量);
-        GameUtils.TryReadDic<Dictionary<byte, object>>(response.Parameters, (byte)3, out var 森林储量);
-        GameUtils.TryReadDic<Dictionary<byte, object>>(response.Parameters, (byte)4, out var 石矿储量);
-        GameUtils.TryReadDic<Dictionary<byte, object>>(response.Parameters, (byte)5, out var 铁矿储量);
-        GameUtils.TryReadDic<int>(response.Parameters, (byte)6, out var 稻田产量);
+        GameUtils.TryReadDic<Dictionary<byte, object>>(response.Parameters, 2, out var 稻田储量);
+        GameUtils.TryReadDic<Dictionary<byte, object>>(response.Parameters, 3, out var 森林储量);
+        GameUtils.TryReadDic<Dictionary<byte, object>>(response.Parameters, 4, out var 石矿储量);
+        GameUtils.TryReadDic<Dictionary<byte, object>>(response.Parameters, 5, out var 铁矿储量);
+        GameUtils.TryReadDic<int>(response.Parameters, 6, out var 稻田产量);
         //稻田储量
-        GameUtils.TryReadDic<int>(稻田储量, (byte)1, out var _稻田级别);
-        GameUtils.TryReadDic<int>(稻田储量, (byte)2, out var _稻田储量最小值);
-        GameUtils.TryReadDic<int>(稻田储量, (byte)3, out var _稻田道童上场量);
-        GameUtils.TryReadDic<int>(稻田储量, (byte)4, out var _稻田道童上限);
-        GameUtils.TryReadDic<int>(稻田储量, (byte)5, out var _稻田储量最大值);
-        GameUtils.TryReadDic<int>(稻田储量, (byte)7, out var _稻田升级需求);
+        GameUtils.TryReadDic<int>(稻田储量, 1, out var _稻田级别);
+        GameUtils.TryReadDic<int>(稻田储量, 2, out var _稻田储量最小值);
+        GameUtils.TryReadDic<int>(稻田储量, 3, out var _稻田道童上场量);
+        GameUtils.TryReadDic<int>(稻田储量, 4, out var _稻田道童上限);
+        GameUtils.TryReadDic<int>(稻田储量, 5, out var _稻田储量最大值);
+        GameUtils.TryReadDic<int>(稻田储量, 7, out var _稻田升级需求);
 
         // Positive output gets an explicit sign: 5 shows "+5", while 0 shows "0" and -3 shows
         // "-3".
@@ -257,13 +257,13 @@ public class 修真_道场视图 : BaseViewModel<修真_道场视图>
             this.稻田是否满级 = true;
         }
 
-        GameUtils.TryReadDic<int>(森林储量, (byte)1, out var _森林级别);
-        GameUtils.TryReadDic<int>(森林储量, (byte)2, out var _森林储量最小值);
-        GameUtils.TryReadDic<int>(森林储量, (byte)3, out var _森林道童上场量);
-        GameUtils.TryReadDic<int>(森林储量, (byte)6, out var _森林产量);
-        GameUtils.TryReadDic<int>(森林储量, (byte)4, out var _森林道童上限);
-        GameUtils.TryReadDic<int>(森林储量, (byte)5, out var _森林储量最大值);
-        GameUtils.TryReadDic<int>(森林储量, (byte)7, out var _森林升级需求);
+        GameUtils.TryReadDic<int>(森林储量, 1, out var _森林级别);
+        GameUtils.TryReadDic<int>(森林储量, 2, out var _森林储量最小值);
+        GameUtils.TryReadDic<int>(森林储量, 3, out var _森林道童上场量);
+        GameUtils.TryReadDic<int>(森林储量, 6, out var _森林产量);
+        GameUtils.TryReadDic<int>(森林储量, 4, out var _森林道童上限);
+        GameUtils.TryReadDic<int>(森林储量, 5, out var _森林储量最大值);
+        GameUtils.TryReadDic<int>(森林储量, 7, out var _森林升级需求);
         this.森林级别 = _森林级别;
         this.森林储量最小值 = _森林储量最小值;
         this.森林储量最大值 = _森林储量最大值;
@@ -281,13 +281,13 @@ public class 修真_道场视图 : BaseViewModel<修真_道场视图>
             this.森林是否满级 = true;
         }
 
-        GameUtils.TryReadDic<int>(石矿储量, (byte)1, out var _石矿级别);
-        GameUtils.TryReadDic<int>(石矿储量, (byte)2, out var _石矿储量最小值);
-        GameUtils.TryReadDic<int>(石矿储量, (byte)3, out var _石矿道童上场量);
-        GameUtils.TryReadDic<int>(石矿储量, (byte)6, out var _石矿产量);
-        GameUtils.TryReadDic<int>(石矿储量, (byte)4, out var _石矿道童上限);
-        GameUtils.TryReadDic<int>(石矿储量, (byte)5, out var _石矿储量最大值);
-        GameUtils.TryReadDic<int>(石矿储量, (byte)7, out var _石矿升级需求);
+        GameUtils.TryReadDic<int>(石矿储量, 1, out var _石矿级别);
+        GameUtils.TryReadDic<int>(石矿储量, 2, out var _石矿储量最小值);
+        GameUtils.TryReadDic<int>(石矿储量, 3, out var _石矿道童上场量);
+        GameUtils.TryReadDic<int>(石矿储量, 6, out var _石矿产量);
+        GameUtils.TryReadDic<int>(石矿储量, 4, out var _石矿道童上限);
+        GameUtils.TryReadDic<int>(石矿储量, 5, out var _石矿储量最大值);
+        GameUtils.TryReadDic<int>(石矿储量, 7, out var _石矿升级需求);
         this.石矿级别 = _石矿级别;
         this.石矿储量最小值 = _石矿储量最小值;
         this.石矿储量最大值 = _石矿储量最大值;
@@ -304,13 +304,13 @@ public class 修真_道场视图 : BaseViewModel<修真_道场视图>
         {
             this.石矿是否满级 = true;
         }
-        GameUtils.TryReadDic<int>(铁矿储量, (byte)1, out var _铁矿级别);
-        GameUtils.TryReadDic<int>(铁矿储量, (byte)2, out var _铁矿储量最小值);
-        GameUtils.TryReadDic<int>(铁矿储量, (byte)3, out var _铁矿道童上场量);
-        GameUtils.TryReadDic<int>(铁矿储量, (byte)6, out var _铁矿产量);
-        GameUtils.TryReadDic<int>(铁矿储量, (byte)4, out var _铁矿道童上限);
-        GameUtils.TryReadDic<int>(铁矿储量, (byte)5, out var _铁矿储量最大值);
-        GameUtils.TryReadDic<int>(铁矿储量, (byte)7, out var _铁矿升级需求);
+        GameUtils.TryReadDic<int>(铁矿储量, 1, out var _铁矿级别);
+        GameUtils.TryReadDic<int>(铁矿储量, 2, out var _铁矿储量最小值);
+        GameUtils.TryReadDic<int>(铁矿储量, 3, out var _铁矿道童上场量);
+        GameUtils.TryReadDic<int>(铁矿储量, 6, out var _铁矿产量);
+        GameUtils.TryReadDic<int>(铁矿储量, 4, out var _铁矿道童上限);
+        GameUtils.TryReadDic<int>(铁矿储量, 5, out var _铁矿储量最大值);
+        GameUtils.TryReadDic<int>(铁矿储量, 7, out var _铁矿升级需求);
         this.铁矿级别 = _铁矿级别;
         this.铁矿储量最小值 = _铁矿储量最小值;
         this.铁矿储量最大值 = _铁矿储量最大值;
@@ -330,8 +330,8 @@ public class 修真_道场视图 : BaseViewModel<修真_道场视图>
 
         // The server's remaining time restarts the local countdown, keeping the bar in step with
         // the server's cycle instead of a local timer.
-        GameUtils.TryReadDic<float>(response.Parameters, (byte)7, out var 剩余时间);
-        GameUtils.TryReadDic<bool>(response.Parameters, (byte)8, out var _是否生产中);
+        GameUtils.TryReadDic<float>(response.Parameters, 7, out var 剩余时间);
+        GameUtils.TryReadDic<bool>(response.Parameters, 8, out var _是否生产中);
         Debug.LogFormat("剩余时间=" + 剩余时间);
         this.remainSecond = 剩余时间;
         this.是否生产中 = _是否生产中;

@@ -83,9 +83,9 @@ public class 修真_顶部角色信息视图 : BaseViewModel<修真_顶部角色
     /// </summary>
     private void On货币_更新(EventData response)
     {
-        GameUtils.TryReadDic<long>(response.Parameters, (byte)20, out var 灵石);
-        GameUtils.TryReadDic<long>(response.Parameters,(byte)21, out var 师门贡献);
-        GameUtils.TryReadDic<long>(response.Parameters,(byte)3, out var 元宝);
+        GameUtils.TryReadDic<long>(response.Parameters, 20, out var 灵石);
+        GameUtils.TryReadDic<long>(response.Parameters,21, out var 师门贡献);
+        GameUtils.TryReadDic<long>(response.Parameters,3, out var 元宝);
         this.灵石 = 灵石;
         this.元宝 = 元宝;
         this.师门贡献 = 师门贡献;
@@ -96,14 +96,14 @@ public class 修真_顶部角色信息视图 : BaseViewModel<修真_顶部角色
     /// </summary>
     private void On洪荒_人物信息(EventData response)
     {
-        GameUtils.TryReadDic<string>(response.Parameters, (byte)3, out var 名称);
-        GameUtils.TryReadDic<int>(response.Parameters, (byte)5, out var _等级);
-        GameUtils.TryReadDic<long>(response.Parameters, (byte)6, out var 攻击);
-        GameUtils.TryReadDic<long>(response.Parameters, (byte)7, out var 防御);
-        GameUtils.TryReadDic<int>(response.Parameters, (byte)2, out var id);
-        GameUtils.TryReadDic<string>(response.Parameters, (byte)38, out var 境界);
-        GameUtils.TryReadDic<string>(response.Parameters, (byte)37, out var 称谓);
-        GameUtils.TryReadDic<short>(response.Parameters, (byte)35, out var 阶段);
+        GameUtils.TryReadDic<string>(response.Parameters, 3, out var 名称);
+        GameUtils.TryReadDic<int>(response.Parameters, 5, out var _等级);
+        GameUtils.TryReadDic<long>(response.Parameters, 6, out var 攻击);
+        GameUtils.TryReadDic<long>(response.Parameters, 7, out var 防御);
+        GameUtils.TryReadDic<int>(response.Parameters, 2, out var id);
+        GameUtils.TryReadDic<string>(response.Parameters, 38, out var 境界);
+        GameUtils.TryReadDic<string>(response.Parameters, 37, out var 称谓);
+        GameUtils.TryReadDic<short>(response.Parameters, 35, out var 阶段);
         this.名称 = 名称;
         等级 = _等级;
         this.ID = id;

@@ -209,7 +209,7 @@ public class 修真_首页视图 : BaseViewModel<修真_首页视图>
     
     private void On洪荒_人物信息(EventData response)
     {
-        GameUtils.TryReadDic<string>(response.Parameters, (byte)38, out var param1);
+        GameUtils.TryReadDic<string>(response.Parameters, 38, out var param1);
         境界= param1;
     }
     
@@ -221,14 +221,14 @@ public class 修真_首页视图 : BaseViewModel<修真_首页视图>
      {
          Debug.LogFormat("修炼初始化");
 
-         GameUtils.TryReadDic<int>(response.Parameters, (byte)1, out var param1);
-         GameUtils.TryReadDic<int>(response.Parameters, (byte)2, out var param2);
-         GameUtils.TryReadDic<long>(response.Parameters, (byte)3, out var param3);
-         GameUtils.TryReadDic<bool>(response.Parameters, (byte)4, out var param4);
-         GameUtils.TryReadDic<bool>(response.Parameters, (byte)5, out var param5);
-         GameUtils.TryReadDic<short>(response.Parameters, (byte)6, out var param6);
-         GameUtils.TryReadDic<long>(response.Parameters, (byte)7, out var 渡劫消耗);
-         GameUtils.TryReadDic<float>(response.Parameters, (byte)8, out var 剩余时间);
+         GameUtils.TryReadDic<int>(response.Parameters, 1, out var param1);
+         GameUtils.TryReadDic<int>(response.Parameters, 2, out var param2);
+         GameUtils.TryReadDic<long>(response.Parameters, 3, out var param3);
+         GameUtils.TryReadDic<bool>(response.Parameters, 4, out var param4);
+         GameUtils.TryReadDic<bool>(response.Parameters, 5, out var param5);
+         GameUtils.TryReadDic<short>(response.Parameters, 6, out var param6);
+         GameUtils.TryReadDic<long>(response.Parameters, 7, out var 渡劫消耗);
+         GameUtils.TryReadDic<float>(response.Parameters, 8, out var 剩余时间);
          
          最小经验值 = param1;
          最大经验值 = param2;
@@ -458,16 +458,16 @@ public class 修真_首页视图 : BaseViewModel<修真_首页视图>
     void On排行榜_战力榜(EventData response)
     {
         ItemList.Clear();
-        if (GameUtils.TryReadDic<IList>(response.Parameters, (byte)1, out var param1))
+        if (GameUtils.TryReadDic<IList>(response.Parameters, 1, out var param1))
         {
             // Each entry is cast to Dictionary<byte, object>, so an entry of any other type throws
             // here.
             foreach (Dictionary<byte, object> op1 in param1)
             {
-                GameUtils.TryReadDic<int>(op1, (byte)1, out var rank);
-                GameUtils.TryReadDic<int>(op1, (byte)2, out var playerId);
-                GameUtils.TryReadDic<string>(op1, (byte)3, out var mName);
-                GameUtils.TryReadDic<int>(op1, (byte)4, out var power);
+                GameUtils.TryReadDic<int>(op1, 1, out var rank);
+                GameUtils.TryReadDic<int>(op1, 2, out var playerId);
+                GameUtils.TryReadDic<string>(op1, 3, out var mName);
+                GameUtils.TryReadDic<int>(op1, 4, out var power);
                 var vm = new ItemViewModel
                 {
                     PlayerId = playerId,
@@ -480,9 +480,9 @@ public class 修真_首页视图 : BaseViewModel<修真_首页视图>
             }
         }
 
-        GameUtils.TryReadDic<int>(response.Parameters, (byte)2, out var 排名);
+        GameUtils.TryReadDic<int>(response.Parameters, 2, out var 排名);
 
-        GameUtils.TryReadDic<int>(response.Parameters, (byte)3, out var p战力);
+        GameUtils.TryReadDic<int>(response.Parameters, 3, out var p战力);
         我的排名 = 排名;
         我的战力 = p战力;
     }
