@@ -276,17 +276,17 @@ public class 修真_功法视图 : BaseViewModel<修真_功法视图>
         功法物品列表.Clear();
         response.Parameters.TryReadDic(1, out IList list);
         Debug.LogFormat("On修真_功法_列表=" + list.Count);
-        foreach (Dictionary<byte, object> d in list)
+        foreach (Dictionary<byte, object> dic in list)
         {
-            d.TryReadDic(1, out int ItemId);
-            d.TryReadDic(2, out 五行属性 五行属性);
-            d.TryReadDic(3, out string 功法名字);
-            d.TryReadDic(4, out int 功法等级);
-            d.TryReadDic(5, out string 功法加成);
-            d.TryReadDic(6, out int 升级所需灵气);
-            d.TryReadDic(7, out string 灵根加成);
-            d.TryReadDic(8, out QualityTypeCode QualityTypeCode);
-            d.TryReadDic(9, out string 品质名称);
+            dic.TryReadDic(1, out int ItemId);
+            dic.TryReadDic(2, out 五行属性 五行属性);
+            dic.TryReadDic(3, out string 功法名字);
+            dic.TryReadDic(4, out int 功法等级);
+            dic.TryReadDic(5, out string 功法加成);
+            dic.TryReadDic(6, out int 升级所需灵气);
+            dic.TryReadDic(7, out string 灵根加成);
+            dic.TryReadDic(8, out QualityTypeCode QualityTypeCode);
+            dic.TryReadDic(9, out string 品质名称);
             功法物品视图 vmitem = new 功法物品视图();
             vmitem.ItemId = ItemId;
             vmitem.五行属性 = 五行属性;

@@ -213,11 +213,11 @@ public class 修真_商店视图 : BaseViewModel<修真_商店视图>
     private void On洪荒_商品_更新限购信息(ExitGames.Client.Photon.EventData response)
     {
         response.Parameters.TryReadDic(1, out int id);
-        response.Parameters.TryReadDic(2, out string str);
+        response.Parameters.TryReadDic(2, out string 限购量);
         var vm = 商店物品列表.FirstOrDefault((p) => p.Id == id);
         if (vm != null)
         {
-            vm.限购量 = str;
+            vm.限购量 = 限购量;
         }
     }
 
@@ -228,28 +228,28 @@ public class 修真_商店视图 : BaseViewModel<修真_商店视图>
     /// </summary>
     private void On洪荒_商店商品列表(ExitGames.Client.Photon.EventData response)
     {
-        response.Parameters.TryReadDic(1, out IList d);
+        response.Parameters.TryReadDic(1, out IList 商品列表);
         response.Parameters.TryReadDic(2, out ShopType shop);
-        response.Parameters.TryReadDic(3, out byte num);
+        response.Parameters.TryReadDic(3, out byte 层数);
         response.Parameters.TryReadDic(4, out bool isup);
         response.Parameters.TryReadDic(5, out bool isnext);
         当前商店类型 = shop;
-        当前层数 = num;
+        当前层数 = 层数;
         有下一层 = isnext;
         有上一层 = isup;
         商店物品列表.Clear();
         // The currency label is picked once for the whole list. Any shop type other than 灵石 or 师门
         // shows 元宝.
-        string hb = "元宝";
+        string 货币 = "元宝";
         if (shop == ShopType.灵石商店)
         {
-            hb = "灵石";
+            货币 = "灵石";
         }
         else if (shop == ShopType.师门商店)
         {
-            hb = "师贡";
+            货币 = "师贡";
         }
-        foreach (Dictionary<byte, object> dic in d)
+        foreach (Dictionary<byte, object> dic in 商品列表)
         {
             var vm = new 商店物品视图();
             // The keys are sparse (0, 3, 7, 8, 41, 42, 52, 54) and must match the server's item
@@ -265,7 +265,7 @@ public class 修真_商店视图 : BaseViewModel<修真_商店视图>
             vm.Id = itemId;
             vm.图片名 = 图片名;
             vm.物品名 = itemName;
-            vm.货币 = hb;
+            vm.货币 = 货币;
             vm.价值 = val;
             vm.限购量 = 限购量;
             vm.外框颜色 = qc.ToQualityColor();

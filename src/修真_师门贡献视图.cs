@@ -46,10 +46,10 @@ public class 修真_师门贡献视图 : BaseViewModel<修真_师门贡献视图
     /// </summary>
     private void On修真_师门_职位信息(ExitGames.Client.Photon.EventData response)
     {
-        response.Parameters.TryReadDic(1, out string str);
-        response.Parameters.TryReadDic(2, out long num);
-        师门贡献 = num;
-        师门职位 = str;
+        response.Parameters.TryReadDic(1, out string 职位);
+        response.Parameters.TryReadDic(2, out long 贡献);
+        师门贡献 = 贡献;
+        师门职位 = 职位;
     }
 
     protected override void OnStart()

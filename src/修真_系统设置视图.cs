@@ -87,9 +87,9 @@ public class 修真_系统设置视图 : BaseViewModel<修真_系统设置视图
     /// <summary>
     /// Only volume is persisted here; the music flag is saved directly by the mute button.
     /// </summary>
-    private void OnPropertyChanged(object arg1, string propertyName)
+    private void OnPropertyChanged(object sender, string propertyName)
     {
-        修真_系统设置视图 viewModel = (修真_系统设置视图)arg1;
+        修真_系统设置视图 viewModel = (修真_系统设置视图)sender;
         if (propertyName == "音量大小")
         {
             Debug.LogFormat("{0} change to {1}", propertyName, viewModel.音量大小);

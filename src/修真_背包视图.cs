@@ -114,9 +114,9 @@ public class 修真_背包视图 : BaseViewModel<修真_背包视图>
     /// </summary>
     private void On洪荒_道具_数量变更(EventData response)
     {
-        GameUtils.TryReadDic(response.Parameters, 1, out ObjectId _wupinId);
+        GameUtils.TryReadDic(response.Parameters, 1, out ObjectId _itemId);
         GameUtils.TryReadDic(response.Parameters, 2, out int _num);
-        var _vm = 背包物品列表.FirstOrDefault(p => p.Id == _wupinId);
+        var _vm = 背包物品列表.FirstOrDefault(p => p.Id == _itemId);
         if (_vm != null)
         {
             _vm.数量 = _num;

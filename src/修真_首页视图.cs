@@ -188,12 +188,12 @@ public class 修真_首页视图 : BaseViewModel<修真_首页视图>
     {
         // Missing keys leave the default value, so an absent field shows as 0 rather than keeping
         // the previous value.
-        GameUtils.TryReadDic<int>(response.Parameters, 1, out var param1);
-        GameUtils.TryReadDic<float>(response.Parameters, 2, out var param2);
-        GameUtils.TryReadDic<float>(response.Parameters, 3, out var param3);
-        功法加速值= param1;
-        练功房加速最小值= param2;
-        练功房加速最大值= param3;
+        GameUtils.TryReadDic<int>(response.Parameters, 1, out var 功法加速);
+        GameUtils.TryReadDic<float>(response.Parameters, 2, out var 练功房加速最小);
+        GameUtils.TryReadDic<float>(response.Parameters, 3, out var 练功房加速最大);
+        功法加速值= 功法加速;
+        练功房加速最小值= 练功房加速最小;
+        练功房加速最大值= 练功房加速最大;
         // The talisman speed-up is not sent in this reply and is always reset to 0 here.
         符篆加速值= 0;
     }
@@ -209,8 +209,8 @@ public class 修真_首页视图 : BaseViewModel<修真_首页视图>
     
     private void On洪荒_人物信息(EventData response)
     {
-        GameUtils.TryReadDic<string>(response.Parameters, 38, out var param1);
-        境界= param1;
+        GameUtils.TryReadDic<string>(response.Parameters, 38, out var 境界名);
+        境界= 境界名;
     }
     
      /// <summary>
@@ -221,20 +221,20 @@ public class 修真_首页视图 : BaseViewModel<修真_首页视图>
      {
          Debug.LogFormat("修炼初始化");
 
-         GameUtils.TryReadDic<int>(response.Parameters, 1, out var param1);
-         GameUtils.TryReadDic<int>(response.Parameters, 2, out var param2);
-         GameUtils.TryReadDic<long>(response.Parameters, 3, out var param3);
-         GameUtils.TryReadDic<bool>(response.Parameters, 4, out var param4);
-         GameUtils.TryReadDic<bool>(response.Parameters, 5, out var param5);
-         GameUtils.TryReadDic<short>(response.Parameters, 6, out var param6);
+         GameUtils.TryReadDic<int>(response.Parameters, 1, out var 最小经验);
+         GameUtils.TryReadDic<int>(response.Parameters, 2, out var 最大经验);
+         GameUtils.TryReadDic<long>(response.Parameters, 3, out var 修为);
+         GameUtils.TryReadDic<bool>(response.Parameters, 4, out var 已开始);
+         GameUtils.TryReadDic<bool>(response.Parameters, 5, out var 永久修炼);
+         GameUtils.TryReadDic<short>(response.Parameters, 6, out var 修炼剩余秒数);
          GameUtils.TryReadDic<long>(response.Parameters, 7, out var 渡劫消耗);
          GameUtils.TryReadDic<float>(response.Parameters, 8, out var 剩余时间);
          
-         最小经验值 = param1;
-         最大经验值 = param2;
-        当前修为 = param3;
-        是否开始 = param4;
-        是否永久修炼 = param5;
+         最小经验值 = 最小经验;
+         最大经验值 = 最大经验;
+        当前修为 = 修为;
+        是否开始 = 已开始;
+        是否永久修炼 = 永久修炼;
         this.渡劫消耗 = 渡劫消耗;
         // A breakthrough cost of 0 marks max level. The flag is only ever set to true here, never
         // cleared.
@@ -242,7 +242,7 @@ public class 修真_首页视图 : BaseViewModel<修真_首页视图>
         {
             是否满级 = true;
         }
-        _endSecond = param6;
+        _endSecond = 修炼剩余秒数;
         remainSecond = 剩余时间;
         // When training has not started, the bar and its label are cleared so an old countdown
         // does not stay on screen.
@@ -458,21 +458,21 @@ public class 修真_首页视图 : BaseViewModel<修真_首页视图>
     void On排行榜_战力榜(EventData response)
     {
         ItemList.Clear();
-        if (GameUtils.TryReadDic<IList>(response.Parameters, 1, out var param1))
+        if (GameUtils.TryReadDic<IList>(response.Parameters, 1, out var 排行列表))
         {
             // Each entry is cast to Dictionary<byte, object>, so an entry of any other type throws
             // here.
-            foreach (Dictionary<byte, object> op1 in param1)
+            foreach (Dictionary<byte, object> dic in 排行列表)
             {
-                GameUtils.TryReadDic<int>(op1, 1, out var rank);
-                GameUtils.TryReadDic<int>(op1, 2, out var playerId);
-                GameUtils.TryReadDic<string>(op1, 3, out var mName);
-                GameUtils.TryReadDic<int>(op1, 4, out var power);
+                GameUtils.TryReadDic<int>(dic, 1, out var rank);
+                GameUtils.TryReadDic<int>(dic, 2, out var playerId);
+                GameUtils.TryReadDic<string>(dic, 3, out var playerName);
+                GameUtils.TryReadDic<int>(dic, 4, out var power);
                 var vm = new ItemViewModel
                 {
                     PlayerId = playerId,
                     Rank = rank,
-                    名字 = mName,
+                    名字 = playerName,
                     战力 = power
                 };
               
@@ -482,9 +482,9 @@ public class 修真_首页视图 : BaseViewModel<修真_首页视图>
 
         GameUtils.TryReadDic<int>(response.Parameters, 2, out var 排名);
 
-        GameUtils.TryReadDic<int>(response.Parameters, 3, out var p战力);
+        GameUtils.TryReadDic<int>(response.Parameters, 3, out var 战力);
         我的排名 = 排名;
-        我的战力 = p战力;
+        我的战力 = 战力;
     }
 
     public ObservableList<ItemViewModel> ItemList { get; } = new ObservableList<ItemViewModel>();
