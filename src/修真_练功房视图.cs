@@ -44,7 +44,7 @@ public class 修真_练功房视图 : BaseViewModel<修真_练功房视图>
     {
         GameUtils.TryReadDic(response.Parameters, 1, out System.Collections.IList 练功房列表); //1: 练功房列表 
         练功房内容列表.Clear();
-        Debug.LogFormat("On修真_师门_练功房列表=" + 练功房列表.Count, Array.Empty<object>());
+        Debug.LogFormat("On修真_师门_练功房列表=" + 练功房列表.Count);
         // Each entry must be a Dictionary<byte, object>, or the cast throws and the remaining
         // rooms are skipped.
         foreach (Dictionary<byte, object> dic in 练功房列表)
@@ -162,7 +162,7 @@ public class 修真_练功房视图 : BaseViewModel<修真_练功房视图>
 
     private void 点击开始师门练功按钮(练功房内容视图 vm)
     {
-        Debug.LogFormat("开始师门练功：" + vm.Id, Array.Empty<object>());
+        Debug.LogFormat("开始师门练功：" + vm.Id);
         NetworkFactory.SendOperationEvent(
             OperationEventCode.修真_师门_开始师门练功,
             vm.Id
