@@ -93,7 +93,7 @@ public class 修真_战斗视图 : BaseViewModel<修真_战斗视图>
     /// </summary>
     private void On洪荒_战斗准备(ExitGames.Client.Photon.EventData response)
     {
-        GameUtils.TryReadDic(response.Parameters, 0, out short 默认刷怪点);
+        GameUtils.TryReadDic(response.Parameters, (byte)ParameterCode.MasterId, out short 默认刷怪点);
         GameUtils.TryReadDic(response.Parameters, (byte)ParameterCode.怪物名字, out string 怪物名字);
         GameUtils.TryReadDic(response.Parameters, (byte)ParameterCode.副本名字, out string 副本名字);
         GameUtils.TryReadDic(response.Parameters, (byte)ParameterCode.境界, out int 怪物等级);
