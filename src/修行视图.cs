@@ -44,19 +44,19 @@ public class 修行视图 : BaseViewModel<修行视图>
         // Cleared before the read, so a reply without key 1 leaves the list empty rather than
         // stale.
         ItemList.Clear();
-        if (GameUtils.TryReadDic<IList>(response.Parameters, (byte)1, out IList list))
+        if (GameUtils.TryReadDic<IList>(response.Parameters, 1, out IList list))
         {
             foreach (Dictionary<byte, object> dic in list)
             {
                 // The return values are not checked. Whatever each out parameter holds after a
                 // failed read goes into the row unchanged.
-                GameUtils.TryReadDic<ObjectId>(dic, (byte)0, out ObjectId id);
-                GameUtils.TryReadDic<string>(dic, (byte)3, out string name);
-                GameUtils.TryReadDic<string>(dic, (byte)10, out string content);
-                GameUtils.TryReadDic<int>(dic, (byte)4, out int level);
-                GameUtils.TryReadDic<QualityTypeCode>(dic, (byte)7, out QualityTypeCode quality);
-                GameUtils.TryReadDic<int>(dic, (byte)22, out int cost);
-                GameUtils.TryReadDic<int>(dic, (byte)24, out int cost灵石);
+                GameUtils.TryReadDic<ObjectId>(dic, 0, out ObjectId id);
+                GameUtils.TryReadDic<string>(dic, 3, out string name);
+                GameUtils.TryReadDic<string>(dic, 10, out string content);
+                GameUtils.TryReadDic<int>(dic, 4, out int level);
+                GameUtils.TryReadDic<QualityTypeCode>(dic, 7, out QualityTypeCode quality);
+                GameUtils.TryReadDic<int>(dic, 22, out int cost);
+                GameUtils.TryReadDic<int>(dic, 24, out int cost灵石);
 
                 // Two server names are shown under other labels: "法防" displays as "血量" and "物防" as
                 // "防御". All other names pass through unchanged.

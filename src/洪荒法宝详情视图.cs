@@ -84,18 +84,18 @@ public class 洪荒法宝详情视图: BaseViewModel< 洪荒法宝详情视图>
     /// </summary>
     private void On详情(ExitGames.Client.Photon.EventData response)
     {
-        GameUtils.TryReadDic(response.Parameters, (byte)3, out string 名字);
-        GameUtils.TryReadDic(response.Parameters, (byte)2, out string 分类);
-        GameUtils.TryReadDic(response.Parameters, (byte)4, out int 等级);
-        GameUtils.TryReadDic(response.Parameters, (byte)13, out bool 是否已装备);
-        GameUtils.TryReadDic(response.Parameters, (byte)7, out QualityTypeCode 品质);
-        GameUtils.TryReadDic(response.Parameters, (byte)0, out ObjectId id);
-        GameUtils.TryReadDic(response.Parameters, (byte)19, out int 升级消耗);
-        GameUtils.TryReadDic(response.Parameters, (byte)23, out int 银币);
-        GameUtils.TryReadDic(response.Parameters, (byte)22, out int 元宝);
-        GameUtils.TryReadDic(response.Parameters, (byte)24, out int 灵石);
-        GameUtils.TryReadDic(response.Parameters, (byte)39, out int 中品灵石);
-        GameUtils.TryReadDic(response.Parameters, (byte)40, out int 上品灵石);
+        GameUtils.TryReadDic(response.Parameters, 3, out string 名字);
+        GameUtils.TryReadDic(response.Parameters, 2, out string 分类);
+        GameUtils.TryReadDic(response.Parameters, 4, out int 等级);
+        GameUtils.TryReadDic(response.Parameters, 13, out bool 是否已装备);
+        GameUtils.TryReadDic(response.Parameters, 7, out QualityTypeCode 品质);
+        GameUtils.TryReadDic(response.Parameters, 0, out ObjectId id);
+        GameUtils.TryReadDic(response.Parameters, 19, out int 升级消耗);
+        GameUtils.TryReadDic(response.Parameters, 23, out int 银币);
+        GameUtils.TryReadDic(response.Parameters, 22, out int 元宝);
+        GameUtils.TryReadDic(response.Parameters, 24, out int 灵石);
+        GameUtils.TryReadDic(response.Parameters, 39, out int 中品灵石);
+        GameUtils.TryReadDic(response.Parameters, 40, out int 上品灵石);
 
         // 消耗 always takes the raw upgrade cost, while 消耗详情 lists only currencies above zero. For
         // example, 银币=500 and 元宝=20 give "升级消耗\n500银币\n20元宝".
@@ -126,14 +126,14 @@ public class 洪荒法宝详情视图: BaseViewModel< 洪荒法宝详情视图>
         // The list is cleared first so attributes from the previously shown artifact never remain.
         // An event without key 9 leaves the list empty.
         属性列表.Clear();
-        if (GameUtils.TryReadDic(response.Parameters, (byte)9, out System.Collections.IList attributeList))
+        if (GameUtils.TryReadDic(response.Parameters, 9, out System.Collections.IList attributeList))
         {
             // Each element is cast to Dictionary<byte, object>, so an element of any other type
             // throws InvalidCastException.
             foreach (Dictionary<byte, object> 属性 in attributeList)
             {
-                GameUtils.TryReadDic(属性, (byte)1, out string name);
-                GameUtils.TryReadDic(属性, (byte)2, out string gainValue);
+                GameUtils.TryReadDic(属性, 1, out string name);
+                GameUtils.TryReadDic(属性, 2, out string gainValue);
                 属性列表.Add(new 人物界面视图.GainItemViewModel
                 {
                     Name = name,

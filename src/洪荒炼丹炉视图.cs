@@ -62,17 +62,17 @@ public  class 洪荒炼丹炉视图: BaseViewModel< 洪荒炼丹炉视图>
         // dropped.
         ItemList.Clear();
 
-        if (GameUtils.TryReadDic(response.Parameters, (byte)1, out IList list))
+        if (GameUtils.TryReadDic(response.Parameters, 1, out IList list))
         {
             foreach (Dictionary<byte, object> item in list)
             {
-                GameUtils.TryReadDic(item, (byte)1, out int id);
-                GameUtils.TryReadDic(item, (byte)2, out string name);
-                GameUtils.TryReadDic(item, (byte)3, out string description);
-                GameUtils.TryReadDic(item, (byte)4, out bool hasItem);
-                GameUtils.TryReadDic(item, (byte)5, out int speed);
-                GameUtils.TryReadDic(item, (byte)6, out int remainSecond);
-                GameUtils.TryReadDic(item, (byte)7, out bool isFinished);
+                GameUtils.TryReadDic(item, 1, out int id);
+                GameUtils.TryReadDic(item, 2, out string name);
+                GameUtils.TryReadDic(item, 3, out string description);
+                GameUtils.TryReadDic(item, 4, out bool hasItem);
+                GameUtils.TryReadDic(item, 5, out int speed);
+                GameUtils.TryReadDic(item, 6, out int remainSecond);
+                GameUtils.TryReadDic(item, 7, out bool isFinished);
 
                 var vm = new ItemViewModel { Id = id, 名字 = name, 描述 = description, HasItem = hasItem, Speed = speed, RemainSecond = remainSecond, IsFinished = isFinished };
                 // A recipe counts as working only while time remains.
@@ -101,8 +101,8 @@ public  class 洪荒炼丹炉视图: BaseViewModel< 洪荒炼丹炉视图>
 
         }
         // Level and 提升 are read even when the event carries no list.
-        GameUtils.TryReadDic(response.Parameters, (byte)2, out int level);
-        GameUtils.TryReadDic(response.Parameters, (byte)3, out int 提升);
+        GameUtils.TryReadDic(response.Parameters, 2, out int level);
+        GameUtils.TryReadDic(response.Parameters, 3, out int 提升);
         this.Level = level;
         this.提升 = 提升;
     }

@@ -93,13 +93,13 @@ public class 洪荒种族详情视图 : BaseViewModel<洪荒种族详情视图>
     private void On详情(ExitGames.Client.Photon.EventData response)
 
     {
-        GameUtils.TryReadDic(response.Parameters, (byte)3, out string 名字);
-        GameUtils.TryReadDic(response.Parameters, (byte)2, out string 分类);
-        GameUtils.TryReadDic(response.Parameters, (byte)4, out int 等级);
-        GameUtils.TryReadDic(response.Parameters, (byte)13, out bool 是否已装备);
-        GameUtils.TryReadDic(response.Parameters, (byte)7, out QualityTypeCode 品质);
-        GameUtils.TryReadDic(response.Parameters, (byte)0, out ObjectId id);
-        GameUtils.TryReadDic(response.Parameters, (byte)19, out int 升级消耗);
+        GameUtils.TryReadDic(response.Parameters, 3, out string 名字);
+        GameUtils.TryReadDic(response.Parameters, 2, out string 分类);
+        GameUtils.TryReadDic(response.Parameters, 4, out int 等级);
+        GameUtils.TryReadDic(response.Parameters, 13, out bool 是否已装备);
+        GameUtils.TryReadDic(response.Parameters, 7, out QualityTypeCode 品质);
+        GameUtils.TryReadDic(response.Parameters, 0, out ObjectId id);
+        GameUtils.TryReadDic(response.Parameters, 19, out int 升级消耗);
 
         this.消耗 = 升级消耗;
         Debug.LogFormat("isUsed=" + 是否已装备.ToString());
@@ -112,12 +112,12 @@ public class 洪荒种族详情视图 : BaseViewModel<洪荒种族详情视图>
         // Clearing first stops attributes of the previous race from leaking into this one. Each
         // element must be a Dictionary<byte, object>, or the cast throws.
         属性列表.Clear();
-        if (GameUtils.TryReadDic(response.Parameters, (byte)9, out System.Collections.IList attributeList))
+        if (GameUtils.TryReadDic(response.Parameters, 9, out System.Collections.IList attributeList))
         {
             foreach (Dictionary<byte, object> 属性 in attributeList)
             {
-                GameUtils.TryReadDic(属性, (byte)1, out string name);
-                GameUtils.TryReadDic(属性, (byte)2, out string gainValue);
+                GameUtils.TryReadDic(属性, 1, out string name);
+                GameUtils.TryReadDic(属性, 2, out string gainValue);
                 属性列表.Add(new 人物界面视图.GainItemViewModel
                 {
                     Name = name,

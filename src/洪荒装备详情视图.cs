@@ -368,7 +368,7 @@ public class 洪荒装备详情视图 : BaseViewModel<洪荒装备详情视图>
             if (
                 GameUtils.TryReadDic(
                     dataA,
-                    (byte)38,
+                    38,
                     out System.Collections.IList 额外属性
                 )
             )
@@ -402,23 +402,23 @@ public class 洪荒装备详情视图 : BaseViewModel<洪荒装备详情视图>
             // Key 32 holds the unsaved refinement results, shown in their own list until the
             // save-refinement request is sent.
             未保存列表A.Clear();
-            if (GameUtils.TryReadDic(dataA, (byte)32, out System.Collections.IList unsavedDataList))
+            if (GameUtils.TryReadDic(dataA, 32, out System.Collections.IList unsavedDataList))
             {
                 foreach (var dic in unsavedDataList)
                 {
                     GameUtils.TryReadDic(
                         (System.Collections.Generic.Dictionary<byte, object>)dic,
-                        (byte)1,
+                        1,
                         out string type
                     );
                     GameUtils.TryReadDic(
                         (System.Collections.Generic.Dictionary<byte, object>)dic,
-                        (byte)2,
+                        2,
                         out string value
                     );
                     GameUtils.TryReadDic(
                         (System.Collections.Generic.Dictionary<byte, object>)dic,
-                        (byte)3,
+                        3,
                         out float quality
                     );
                     type = "<color=#"
@@ -443,23 +443,23 @@ public class 洪荒装备详情视图 : BaseViewModel<洪荒装备详情视图>
 
             // Key 33 entries use the refinement colour but go into the main attribute list after
             // the normal and reforged ones, so list order tracks the order they are read.
-            if (GameUtils.TryReadDic(dataA, (byte)33, out System.Collections.IList neverUseDataList))
+            if (GameUtils.TryReadDic(dataA, 33, out System.Collections.IList neverUseDataList))
             {
                 foreach (var dic in neverUseDataList)
                 {
                     GameUtils.TryReadDic(
                         (System.Collections.Generic.Dictionary<byte, object>)dic,
-                        (byte)1,
+                        1,
                         out string type
                     );
                     GameUtils.TryReadDic(
                         (System.Collections.Generic.Dictionary<byte, object>)dic,
-                        (byte)2,
+                        2,
                         out string value
                     );
                     GameUtils.TryReadDic(
                         (System.Collections.Generic.Dictionary<byte, object>)dic,
-                        (byte)3,
+                        3,
                         out float quality
                     );
                     type = "<color=#"
@@ -544,23 +544,23 @@ public class 洪荒装备详情视图 : BaseViewModel<洪荒装备详情视图>
                 }
             }
 
-            if (GameUtils.TryReadDic(dataB, (byte)33, out System.Collections.IList yishen))
+            if (GameUtils.TryReadDic(dataB, 33, out System.Collections.IList yishen))
             {
                 foreach (var dic in yishen)
                 {
                     GameUtils.TryReadDic(
                         (System.Collections.Generic.Dictionary<byte, object>)dic,
-                        (byte)1,
+                        1,
                         out string type
                     );
                     GameUtils.TryReadDic(
                         (System.Collections.Generic.Dictionary<byte, object>)dic,
-                        (byte)2,
+                        2,
                         out string value
                     );
                     GameUtils.TryReadDic(
                         (System.Collections.Generic.Dictionary<byte, object>)dic,
-                        (byte)3,
+                        3,
                         out float quality
                     );
                     type = "<color=#"

@@ -70,9 +70,9 @@ public class 洪荒道场视图 : BaseViewModel<洪荒道场视图>
 
         foreach (System.Collections.Generic.Dictionary<byte, object> dic in data)
         {
-            GameUtils.TryReadDic(dic, (byte)1, out DaoChangType dc_id);
-            GameUtils.TryReadDic(dic, (byte)2, out long num);
-            GameUtils.TryReadDic(dic, (byte)3, out int 个人分数);
+            GameUtils.TryReadDic(dic, 1, out DaoChangType dc_id);
+            GameUtils.TryReadDic(dic, 2, out long num);
+            GameUtils.TryReadDic(dic, 3, out int 个人分数);
 
             // A dojo id not in the enum matches no row and is skipped.
             var vm = ItemList.FirstOrDefault(p => p.Id == dc_id);

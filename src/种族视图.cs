@@ -30,18 +30,18 @@ public class 种族视图 : BaseViewModel<种族视图>
         // screen empty rather than showing the previous entries.
         已激活列表.Clear();
         未激活列表.Clear();
-        if (GameUtils.TryReadDic(response.Parameters, (byte)1, out IList 种族))
+        if (GameUtils.TryReadDic(response.Parameters, 1, out IList 种族))
         {
             // Each entry must be a Dictionary<byte, object>; any other element type makes the
             // foreach cast throw.
             foreach (Dictionary<byte, object> item in 种族)
             {
-                GameUtils.TryReadDic(item, (byte)0, out ObjectId id);
-                GameUtils.TryReadDic(item, (byte)3, out string name);
-                GameUtils.TryReadDic(item, (byte)4, out int level);
-                GameUtils.TryReadDic(item, (byte)2, out string type);
+                GameUtils.TryReadDic(item, 0, out ObjectId id);
+                GameUtils.TryReadDic(item, 3, out string name);
+                GameUtils.TryReadDic(item, 4, out int level);
+                GameUtils.TryReadDic(item, 2, out string type);
 
-                GameUtils.TryReadDic(item, (byte)13, out bool isUsed);
+                GameUtils.TryReadDic(item, 13, out bool isUsed);
                 GameUtils.TryReadDic(item, 7, out QualityTypeCode 品质);
                 var vm = new ItemViewModel() { Id = id, 名字 = name, 分类 = type,等级=level, 品质 = 品质, 颜色 = Color.red, 是否已装备 = isUsed };
                 vm.颜色 = GameUtils.ToQualityColor(品质);

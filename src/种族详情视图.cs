@@ -89,16 +89,16 @@ public class 种族详情视图 : BaseViewModel<种族详情视图>
     /// </summary>
     private void On详情(EventData response)
     {
-        GameUtils.TryReadDic(response.Parameters, (byte)3, out string occName);
-        GameUtils.TryReadDic(response.Parameters, (byte)2, out string category);
-        GameUtils.TryReadDic(response.Parameters, (byte)4, out int occLevel);
+        GameUtils.TryReadDic(response.Parameters, 3, out string occName);
+        GameUtils.TryReadDic(response.Parameters, 2, out string category);
+        GameUtils.TryReadDic(response.Parameters, 4, out int occLevel);
 
-        GameUtils.TryReadDic(response.Parameters, (byte)13, out bool isUsed);
+        GameUtils.TryReadDic(response.Parameters, 13, out bool isUsed);
         GameUtils.TryReadDic(response.Parameters, 7, out QualityTypeCode code);
-        GameUtils.TryReadDic(response.Parameters, (byte)0, out ObjectId id);
-        GameUtils.TryReadDic(response.Parameters, (byte)22, out int n);
-        GameUtils.TryReadDic(response.Parameters, (byte)23, out int n2);
-        GameUtils.TryReadDic(response.Parameters, (byte)24, out int n3);
+        GameUtils.TryReadDic(response.Parameters, 0, out ObjectId id);
+        GameUtils.TryReadDic(response.Parameters, 22, out int n);
+        GameUtils.TryReadDic(response.Parameters, 23, out int n2);
+        GameUtils.TryReadDic(response.Parameters, 24, out int n3);
         // Keys 22, 23 and 24 hold the three costs, in the order of these three properties.
         消耗元宝 = n;
         消耗银币 = n2;
@@ -112,12 +112,12 @@ public class 种族详情视图 : BaseViewModel<种族详情视图>
         颜色 = GameUtils.ToQualityColor(code);
         // The stat list is cleared before reading, so a reply without key 9 shows no stats.
         属性列表.Clear();
-        if (GameUtils.TryReadDic(response.Parameters, (byte)9, out IList occupation属性列表))
+        if (GameUtils.TryReadDic(response.Parameters, 9, out IList occupation属性列表))
         {
             foreach (Dictionary<byte, object> item in occupation属性列表)
             {
-                GameUtils.TryReadDic(item, (byte)1, out string n8);
-                GameUtils.TryReadDic(item, (byte)2, out string n5);
+                GameUtils.TryReadDic(item, 1, out string n8);
+                GameUtils.TryReadDic(item, 2, out string n5);
                 属性列表.Add(new 人物界面视图.GainItemViewModel() { Name = n8, GainValue = n5 });
             }
         }

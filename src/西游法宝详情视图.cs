@@ -123,7 +123,7 @@ public class 西游法宝详情视图:BaseViewModel<西游法宝详情视图>
             {
                 // The attribute name sits under key 1, while the value uses the named parameter
                 // code.
-                GameUtils.TryReadDic(item, (byte)1, out string 属性名);
+                GameUtils.TryReadDic(item, 1, out string 属性名);
                 GameUtils.TryReadDic(item, COMM.ParameterCode.数值, out string 属性值);
                 this.属性列表.Add(new 人物界面视图.GainItemViewModel
                 {

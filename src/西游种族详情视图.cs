@@ -111,7 +111,7 @@ public class 西游种族详情视图:BaseViewModel<西游种族详情视图>
             // List entries are cast to Dictionary<byte, object>; another element type throws.
             foreach (Dictionary<byte, object> item in 列表)
             {
-                GameUtils.TryReadDic(item, (byte)1, out string 属性名);
+                GameUtils.TryReadDic(item, 1, out string 属性名);
                 GameUtils.TryReadDic(item, COMM.ParameterCode.数值, out string 属性值);
                 this.属性列表.Add(new 人物界面视图.GainItemViewModel
                 {

@@ -58,7 +58,7 @@ public class 西游装备视图 : BaseViewModel<西游装备视图>
     /// </summary>
     private void On洪荒_装备_添加_未激活(EventData response)
     {
-        GameUtils.TryReadDic<ObjectId>(response.Parameters, (byte)0, out ObjectId id);
+        GameUtils.TryReadDic<ObjectId>(response.Parameters, 0, out ObjectId id);
         Debug.LogFormat("On洪荒_装备_添加_未激活{0}", id);
         var item = new ItemViewModel();
         item.Update(GameUtils.ToDic(response.Parameters));
@@ -71,7 +71,7 @@ public class 西游装备视图 : BaseViewModel<西游装备视图>
     /// </summary>
     private void On洪荒_装备_添加_已激活(EventData response)
     {
-        GameUtils.TryReadDic(response.Parameters, (byte)14, out XYItemEquipmentType equipmentType);
+        GameUtils.TryReadDic(response.Parameters, 14, out XYItemEquipmentType equipmentType);
         Debug.LogFormat("On洪荒_装备_添加_已激活{0}", equipmentType);
         var v = 已装备列表.FirstOrDefault(p => p.分类 == equipmentType);
         v?.Update(GameUtils.ToDic(response.Parameters));
@@ -83,7 +83,7 @@ public class 西游装备视图 : BaseViewModel<西游装备视图>
     /// </summary>
     private void On洪荒_装备_删除_未激活(EventData response)
     {
-        GameUtils.TryReadDic<ObjectId>(response.Parameters, (byte)1, out ObjectId id);
+        GameUtils.TryReadDic<ObjectId>(response.Parameters, 1, out ObjectId id);
         Debug.LogFormat("On洪荒_装备_删除_未激活{0}", id);
         var v = ItemList.FirstOrDefault(p => p.Id == id);
         if (v != null)
@@ -98,7 +98,7 @@ public class 西游装备视图 : BaseViewModel<西游装备视图>
     /// </summary>
     private void On洪荒_装备_删除_已激活(EventData response)
     {
-        GameUtils.TryReadDic<ObjectId>(response.Parameters, (byte)1, out ObjectId id);
+        GameUtils.TryReadDic<ObjectId>(response.Parameters, 1, out ObjectId id);
         Debug.LogFormat("On洪荒_装备_删除_已激活{0}", id);
         var v = 已装备列表.FirstOrDefault(p => p.Id == id);
         v?.Reset();
@@ -268,18 +268,18 @@ public class 西游装备视图 : BaseViewModel<西游装备视图>
         {
             i.Reset();
         }
-        if (GameUtils.TryReadDic(response.Parameters, (byte)1, out System.Collections.IList dd))
+        if (GameUtils.TryReadDic(response.Parameters, 1, out System.Collections.IList dd))
         {
             foreach (Dictionary<byte, object> item in dd)
             {
-                GameUtils.TryReadDic(item, (byte)14, out XYItemEquipmentType equipmentType);
+                GameUtils.TryReadDic(item, 14, out XYItemEquipmentType equipmentType);
                 var v = 已装备列表.FirstOrDefault(p => p.分类 == equipmentType);
                 v?.Update(item);
             }
         }
         // Key 2 carries the set the server considers active, and it becomes the one shown as
         // selected.
-        GameUtils.TryReadDic(response.Parameters, (byte)2, out SlotTypeId slotTypeId);
+        GameUtils.TryReadDic(response.Parameters, 2, out SlotTypeId slotTypeId);
         ActiveSlotId = slotTypeId;
         Debug.LogFormat("On洪荒_装备_已装备列表:" + dd?.Count + "," + ActiveSlotId);
     }
@@ -315,21 +315,21 @@ public class 西游装备视图 : BaseViewModel<西游装备视图>
     private void On洪荒_装备_未装备列表(EventData response)
     {
         ItemList.Clear();
-        if (GameUtils.TryReadDic(response.Parameters, (byte)1, out System.Collections.IList dd))
+        if (GameUtils.TryReadDic(response.Parameters, 1, out System.Collections.IList dd))
         {
             foreach (Dictionary<byte, object> item in dd)
             {
-                GameUtils.TryReadDic<ObjectId>(item, (byte)0, out ObjectId Id);
-                GameUtils.TryReadDic<bool>(item, (byte)13, out bool isLock);
-                GameUtils.TryReadDic<XYItemEquipmentType>(item, (byte)14, out XYItemEquipmentType 分类);
+                GameUtils.TryReadDic<ObjectId>(item, 0, out ObjectId Id);
+                GameUtils.TryReadDic<bool>(item, 13, out bool isLock);
+                GameUtils.TryReadDic<XYItemEquipmentType>(item, 14, out XYItemEquipmentType 分类);
 
                 var itemViewModel = new ItemViewModel();
                 itemViewModel.Update(item);
                 ItemList.Add(itemViewModel);
             }
         }
-        GameUtils.TryReadDic(response.Parameters, (byte)2, out int 当前页);
-        GameUtils.TryReadDic(response.Parameters, (byte)3, out int 总页数);
+        GameUtils.TryReadDic(response.Parameters, 2, out int 当前页);
+        GameUtils.TryReadDic(response.Parameters, 3, out int 总页数);
         this.当前页 = 当前页;
         this.总页数 = 总页数;
     }
@@ -415,11 +415,11 @@ public class 西游装备视图 : BaseViewModel<西游装备视图>
         /// </summary>
         public void Update(Dictionary<byte, object> dic)
         {
-            GameUtils.TryReadDic(dic, (byte)0, out ObjectId Id);
-            GameUtils.TryReadDic(dic, (byte)3, out string 名字);
-            GameUtils.TryReadDic(dic, (byte)14, out XYItemEquipmentType 分类);
-            GameUtils.TryReadDic(dic, (byte)4, out int 等级);
-            GameUtils.TryReadDic(dic, (byte)7, out QualityTypeCode 品质);
+            GameUtils.TryReadDic(dic, 0, out ObjectId Id);
+            GameUtils.TryReadDic(dic, 3, out string 名字);
+            GameUtils.TryReadDic(dic, 14, out XYItemEquipmentType 分类);
+            GameUtils.TryReadDic(dic, 4, out int 等级);
+            GameUtils.TryReadDic(dic, 7, out QualityTypeCode 品质);
             this.Id = Id;
             this.名字 = 名字;
             this.品质 = 品质;

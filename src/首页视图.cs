@@ -36,11 +36,11 @@ public class 首页视图 : BaseViewModel<首页视图>
             foreach (System.Collections.Generic.Dictionary<byte, object> item in items)
             {
                 // Item keys: 0 id as short, 1 type, 3 name, 11 and 12 level range.
-                GameUtils.TryReadDic(item, (byte)0,  out short id);
-                GameUtils.TryReadDic(item, (byte)3,  out string name);
-                GameUtils.TryReadDic(item, (byte)1,  out string type);
-                GameUtils.TryReadDic(item, (byte)11, out int __最低等级);
-                GameUtils.TryReadDic(item, (byte)12, out int __最高等级);
+                GameUtils.TryReadDic(item, 0,  out short id);
+                GameUtils.TryReadDic(item, 3,  out string name);
+                GameUtils.TryReadDic(item, 1,  out string type);
+                GameUtils.TryReadDic(item, 11, out int __最低等级);
+                GameUtils.TryReadDic(item, 12, out int __最高等级);
                 var vm = new ItemViewModel
                          {
                              Id   = id,
