@@ -94,12 +94,12 @@ public class 主神基地详情视图: BaseViewModel<主神基地详情视图>
     {
         // The base id is sent as a single byte, in the same form as the detail and upgrade
         // requests.
-        NetworkFactory.SendOperationEvent((Hope.Common.Code.OperationEventCode)Hope.Common.Code.OperationEventCode.主神基地_生产, new object[]{(byte)主神基地首页视图.BaseTypeId});
+        NetworkFactory.SendOperationEvent(Hope.Common.Code.OperationEventCode.主神基地_生产, new object[]{(byte)主神基地首页视图.BaseTypeId});
     }
 
     private void 点击升级按钮()
     {
-        NetworkFactory.SendOperationEvent((Hope.Common.Code.OperationEventCode)Hope.Common.Code.OperationEventCode.主神基地_升级, new object[]{(byte)主神基地首页视图.BaseTypeId});
+        NetworkFactory.SendOperationEvent(Hope.Common.Code.OperationEventCode.主神基地_升级, new object[]{(byte)主神基地首页视图.BaseTypeId});
     }
 
     public ICommand 升级按钮
@@ -199,6 +199,6 @@ public class 主神基地详情视图: BaseViewModel<主神基地详情视图>
     public override void OnShowStart()
     {
         Debug.LogFormat($"主神基地详情视图,OnShowStart");
-        NetworkFactory.SendOperationEvent((Hope.Common.Code.OperationEventCode)Hope.Common.Code.OperationEventCode.主神基地详情视图, new object[]{(byte)主神基地首页视图.BaseTypeId});
+        NetworkFactory.SendOperationEvent(Hope.Common.Code.OperationEventCode.主神基地详情视图, new object[]{(byte)主神基地首页视图.BaseTypeId});
     }
 }

@@ -30,7 +30,7 @@ public class 主神基地首页视图: BaseViewModel<主神基地首页视图>
     public override void OnShowStart()
     {
         // Sends a claim for produced goods every time the page is shown, with no arguments.
-        NetworkFactory.SendOperationEvent((short)(Hope.Common.Code.OperationEventCode)Hope.Common.Code.OperationEventCode.基地领取产物, new object[]{ });
+        NetworkFactory.SendOperationEvent((short)Hope.Common.Code.OperationEventCode.基地领取产物, new object[]{ });
     }
 
     /// <summary>

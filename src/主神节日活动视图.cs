@@ -133,7 +133,7 @@ public class 主神节日活动视图: BaseViewModel<主神节日活动视图>
     /// </summary>
     private void 点击按钮(主神活动视图 vm)
     {
-        NetworkFactory.SendOperationEvent((Hope.Common.Code.OperationEventCode)Hope.Common.Code.OperationEventCode.节日活动_领取物品, new object[]{vm.ItemId});
+        NetworkFactory.SendOperationEvent(Hope.Common.Code.OperationEventCode.节日活动_领取物品, new object[]{vm.ItemId});
     }
 
     /// <summary>
@@ -163,30 +163,30 @@ public class 主神节日活动视图: BaseViewModel<主神节日活动视图>
 
         if (t == PageTab.页面1)
         {
-            NetworkFactory.SendOperationEvent((Hope.Common.Code.OperationEventCode)Hope.Common.Code.OperationEventCode.节日活动_请求面板详情, new object[]{(byte)1});
+            NetworkFactory.SendOperationEvent(Hope.Common.Code.OperationEventCode.节日活动_请求面板详情, new object[]{(byte)1});
             return;
         }
         if (t == PageTab.页面2)
         {
-            NetworkFactory.SendOperationEvent((Hope.Common.Code.OperationEventCode)Hope.Common.Code.OperationEventCode.节日活动_请求面板详情, new object[]{(byte)2});
+            NetworkFactory.SendOperationEvent(Hope.Common.Code.OperationEventCode.节日活动_请求面板详情, new object[]{(byte)2});
             return;
         }
         if (t == PageTab.页面3)
         {
-            NetworkFactory.SendOperationEvent((Hope.Common.Code.OperationEventCode)Hope.Common.Code.OperationEventCode.节日活动_请求面板详情, new object[]{(byte)3});
+            NetworkFactory.SendOperationEvent(Hope.Common.Code.OperationEventCode.节日活动_请求面板详情, new object[]{(byte)3});
             return;
         }
         if (t == PageTab.页面4)
         {
-            NetworkFactory.SendOperationEvent((Hope.Common.Code.OperationEventCode)Hope.Common.Code.OperationEventCode.节日活动_请求面板详情, new object[]{(byte)4});
+            NetworkFactory.SendOperationEvent(Hope.Common.Code.OperationEventCode.节日活动_请求面板详情, new object[]{(byte)4});
             return;
         }
         if (t == PageTab.页面5)
         {
-            NetworkFactory.SendOperationEvent((Hope.Common.Code.OperationEventCode)Hope.Common.Code.OperationEventCode.节日活动_请求面板详情, new object[]{(byte)5});
+            NetworkFactory.SendOperationEvent(Hope.Common.Code.OperationEventCode.节日活动_请求面板详情, new object[]{(byte)5});
             return;
         }
-        NetworkFactory.SendOperationEvent((Hope.Common.Code.OperationEventCode)Hope.Common.Code.OperationEventCode.节日活动_请求面板详情, new object[]{(byte)1});
+        NetworkFactory.SendOperationEvent(Hope.Common.Code.OperationEventCode.节日活动_请求面板详情, new object[]{(byte)1});
     }
 
 

@@ -78,7 +78,7 @@ public class 人物界面视图: BaseViewModel<人物界面视图>
     /// </summary>
     private void 点击确认改名按钮()
     {
-        NetworkFactory.SendOperationEvent((Hope.Common.Code.OperationEventCode)Hope.Common.Code.OperationEventCode.角色_改名, new object[]{新名字});
+        NetworkFactory.SendOperationEvent(Hope.Common.Code.OperationEventCode.角色_改名, new object[]{新名字});
     }
 
     private void 点击关闭改名按钮()
@@ -234,7 +234,7 @@ public class 人物界面视图: BaseViewModel<人物界面视图>
     public override void OnShowStart()
     {
         Debug.LogFormat("人物界面on show start");
-        NetworkFactory.SendOperationEvent((Hope.Common.Code.OperationEventCode)Hope.Common.Code.OperationEventCode.洪荒_人物信息, new object[]{});
-        NetworkFactory.SendOperationEvent((Hope.Common.Code.OperationEventCode)Hope.Common.Code.OperationEventCode.洪荒_人物属性, new object[]{});
+        NetworkFactory.SendOperationEvent(Hope.Common.Code.OperationEventCode.洪荒_人物信息, new object[]{});
+        NetworkFactory.SendOperationEvent(Hope.Common.Code.OperationEventCode.洪荒_人物属性, new object[]{});
     }
 }

@@ -434,7 +434,7 @@ public class 西游装备视图 : BaseViewModel<西游装备视图>
         /// </summary>
         private void 点击按钮()
         {
-            if ((int)NetworkFactory.StatusCode != (int)StatusCode.Connect)
+            if (NetworkFactory.StatusCode != StatusCode.Connect)
             {
                 小提示视图.ShowMessage($"网络状态异常：{NetworkFactory.StatusCode},{网络重连视图.AutoConnectAmount}");
                 return;
