@@ -45,9 +45,9 @@ public class 种族详情视图 : BaseViewModel<种族详情视图>
 
     private void On重置按钮()
     {
-        // The reset request goes out under a raw numeric operation code with the current Id, and
+        // The reset request goes out as a short operation code with the current Id, and
         // the page stays open.
-        NetworkFactory.SendOperationEvent((short)9080, Id);
+        NetworkFactory.SendOperationEvent((short)OperationEventCode.洪荒_种族_重置, Id);
     }
 
     private void On卸下按钮()

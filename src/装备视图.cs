@@ -241,19 +241,19 @@ public class 装备视图 : BaseViewModel<装备视图>
     {
         // Quality code 1 matches the white entry at index 1 of QualityOptions. Green, blue and red
         // use 2, 3 and 4.
-        SendOperationEvent(OperationEventCode.洪荒_装备_一键出售, (byte)1);
+        SendOperationEvent(OperationEventCode.洪荒_装备_一键出售, (byte)QualityTypeCode.白色);
     }
     private void 点击一键出售绿色按钮()
     {
-        SendOperationEvent(OperationEventCode.洪荒_装备_一键出售, (byte)2);
+        SendOperationEvent(OperationEventCode.洪荒_装备_一键出售, (byte)QualityTypeCode.绿色);
     }
     private void 点击一键出售蓝色按钮()
     {
-        SendOperationEvent(OperationEventCode.洪荒_装备_一键出售, (byte)3);
+        SendOperationEvent(OperationEventCode.洪荒_装备_一键出售, (byte)QualityTypeCode.蓝色);
     }
     private void 点击一键出售红色按钮()
     {
-        SendOperationEvent(OperationEventCode.洪荒_装备_一键出售, (byte)4);
+        SendOperationEvent(OperationEventCode.洪荒_装备_一键出售, (byte)QualityTypeCode.红色);
     }
     private void 点击仓库按钮()
     {

@@ -77,7 +77,7 @@ public class 西游装备详情视图 : BaseViewModel<西游装备详情视图>
     void On交换炼化按钮()
     {
         //同时发送两个装备id过去，只有在身上和背包各有一个的时候才能用，确保传过来的id是一个
-        NetworkFactory.SendOperationEvent((short)9084, IdA, IdB); 
+        NetworkFactory.SendOperationEvent((short)OperationEventCode.洪荒_装备_交换炼化, IdA, IdB); 
 
     }
     void On炼化按钮()
@@ -95,7 +95,7 @@ public class 西游装备详情视图 : BaseViewModel<西游装备详情视图>
         // The page is hidden before the request so it does not linger over the reply; refine,
         // replace and swap keep it open to show the new result.
         _view.Hide();
-        NetworkFactory.SendOperationEvent((short)9053, IdA);
+        NetworkFactory.SendOperationEvent((short)OperationEventCode.洪荒_装备_脱下, IdA);
     }
 
     private void On装备按钮()
