@@ -152,10 +152,10 @@ public class 洪荒阵法详情视图:BaseViewModel<洪荒阵法详情视图>
     {
         // Each TryReadDic result is ignored, so a missing key leaves that local at its default
         // (null, 0, false) and it is still assigned to the property.
-        GameUtils.TryReadDic(response.Parameters, 3, out string _名字);
-        GameUtils.TryReadDic(response.Parameters, 2, out string _分类);
-        GameUtils.TryReadDic(response.Parameters, 4, out int _等级);
-        GameUtils.TryReadDic(response.Parameters, 13, out bool _是否已装备);
+        GameUtils.TryReadDic(response.Parameters, 3, out string 名字);
+        GameUtils.TryReadDic(response.Parameters, 2, out string 分类);
+        GameUtils.TryReadDic(response.Parameters, 4, out int 等级);
+        GameUtils.TryReadDic(response.Parameters, 13, out bool 是否已装备);
         GameUtils.TryReadDic(response.Parameters, 7, out QualityTypeCode quality);
         GameUtils.TryReadDic(response.Parameters, 0, out ObjectId Id);
         GameUtils.TryReadDic(response.Parameters, 19, out int 消耗);
@@ -164,10 +164,10 @@ public class 洪荒阵法详情视图:BaseViewModel<洪荒阵法详情视图>
         this.消耗 = 消耗;
         this.介绍 = 介绍;
         this.Id = Id;
-        this.名字 = _名字;
-        this.分类 = _分类;
-        this.等级 = _等级;
-        this.是否已装备 = _是否已装备;
+        this.名字 = 名字;
+        this.分类 = 分类;
+        this.等级 = 等级;
+        this.是否已装备 = 是否已装备;
         this.颜色 = GameUtils.ToQualityColor(quality);
         // Cleared before refilling so attributes from the previously shown formation do not
         // remain.
@@ -176,10 +176,10 @@ public class 洪荒阵法详情视图:BaseViewModel<洪荒阵法详情视图>
         {
             // Each item must be a Dictionary<byte, object>; any other element type makes the cast
             // throw.
-            foreach (Dictionary<byte, object> p in list)
+            foreach (Dictionary<byte, object> item in list)
             {
-                GameUtils.TryReadDic(p, 1, out string name);
-                GameUtils.TryReadDic(p, 2, out string value);
+                GameUtils.TryReadDic(item, 1, out string name);
+                GameUtils.TryReadDic(item, 2, out string value);
                 属性列表.Add(new 人物界面视图.GainItemViewModel { Name = name, GainValue = value });
             }
         }

@@ -96,13 +96,13 @@ public class 种族详情视图 : BaseViewModel<种族详情视图>
         GameUtils.TryReadDic(response.Parameters, 13, out bool isUsed);
         GameUtils.TryReadDic(response.Parameters, 7, out QualityTypeCode code);
         GameUtils.TryReadDic(response.Parameters, 0, out ObjectId id);
-        GameUtils.TryReadDic(response.Parameters, 22, out int n);
-        GameUtils.TryReadDic(response.Parameters, 23, out int n2);
-        GameUtils.TryReadDic(response.Parameters, 24, out int n3);
+        GameUtils.TryReadDic(response.Parameters, 22, out int cost元宝);
+        GameUtils.TryReadDic(response.Parameters, 23, out int cost银币);
+        GameUtils.TryReadDic(response.Parameters, 24, out int cost灵石);
         // Keys 22, 23 and 24 hold the three costs, in the order of these three properties.
-        消耗元宝 = n;
-        消耗银币 = n2;
-        消耗灵石 = n3;
+        消耗元宝 = cost元宝;
+        消耗银币 = cost银币;
+        消耗灵石 = cost灵石;
         Debug.LogFormat("isUsed=" + isUsed);
         Id = id;
         名字 = occName;
@@ -116,9 +116,9 @@ public class 种族详情视图 : BaseViewModel<种族详情视图>
         {
             foreach (Dictionary<byte, object> item in occupation属性列表)
             {
-                GameUtils.TryReadDic(item, 1, out string n8);
-                GameUtils.TryReadDic(item, 2, out string n5);
-                属性列表.Add(new 人物界面视图.GainItemViewModel() { Name = n8, GainValue = n5 });
+                GameUtils.TryReadDic(item, 1, out string attrName);
+                GameUtils.TryReadDic(item, 2, out string attrValue);
+                属性列表.Add(new 人物界面视图.GainItemViewModel() { Name = attrName, GainValue = attrValue });
             }
         }
         // The page opens only once the reply arrives, after every bound value has been set.

@@ -110,8 +110,8 @@ public class 篮球装备视图 : BaseViewModel<篮球装备视图>
     /// </summary>
     private void On洪荒_装备_添加_未激活(EventData response)
     {
-        GameUtils.TryReadDic(response.Parameters, 0, out ObjectId _w_id);
-        Debug.LogFormat("On洪荒_装备_添加_未激活{0}", _w_id);
+        GameUtils.TryReadDic(response.Parameters, 0, out ObjectId id);
+        Debug.LogFormat("On洪荒_装备_添加_未激活{0}", id);
         ItemViewModel item = new ItemViewModel();
         item.Update(GameUtils.ToDic(response.Parameters));
         ItemList.Add(item);
@@ -123,9 +123,9 @@ public class 篮球装备视图 : BaseViewModel<篮球装备视图>
     /// </summary>
     private void On洪荒_装备_添加_已激活(EventData response)
     {
-        GameUtils.TryReadDic(response.Parameters, 14, out LQItemEquipmentType LQItemEquipmentType);
-        Debug.LogFormat("On洪荒_装备_添加_已激活{0}", LQItemEquipmentType);
-        已装备列表.FirstOrDefault((p) => p.分类 == LQItemEquipmentType)?.Update(GameUtils.ToDic(response.Parameters));
+        GameUtils.TryReadDic(response.Parameters, 14, out LQItemEquipmentType equipmentType);
+        Debug.LogFormat("On洪荒_装备_添加_已激活{0}", equipmentType);
+        已装备列表.FirstOrDefault((p) => p.分类 == equipmentType)?.Update(GameUtils.ToDic(response.Parameters));
     }
 
     private void On洪荒_装备_删除_未激活(EventData response)
@@ -337,15 +337,15 @@ public class 篮球装备视图 : BaseViewModel<篮球装备视图>
         }
         if (GameUtils.TryReadDic(response.Parameters, 1, out System.Collections.IList list))
         {
-            foreach (Dictionary<byte, object> item2 in list)
+            foreach (Dictionary<byte, object> dic in list)
             {
-                GameUtils.TryReadDic(item2, 14, out LQItemEquipmentType equipmentType);
-                已装备列表.FirstOrDefault((p) => p.分类 == equipmentType)?.Update(item2);
+                GameUtils.TryReadDic(dic, 14, out LQItemEquipmentType equipmentType);
+                已装备列表.FirstOrDefault((p) => p.分类 == equipmentType)?.Update(dic);
             }
         }
 
-        GameUtils.TryReadDic(response.Parameters, 2, out SlotTypeId _w_ActiveSlotId);
-        ActiveSlotId = _w_ActiveSlotId;
+        GameUtils.TryReadDic(response.Parameters, 2, out SlotTypeId slotTypeId);
+        ActiveSlotId = slotTypeId;
         Debug.LogFormat("On洪荒_装备_已装备列表:{0},{1}", list?.Count, ActiveSlotId);
     }
 
@@ -362,19 +362,19 @@ public class 篮球装备视图 : BaseViewModel<篮球装备视图>
             {
                 // These values are read but never used. ItemViewModel.Update reads the same keys
                 // on its own.
-                GameUtils.TryReadDic(item, 0, out ObjectId _w_id);
-                GameUtils.TryReadDic(item, 13, out bool _w_解锁状态);
-                GameUtils.TryReadDic(item, 14, out LQItemEquipmentType LQItemEquipmentType);
-                ItemViewModel item2 = new ItemViewModel();
-                item2.Update(item);
-                ItemList.Add(item2);
+                GameUtils.TryReadDic(item, 0, out ObjectId id);
+                GameUtils.TryReadDic(item, 13, out bool unlockState);
+                GameUtils.TryReadDic(item, 14, out LQItemEquipmentType equipmentType);
+                ItemViewModel viewModel = new ItemViewModel();
+                viewModel.Update(item);
+                ItemList.Add(viewModel);
             }
         }
 
-        GameUtils.TryReadDic(response.Parameters, 2, out int _w_当前页);
-        GameUtils.TryReadDic(response.Parameters, 3, out int _w_总页数);
-        当前页 = _w_当前页;
-        总页数 = _w_总页数;
+        GameUtils.TryReadDic(response.Parameters, 2, out int page);
+        GameUtils.TryReadDic(response.Parameters, 3, out int pageCount);
+        当前页 = page;
+        总页数 = pageCount;
     }
 
     public int LevelIndex
@@ -704,17 +704,17 @@ public class 篮球装备视图 : BaseViewModel<篮球装备视图>
         /// </summary>
         public void Update(Dictionary<byte, object> dic)
         {
-            GameUtils.TryReadDic(dic, 0, out ObjectId _w_Id);
-            GameUtils.TryReadDic(dic, 3, out string _w_名字);
-            GameUtils.TryReadDic(dic, 14, out LQItemEquipmentType _w_分类);
-            GameUtils.TryReadDic(dic, 4, out int _w_等级);
-            GameUtils.TryReadDic(dic, 7, out QualityTypeCode _w_品质);
-            Id = _w_Id;
-            名字 = _w_名字;
-            品质 = _w_品质;
-            等级 = _w_等级;
-            颜色 = GameUtils.ToQualityColor(_w_品质);
-            分类 = _w_分类;
+            GameUtils.TryReadDic(dic, 0, out ObjectId id);
+            GameUtils.TryReadDic(dic, 3, out string name);
+            GameUtils.TryReadDic(dic, 14, out LQItemEquipmentType equipmentType);
+            GameUtils.TryReadDic(dic, 4, out int level);
+            GameUtils.TryReadDic(dic, 7, out QualityTypeCode quality);
+            Id = id;
+            名字 = name;
+            品质 = quality;
+            等级 = level;
+            颜色 = GameUtils.ToQualityColor(quality);
+            分类 = equipmentType;
         }
 
         /// <summary>

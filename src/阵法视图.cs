@@ -112,9 +112,9 @@ public class 阵法视图 : BaseViewModel<阵法视图>
             {
                 item.TryReadDic<ObjectId>(0, out var id);
                 item.TryReadDic<string>(3, out var name);
-                item.TryReadDic<string>(2, out var m);
+                item.TryReadDic<string>(2, out var category);
                 item.TryReadDic<int>(5, out var number);
-                item.TryReadDic<bool>(13, out var f);
+                item.TryReadDic<bool>(13, out var isActive);
                 item.TryReadDic<QualityTypeCode>(7, out var qual);
                 item.TryReadDic<int>(4, out var grade);
                 var vm = new ItemViewModel()
@@ -124,7 +124,7 @@ public class 阵法视图 : BaseViewModel<阵法视图>
                     拥有数量 = number,
                     品质 = qual,
                     颜色 = Color.red,
-                    分类 = m,
+                    分类 = category,
                     等级 = grade,
                 };
 
@@ -136,7 +136,7 @@ public class 阵法视图 : BaseViewModel<阵法视图>
                 // panel then opens when the server answers with its detail event.
                 vm.按钮=new DelegateCommand(() => 点击按钮(vm));
 
-                if (f)
+                if (isActive)
                 {
                     已激活列表.Add(vm);
                 }

@@ -39,15 +39,15 @@ public class 首页视图 : BaseViewModel<首页视图>
                 GameUtils.TryReadDic(item, 0,  out short id);
                 GameUtils.TryReadDic(item, 3,  out string name);
                 GameUtils.TryReadDic(item, 1,  out string type);
-                GameUtils.TryReadDic(item, 11, out int __最低等级);
-                GameUtils.TryReadDic(item, 12, out int __最高等级);
+                GameUtils.TryReadDic(item, 11, out int minLevel);
+                GameUtils.TryReadDic(item, 12, out int maxLevel);
                 var vm = new ItemViewModel
                          {
                              Id   = id,
                              名字   = name,
                              类型   = type,
-                             最低等级 = __最低等级,
-                             最高等级 = __最高等级,
+                             最低等级 = minLevel,
+                             最高等级 = maxLevel,
                          };
                 // Replaces the command set in the ItemViewModel constructor, so the type-based
                 // signal there is not what this button sends.
@@ -57,8 +57,8 @@ public class 首页视图 : BaseViewModel<首页视图>
         }
 
         // Read even when the list is missing; an absent key leaves the flag false.
-        GameUtils.TryReadDic(response.Parameters, 2, out bool __节日活动已开启);
-        this.节日活动已开启 = __节日活动已开启;
+        GameUtils.TryReadDic(response.Parameters, 2, out bool isHolidayEventOpen);
+        this.节日活动已开启 = isHolidayEventOpen;
     }
 
     private void 点击按钮(ItemViewModel vm)
