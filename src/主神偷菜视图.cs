@@ -107,14 +107,14 @@ public class 主神偷菜视图 : BaseViewModel<主神偷菜视图>
 
     private void On主神偷菜视图_玩家列表(EventData response)
     {
-        IList ilist;
+        IList list;
         // Key 1 holds the rows; each row is a byte-keyed dictionary with 1 = player id, 2 = name
         // and 3 = quality.
-        GameUtils.TryReadDic(response.Parameters, 1, out ilist);
-        Debug.LogFormat("收到了玩家数量="+ilist.Count);
+        GameUtils.TryReadDic(response.Parameters, 1, out list);
+        Debug.LogFormat("收到了玩家数量="+list.Count);
         // Each reply replaces the list, so only the current page is kept.
         ItemList.Clear();
-        foreach (Dictionary<byte, object> item in ilist)
+        foreach (Dictionary<byte, object> item in list)
         {
             GameUtils.TryReadDic(item, 1, out int playerId);
             GameUtils.TryReadDic(item, 2, out string 名字);

@@ -52,12 +52,12 @@ public class 主神基地详情视图: BaseViewModel<主神基地详情视图>
 
         // Requirement keys sit at Parameter11–13 and owned amounts at Parameter21–23, so the same
         // resource shares a last digit: 11 with 21, 12 with 22, 13 with 23.
-        GameUtils.TryReadDic(response.Parameters,GameManager.Parameter11, out int needMineral);
-        GameUtils.TryReadDic(response.Parameters,GameManager.Parameter12, out int needFruit);
+        GameUtils.TryReadDic(response.Parameters,GameManager.Parameter11, out int needWater);
+        GameUtils.TryReadDic(response.Parameters,GameManager.Parameter12, out int needFlour);
         GameUtils.TryReadDic(response.Parameters,GameManager.Parameter13, out int needVegetable);
 
-        GameUtils.TryReadDic(response.Parameters,GameManager.Parameter21, out int myMineral);
-        GameUtils.TryReadDic(response.Parameters,GameManager.Parameter22, out int myFruit);
+        GameUtils.TryReadDic(response.Parameters,GameManager.Parameter21, out int myWater);
+        GameUtils.TryReadDic(response.Parameters,GameManager.Parameter22, out int myFlour);
         GameUtils.TryReadDic(response.Parameters,GameManager.Parameter23, out int myVegetable);
         
         GameUtils.TryReadDic(response.Parameters,GameManager.Parameter31, out string name1);
@@ -68,11 +68,11 @@ public class 主神基地详情视图: BaseViewModel<主神基地详情视图>
         // notices that refresh the bindings.
         基地名字 = base_name;
         基地等级 = base_lv;
-        升级所需净水量 = needMineral;
-        升级所需面粉量 = needFruit;
+        升级所需净水量 = needWater;
+        升级所需面粉量 = needFlour;
         升级所需蔬菜量 = needVegetable;
-        当前净水量 = myMineral;
-        当前面粉量 = myFruit;
+        当前净水量 = myWater;
+        当前面粉量 = myFlour;
         当前蔬菜量 = myVegetable;
         当前产量 = current_output;
         下一级产量 = next_output;

@@ -26,17 +26,17 @@ public class 主神战报详情视图: BaseViewModel<主神战报详情视图>
         // A snapshot is taken with ToArray. The count further down is read from the live cache and
         // can differ from the number of lines built if the cache changes in between.
         var messages =  赏金三国战斗视图.MessageCache.ToArray();
-        foreach (var m in messages)
+        foreach (var message in messages)
         {
-            if (m == "战斗开始")
+            if (message == "战斗开始")
             {
                 // The start marker gets no newline, so the next message follows it on the same
                 // line.
-                战报内容 += "<color=orange>【"+m+"】</color>";
+                战报内容 += "<color=orange>【"+message+"】</color>";
             }
             else
             {
-                战报内容 += m + "\n";
+                战报内容 += message + "\n";
             }
         }
         

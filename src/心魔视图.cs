@@ -152,10 +152,10 @@ public class 心魔视图 : BaseViewModel<心魔视图>
             }
         }
         response.Parameters.TryReadDic(2, out int 排行);
-        response.Parameters.TryReadDic(3, out int power2);
+        response.Parameters.TryReadDic(3, out int myPower);
 
         我的排名 = 排行;
-        我的战力 = power2;
+        我的战力 = myPower;
     }
 
     private void 点击按钮(ItemViewModel vm)

@@ -104,12 +104,12 @@ public partial class 法宝详情视图 : BaseViewModel<法宝详情视图>
         属性列表.Clear();
         if (GameUtils.TryReadDic<IList>(response.Parameters, 9, out var goods))
         {
-            foreach (Dictionary<byte, object> vm in goods)
+            foreach (Dictionary<byte, object> item in goods)
             {
-                GameUtils.TryReadDic<string>(vm, 1, out var goodName);
+                GameUtils.TryReadDic<string>(item, 1, out var goodName);
                 // The value is read as a string and shown as it arrives, without number
                 // formatting.
-                GameUtils.TryReadDic<string>(vm, 2, out var goodValue);
+                GameUtils.TryReadDic<string>(item, 2, out var goodValue);
                 属性列表.Add(new 人物界面视图.GainItemViewModel()
                 {
                     Name = goodName,

@@ -316,14 +316,14 @@ public class 洪荒装备详情视图 : BaseViewModel<洪荒装备详情视图>
             GameUtils.TryReadDic(dataA, 4, out int level);
             GameUtils.TryReadDic(dataA, 7, out QualityTypeCode qualityTypeCode);
             GameUtils.TryReadDic(dataA, 0, out ObjectId id);
-            GameUtils.TryReadDic(dataA, 41, out string shenglue);
+            GameUtils.TryReadDic(dataA, 41, out string image);
             GameUtils.TryReadDic(dataA, 8, out int salePrice);
             IdA = id;
             名字A = name;
             分类A = equipmentType;
             等级A = level;
             颜色A = GameUtils.ToQualityColor(qualityTypeCode);
-            图片A = shenglue;
+            图片A = image;
             售价A = salePrice;
 
             属性列表A.Clear();
@@ -443,9 +443,9 @@ public class 洪荒装备详情视图 : BaseViewModel<洪荒装备详情视图>
 
             // Key 33 entries use the refinement colour but go into the main attribute list after
             // the normal and reforged ones, so list order tracks the order they are read.
-            if (GameUtils.TryReadDic(dataA, 33, out System.Collections.IList neverUseDataList))
+            if (GameUtils.TryReadDic(dataA, 33, out System.Collections.IList savedDataList))
             {
-                foreach (var dic in neverUseDataList)
+                foreach (var dic in savedDataList)
                 {
                     GameUtils.TryReadDic(
                         (System.Collections.Generic.Dictionary<byte, object>)dic,
@@ -495,7 +495,7 @@ public class 洪荒装备详情视图 : BaseViewModel<洪荒装备详情视图>
             GameUtils.TryReadDic(dataB, 7, out QualityTypeCode qualityTypeCode);
             GameUtils.TryReadDic(dataB, 0, out ObjectId id);
             GameUtils.TryReadDic(dataB, 15, out bool isLock);
-            GameUtils.TryReadDic(dataB, 41, out string shenglue);
+            GameUtils.TryReadDic(dataB, 41, out string image);
             GameUtils.TryReadDic(dataB, 8, out int salePrice);
 
             Debug.LogFormat("equipmentTypeB=" + equipmentType.ToString());
@@ -506,7 +506,7 @@ public class 洪荒装备详情视图 : BaseViewModel<洪荒装备详情视图>
             等级B = level;
             颜色B = GameUtils.ToQualityColor(qualityTypeCode);
             IsLockB = isLock;
-            图片B = shenglue;
+            图片B = image;
             售价B = salePrice;
             属性列表B.Clear();
             if (GameUtils.TryReadDic(dataB, 9, out System.Collections.IList dataList))
@@ -544,9 +544,9 @@ public class 洪荒装备详情视图 : BaseViewModel<洪荒装备详情视图>
                 }
             }
 
-            if (GameUtils.TryReadDic(dataB, 33, out System.Collections.IList yishen))
+            if (GameUtils.TryReadDic(dataB, 33, out System.Collections.IList savedDataList))
             {
-                foreach (var dic in yishen)
+                foreach (var dic in savedDataList)
                 {
                     GameUtils.TryReadDic(
                         (System.Collections.Generic.Dictionary<byte, object>)dic,

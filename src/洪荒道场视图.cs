@@ -71,7 +71,7 @@ public class 洪荒道场视图 : BaseViewModel<洪荒道场视图>
         foreach (System.Collections.Generic.Dictionary<byte, object> dic in data)
         {
             GameUtils.TryReadDic(dic, 1, out DaoChangType dc_id);
-            GameUtils.TryReadDic(dic, 2, out long num);
+            GameUtils.TryReadDic(dic, 2, out long heat);
             GameUtils.TryReadDic(dic, 3, out int 个人分数);
 
             // A dojo id not in the enum matches no row and is skipped.
@@ -79,7 +79,7 @@ public class 洪荒道场视图 : BaseViewModel<洪荒道场视图>
             if (vm != null)
             {
                 vm.个人分数 = 个人分数;
-                vm.热度 = num;
+                vm.热度 = heat;
             }
         }
 

@@ -643,14 +643,13 @@ public class 装备视图 : BaseViewModel<装备视图>
             GameUtils.TryReadDic(dic, 0, out ObjectId id);
             GameUtils.TryReadDic(dic, 3, out string name);
             GameUtils.TryReadDic(dic, 14, out HHItemEquipmentType subType);
-            GameUtils.TryReadDic(dic, 4, out int configId);
+            GameUtils.TryReadDic(dic, 4, out int level);
             GameUtils.TryReadDic(dic, 7, out QualityTypeCode qualityType);
 
             Id = id;
             名字 = name;
             品质 = qualityType;
-            // 等级 is filled from key 4, read into configId.
-            等级 = configId;
+            等级 = level;
             颜色 = GameUtils.ToQualityColor(qualityType);
             分类 = subType;
         }

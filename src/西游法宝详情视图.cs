@@ -99,7 +99,7 @@ public class 西游法宝详情视图:BaseViewModel<西游法宝详情视图>
         GameUtils.TryReadDic(response.Parameters, COMM.ParameterCode.类型, out string 类型);
         GameUtils.TryReadDic(response.Parameters, COMM.ParameterCode.等级, out int 等级);
         GameUtils.TryReadDic(response.Parameters, COMM.ParameterCode.bool_data, out bool isUsed);
-        GameUtils.TryReadDic(response.Parameters, COMM.ParameterCode.Type, out QualityTypeCode Type2);
+        GameUtils.TryReadDic(response.Parameters, COMM.ParameterCode.Type, out QualityTypeCode quality);
         GameUtils.TryReadDic(response.Parameters, COMM.ParameterCode.ObjectId, out ObjectId Id);
         GameUtils.TryReadDic(response.Parameters, COMM.ParameterCode.消耗元宝, out int 消耗元宝);
         GameUtils.TryReadDic(response.Parameters, COMM.ParameterCode.消耗补天, out int 消耗补天);
@@ -111,7 +111,7 @@ public class 西游法宝详情视图:BaseViewModel<西游法宝详情视图>
         this.分类 = 类型;
         this.等级 = 等级;
         this.是否已装备 = isUsed;
-        this.颜色 = GameUtils.ToQualityColor(Type2);
+        this.颜色 = GameUtils.ToQualityColor(quality);
         // The attribute list is cleared first so that an event with no list shows no attributes
         // rather than those of the previous item.
         this.属性列表.Clear();

@@ -92,7 +92,7 @@ public class 西游种族详情视图:BaseViewModel<西游种族详情视图>
         GameUtils.TryReadDic(response.Parameters, COMM.ParameterCode.类型, out string 类型);
         GameUtils.TryReadDic(response.Parameters, COMM.ParameterCode.等级, out int 等级);
         GameUtils.TryReadDic(response.Parameters, COMM.ParameterCode.bool_data, out bool isUsed);
-        GameUtils.TryReadDic(response.Parameters, COMM.ParameterCode.Type, out QualityTypeCode Type2);
+        GameUtils.TryReadDic(response.Parameters, COMM.ParameterCode.Type, out QualityTypeCode quality);
         GameUtils.TryReadDic(response.Parameters, COMM.ParameterCode.ObjectId, out ObjectId Id);
         GameUtils.TryReadDic(response.Parameters, COMM.ParameterCode.消耗, out int 消耗);
         this.消耗 = 消耗;
@@ -102,7 +102,7 @@ public class 西游种族详情视图:BaseViewModel<西游种族详情视图>
         this.分类 = 类型;
         this.等级 = 等级;
         this.是否已装备 = isUsed;
-        this.颜色 = GameUtils.ToQualityColor(Type2);
+        this.颜色 = GameUtils.ToQualityColor(quality);
         // Cleared before refilling so that a reply without a list leaves no stale attributes on
         // screen.
         this.属性列表.Clear();

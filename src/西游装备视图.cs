@@ -268,9 +268,9 @@ public class 西游装备视图 : BaseViewModel<西游装备视图>
         {
             i.Reset();
         }
-        if (GameUtils.TryReadDic(response.Parameters, 1, out System.Collections.IList dd))
+        if (GameUtils.TryReadDic(response.Parameters, 1, out System.Collections.IList list))
         {
-            foreach (Dictionary<byte, object> item in dd)
+            foreach (Dictionary<byte, object> item in list)
             {
                 GameUtils.TryReadDic(item, 14, out XYItemEquipmentType equipmentType);
                 var v = 已装备列表.FirstOrDefault(p => p.分类 == equipmentType);
@@ -281,7 +281,7 @@ public class 西游装备视图 : BaseViewModel<西游装备视图>
         // selected.
         GameUtils.TryReadDic(response.Parameters, 2, out SlotTypeId slotTypeId);
         ActiveSlotId = slotTypeId;
-        Debug.LogFormat("On洪荒_装备_已装备列表:" + dd?.Count + "," + ActiveSlotId);
+        Debug.LogFormat("On洪荒_装备_已装备列表:" + list?.Count + "," + ActiveSlotId);
     }
 
     /// <summary>
@@ -315,9 +315,9 @@ public class 西游装备视图 : BaseViewModel<西游装备视图>
     private void On洪荒_装备_未装备列表(EventData response)
     {
         ItemList.Clear();
-        if (GameUtils.TryReadDic(response.Parameters, 1, out System.Collections.IList dd))
+        if (GameUtils.TryReadDic(response.Parameters, 1, out System.Collections.IList list))
         {
-            foreach (Dictionary<byte, object> item in dd)
+            foreach (Dictionary<byte, object> item in list)
             {
                 GameUtils.TryReadDic<ObjectId>(item, 0, out ObjectId Id);
                 GameUtils.TryReadDic<bool>(item, 13, out bool isLock);
@@ -496,9 +496,9 @@ public class 西游装备视图 : BaseViewModel<西游装备视图>
         get => _levelIndex;
         set
         {
-            var hass = value != _levelIndex;
+            var changed = value != _levelIndex;
             SetProperty(ref _levelIndex, value);
-            if (hass)
+            if (changed)
             {
                 查询数据();
             }
@@ -509,9 +509,9 @@ public class 西游装备视图 : BaseViewModel<西游装备视图>
         get => _qualityIndex;
         set
         {
-            var hass = value != _qualityIndex;
+            var changed = value != _qualityIndex;
             SetProperty(ref _qualityIndex, value);
-            if (hass)
+            if (changed)
             {
                 查询数据();
             }
@@ -522,9 +522,9 @@ public class 西游装备视图 : BaseViewModel<西游装备视图>
         get => _partIndex;
         set
         {
-            var hass = value != _partIndex;
+            var changed = value != _partIndex;
             SetProperty(ref _partIndex, value);
-            if (hass)
+            if (changed)
             {
                 查询数据();
             }

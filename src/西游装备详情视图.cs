@@ -241,10 +241,10 @@ public class 西游装备详情视图 : BaseViewModel<西游装备详情视图>
             // Key 32 holds refinement results not yet saved; they go to their own list so the
             // player can compare them before saving or replacing.
             未保存列表A.Clear();
-            if (itemA.TryReadDic<IList>(32, out var infoss))
+            if (itemA.TryReadDic<IList>(32, out var unsavedInfos))
             {
 
-                foreach (Dictionary<byte, object> info in infoss)
+                foreach (Dictionary<byte, object> info in unsavedInfos)
                 {
                     info.TryReadDic<string>(1, out var infoname);
                     info.TryReadDic<string>(2, out var infovalue);
@@ -258,10 +258,10 @@ public class 西游装备详情视图 : BaseViewModel<西游装备详情视图>
                 }
             }
             //保存过的炼化属性
-            if (itemA.TryReadDic<IList>(33, out var infosss))
+            if (itemA.TryReadDic<IList>(33, out var savedInfos))
             {
 
-                foreach (Dictionary<byte, object> info in infosss)
+                foreach (Dictionary<byte, object> info in savedInfos)
                 {
                     info.TryReadDic<string>(1, out var infoname);
                     info.TryReadDic<string>(2, out var infovalue);
@@ -311,10 +311,10 @@ public class 西游装备详情视图 : BaseViewModel<西游装备详情视图>
                 }
             }
             //保存过的炼化属性
-            if (itemB.TryReadDic<IList>(33, out var infosss))
+            if (itemB.TryReadDic<IList>(33, out var savedInfos))
             {
 
-                foreach (Dictionary<byte, object> info in infosss)
+                foreach (Dictionary<byte, object> info in savedInfos)
                 {
                     info.TryReadDic<string>(1, out var infoname);
                     info.TryReadDic<string>(2, out var infovalue);

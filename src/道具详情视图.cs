@@ -180,23 +180,23 @@ public class 道具详情视图 : BaseViewModel<道具详情视图>
         response.Parameters.TryReadDic<string>(2, out var quality);
 
         
-        response.Parameters.TryReadDic<int>(5, out var n);
+        response.Parameters.TryReadDic<int>(5, out var count);
         response.Parameters.TryReadDic<QualityTypeCode>(7, out var qual);
         response.Parameters.TryReadDic<MongoDB.Bson.ObjectId>(0, out var id);
-        response.Parameters.TryReadDic<string>(41, out var p);
+        response.Parameters.TryReadDic<string>(41, out var image);
         response.Parameters.TryReadDic<int>(8, out var salePrice);
 
 
         Id = id;
         名字 = name;
         描述 = des;
-        拥有数量=n;
+        拥有数量=count;
         // The colour comes from the quality code at key 7. The 品质 text from key 2 is shown
         // separately and is not used for the colour.
         颜色 = qual.ToQualityColor();
         品质 = quality;
         售价 = salePrice;
-        图片 = p;
+        图片 = image;
 
 
         // The attribute list is cleared first so an earlier item's rows never mix with this one's.
@@ -209,12 +209,12 @@ public class 道具详情视图 : BaseViewModel<道具详情视图>
             foreach (Dictionary<byte, object> item in list)
             {
                 item.TryReadDic<string>(1, out var 属性名);
-                item.TryReadDic<string>(2, out var v);
+                item.TryReadDic<string>(2, out var 属性值);
 
                 属性列表.Add(new ()
                 {
                     Name = 属性名,
-                    GainValue = v,
+                    GainValue = 属性值,
                 });
             }
         }

@@ -206,7 +206,7 @@ public class 阵法详情视图 : BaseViewModel<阵法详情视图>
    
         response.Parameters.TryReadDic<int>(4, out var lv);
         // Key 13 is the same flag the formation list uses to sort entries into the active list.
-        response.Parameters.TryReadDic<bool>(13, out var flag);
+        response.Parameters.TryReadDic<bool>(13, out var isUsed);
         response.Parameters.TryReadDic<QualityTypeCode>(7, out var qual);
         response.Parameters.TryReadDic<ObjectId>(0, out var id);
 
@@ -229,7 +229,7 @@ public class 阵法详情视图 : BaseViewModel<阵法详情视图>
         名字 = name;
         分类 = fenlei;
         等级 = lv;
-        是否已装备 = flag;
+        是否已装备 = isUsed;
         颜色 = qual.ToQualityColor();
 
 
@@ -242,12 +242,12 @@ public class 阵法详情视图 : BaseViewModel<阵法详情视图>
             foreach (Dictionary<byte, object> item in list)
             {
                 item.TryReadDic<string>(1, out var 属性名);
-                item.TryReadDic<string>(2, out var v);
+                item.TryReadDic<string>(2, out var 属性值);
 
                 属性列表.Add(new()
                 {
                     Name = 属性名,
-                    GainValue = v,
+                    GainValue = 属性值,
                 });
             }
         }
