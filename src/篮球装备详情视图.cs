@@ -188,9 +188,9 @@ public class 篮球装备详情视图 : BaseViewModel<篮球装备详情视图>
     void On详情(ExitGames.Client.Photon.EventData response)
     {
 
-        GameUtils.TryReadDic(response.Parameters, 1, out System.Collections.Generic.Dictionary<byte, object> data);
+        GameUtils.TryReadDic(response.Parameters, 1, out System.Collections.Generic.Dictionary<byte, object> dataA);
 
-        GameUtils.TryReadDic(response.Parameters, 2, out System.Collections.Generic.Dictionary<byte, object> componentData);
+        GameUtils.TryReadDic(response.Parameters, 2, out System.Collections.Generic.Dictionary<byte, object> dataB);
 
         // Both flags are reset first so that a side absent from this event is not shown as ready
         // with stale data.
@@ -199,15 +199,15 @@ public class 篮球装备详情视图 : BaseViewModel<篮球装备详情视图>
 
         // Key map for each side: 0 id, 3 name, 4 level, 7 quality, 9 attribute list, 14 category.
         // Side B also reads 15 for the lock state.
-        if (data?.Count > 0)
+        if (dataA?.Count > 0)
         {
             就绪A = true;
-            GameUtils.TryReadDic(data, 3, out string 名字);
+            GameUtils.TryReadDic(dataA, 3, out string 名字);
 
-            GameUtils.TryReadDic(data, 14, out LQItemEquipmentType 分类);
-            GameUtils.TryReadDic(data, 4, out int 等级);
-            GameUtils.TryReadDic(data, 7, out QualityTypeCode 品质);
-            GameUtils.TryReadDic(data, 0, out ObjectId id);
+            GameUtils.TryReadDic(dataA, 14, out LQItemEquipmentType 分类);
+            GameUtils.TryReadDic(dataA, 4, out int 等级);
+            GameUtils.TryReadDic(dataA, 7, out QualityTypeCode 品质);
+            GameUtils.TryReadDic(dataA, 0, out ObjectId id);
             IdA = id;
             名字A = 名字;
             分类A = 分类;
@@ -216,7 +216,7 @@ public class 篮球装备详情视图 : BaseViewModel<篮球装备详情视图>
             // The list is cleared before it is refilled, so an event without key 9 leaves this
             // side with no attributes rather than the old ones.
             属性列表A.Clear();
-            if (GameUtils.TryReadDic(data, 9, out System.Collections.IList list))
+            if (GameUtils.TryReadDic(dataA, 9, out System.Collections.IList list))
             {
                 // Each entry is cast to a byte-keyed dictionary as it is enumerated; an element of
                 // any other type throws InvalidCastException.
@@ -235,18 +235,18 @@ public class 篮球装备详情视图 : BaseViewModel<篮球装备详情视图>
                 }
             }
         }
-        if (componentData?.Count > 0)
+        if (dataB?.Count > 0)
         {
             就绪B = true;
-            GameUtils.TryReadDic(componentData, 3, out string 名字);
+            GameUtils.TryReadDic(dataB, 3, out string 名字);
 
-            GameUtils.TryReadDic(componentData, 14, out LQItemEquipmentType 分类);
+            GameUtils.TryReadDic(dataB, 14, out LQItemEquipmentType 分类);
 
             Debug.LogFormat("equipmentTypeB=" + 分类.ToString());
-            GameUtils.TryReadDic(componentData, 4, out int 等级);
-            GameUtils.TryReadDic(componentData, 7, out QualityTypeCode 品质);
-            GameUtils.TryReadDic(componentData, 0, out ObjectId id);
-            GameUtils.TryReadDic(componentData, 15, out bool isLock);
+            GameUtils.TryReadDic(dataB, 4, out int 等级);
+            GameUtils.TryReadDic(dataB, 7, out QualityTypeCode 品质);
+            GameUtils.TryReadDic(dataB, 0, out ObjectId id);
+            GameUtils.TryReadDic(dataB, 15, out bool isLock);
             IdB = id;
 
             名字B = 名字;
@@ -255,9 +255,9 @@ public class 篮球装备详情视图 : BaseViewModel<篮球装备详情视图>
             颜色B = GameUtils.ToQualityColor(品质);
             IsLockB = isLock;
             属性列表B.Clear();
-            if (GameUtils.TryReadDic(componentData, 9, out System.Collections.IList list2))
+            if (GameUtils.TryReadDic(dataB, 9, out System.Collections.IList list))
             {
-                foreach (System.Collections.Generic.Dictionary<byte, object> item in list2)
+                foreach (System.Collections.Generic.Dictionary<byte, object> item in list)
                 {
                     GameUtils.TryReadDic(item, 1, out string name);
 

@@ -66,8 +66,8 @@ public class 西游装备详情视图 : BaseViewModel<西游装备详情视图>
         锁定按钮 = new DelegateCommand(On锁定按钮);
         // Bound properties, not the backing fields, are assigned so SetProperty raises change
         // notifications for the bindings.
-        解锁按钮 = new DelegateCommand(On解锁按钮); ;
-        装备按钮 = new DelegateCommand(On装备按钮); ;
+        解锁按钮 = new DelegateCommand(On解锁按钮);
+        装备按钮 = new DelegateCommand(On装备按钮);
         关闭按钮 = new DelegateCommand(On关闭按钮);
         卸下按钮 = new DelegateCommand(On卸下按钮);
         替换按钮 = new DelegateCommand(On替换按钮);
