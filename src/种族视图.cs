@@ -62,28 +62,28 @@ public class 种族视图 : BaseViewModel<种族视图>
                 {
                     未激活列表.Add(vm);
                 }
-                // The sprite is picked by exact display name. Names not listed keep id2 at 0,
+                // The sprite is picked by exact display name. Names not listed keep modelId at 0,
                 // which gives the default sprite unless 0 is itself a defined ModelTypeId.
-                short id2 = 0;
+                short modelId = 0;
                 if (name == "进化王者")
                 {
-                    id2 = 2;
+                    modelId = (short)ModelTypeId.人族;
                 }
                 else if (name == "丧尸帝王")
                 {
-                    id2 = 3;
+                    modelId = (short)ModelTypeId.丧尸;
                 }
                 else if (name == "虫族统领")
                 {
-                    id2 = 4;
+                    modelId = (short)ModelTypeId.虫族;
                 }
                 else if (name == "修仙尊者")
                 {
-                    id2 = 5;
+                    modelId = (short)ModelTypeId.修仙者;
                 }
-                if (Enum.IsDefined(typeof(ModelTypeId), id2))
+                if (Enum.IsDefined(typeof(ModelTypeId), modelId))
                 {
-                    vm.Sprite = ((ModelTypeId)id2).ToString();
+                    vm.Sprite = ((ModelTypeId)modelId).ToString();
                 }
                 else
                 {
