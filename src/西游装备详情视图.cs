@@ -66,8 +66,8 @@ public class 西游装备详情视图 : BaseViewModel<西游装备详情视图>
         锁定按钮 = new DelegateCommand(On锁定按钮);
         // Bound properties, not the backing fields, are assigned so SetProperty raises change
         // notifications for the bindings.
-        解锁按钮 = new DelegateCommand(On解锁按钮); ;
-        装备按钮 = new DelegateCommand(On装备按钮); ;
+        解锁按钮 = new DelegateCommand(On解锁按钮);
+        装备按钮 = new DelegateCommand(On装备按钮);
         关闭按钮 = new DelegateCommand(On关闭按钮);
         卸下按钮 = new DelegateCommand(On卸下按钮);
         替换按钮 = new DelegateCommand(On替换按钮);
@@ -77,7 +77,7 @@ public class 西游装备详情视图 : BaseViewModel<西游装备详情视图>
     void On交换炼化按钮()
     {
         //同时发送两个装备id过去，只有在身上和背包各有一个的时候才能用，确保传过来的id是一个
-        NetworkFactory.SendOperationEvent((short)9084, IdA, IdB); 
+        NetworkFactory.SendOperationEvent((short)OperationEventCode.洪荒_装备_交换炼化, IdA, IdB); 
 
     }
     void On炼化按钮()
@@ -95,7 +95,7 @@ public class 西游装备详情视图 : BaseViewModel<西游装备详情视图>
         // The page is hidden before the request so it does not linger over the reply; refine,
         // replace and swap keep it open to show the new result.
         _view.Hide();
-        NetworkFactory.SendOperationEvent((short)9053, IdA);
+        NetworkFactory.SendOperationEvent((short)OperationEventCode.洪荒_装备_脱下, IdA);
     }
 
     private void On装备按钮()
@@ -241,10 +241,10 @@ public class 西游装备详情视图 : BaseViewModel<西游装备详情视图>
             // Key 32 holds refinement results not yet saved; they go to their own list so the
             // player can compare them before saving or replacing.
             未保存列表A.Clear();
-            if (itemA.TryReadDic<IList>(32, out var infoss))
+            if (itemA.TryReadDic<IList>(32, out var unsavedInfos))
             {
 
-                foreach (Dictionary<byte, object> info in infoss)
+                foreach (Dictionary<byte, object> info in unsavedInfos)
                 {
                     info.TryReadDic<string>(1, out var infoname);
                     info.TryReadDic<string>(2, out var infovalue);
@@ -258,10 +258,10 @@ public class 西游装备详情视图 : BaseViewModel<西游装备详情视图>
                 }
             }
             //保存过的炼化属性
-            if (itemA.TryReadDic<IList>(33, out var infosss))
+            if (itemA.TryReadDic<IList>(33, out var savedInfos))
             {
 
-                foreach (Dictionary<byte, object> info in infosss)
+                foreach (Dictionary<byte, object> info in savedInfos)
                 {
                     info.TryReadDic<string>(1, out var infoname);
                     info.TryReadDic<string>(2, out var infovalue);
@@ -311,10 +311,10 @@ public class 西游装备详情视图 : BaseViewModel<西游装备详情视图>
                 }
             }
             //保存过的炼化属性
-            if (itemB.TryReadDic<IList>(33, out var infosss))
+            if (itemB.TryReadDic<IList>(33, out var savedInfos))
             {
 
-                foreach (Dictionary<byte, object> info in infosss)
+                foreach (Dictionary<byte, object> info in savedInfos)
                 {
                     info.TryReadDic<string>(1, out var infoname);
                     info.TryReadDic<string>(2, out var infovalue);
